@@ -1,0 +1,127 @@
+using System;
+using UI.Menus.Setup;
+using Core.Text.Phrases;
+using Core.Utils;
+using Core.Hardware;
+
+using Microsoft.SPOT;
+
+namespace Core.Screens
+{
+    public class DatePrompt
+    {
+        /// <summary>
+        /// Redraws the whole editor: title, help lines and the full date line, without a cursor.
+        /// </summary>
+        public void DrawText(string aPrompt)
+        {
+            Core.Text.Menus.Setup.SetDateTime.AbstractBaseClass language = null;
+            if (OldSettings.Language == Core.Text.Phrases.Language.EN) language = new Core.Text.Menus.Setup.SetDateTime.English();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.PT) language = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.CN) language = new Core.Text.Menus.Setup.SetDateTime.Chinese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.SP) language = new Core.Text.Menus.Setup.SetDateTime.Spanish();
+
+            Core.Utils.DrawingUtils.ClearScreenBuffer();
+
+            //Check to see if the title prompt has a carriage return in it.
+            if (aPrompt.IndexOf('\n') > 0)
+            {
+                string[] parts = aPrompt.Split('\n');
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
+                    parts[0], 10, 10, true);
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
+                    parts[1], 10, 40, true);
+            }
+            else
+            {
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
+                    aPrompt, 10, 10, true);
+            }
+
+
+            Core.Utils.TinyFont.DrawString(ref Core.Hardware.Display.Buffer,
+                language.SCROLL_UP_AND_DOWN_TO_CHANGE_VALUES, 20, 135, true);
+            Core.Utils.TinyFont.DrawString(ref Core.Hardware.Display.Buffer,
+                language.SCROLL_RIGHT_PAST_THE_DATE_ENTERED_TO_CONTINUE, 20, 165, true);
+            Core.Utils.TinyFont.DrawString(ref Core.Hardware.Display.Buffer,
+                language.SCROLL_LEFT_PAST_THE_DATE_ENTERED_TO_ABORT, 20, 195, true);
+            // The date line is drawn at x=10 as MM/dd/yyyy HH:mm; Draw(int) must place each digit
+            // cell at matching positions.
+            Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
+                new string(SetDate.Value, 0, 2) + "/" + new string(SetDate.Value, 2, 2)
+                + "/" + new string(SetDate.Value, 4, 4) + " " +
+                new string(SetDate.Value, 8, 2) + ":" + new string(SetDate.Value, 10, 2), 10, 85, true);
+        }
+
+        public void Draw()
+        {
+            Draw(SetDate.CursorX);
+        }
+
+        /// <summary>
+        /// Redraws one digit cell, highlighted in blue only when it is the current cursor position.
+        /// </summary>
+        public void Draw(int aCursorX)
+        {
+            int offset = 6;
+            int offset2 = 6;
+            int xLocation = 0;
+            int delta = 6;
+            int space = 13;
+
+            // Adds gaps for the separators. Each digit is 13 pixels wide; separators add 6 after
+            // the month and day and 6 more after the year and hour. For example, cursor 10 gives
+            // 130+12+6+6=154.
+            if (aCursorX > 9)
+            {
+                xLocation = (space * aCursorX) + (delta * 2) + offset2 + offset;
+            }
+            else if (aCursorX > 7)
+            {
+                xLocation = (space * aCursorX) + (delta * 2) + offset2;
+            }
+            else if (aCursorX > 3)
+            {
+                xLocation = (space * aCursorX) + (delta * 2);
+            }
+            else if (aCursorX > 1)
+            {
+                xLocation = (space * aCursorX) + delta;
+            }
+            else
+            {
+                xLocation = (space * aCursorX);
+            }
+
+            // A position other than the cursor is drawn plain, which erases the previous
+            // highlight.
+            if (aCursorX != SetDate.CursorX)
+            {
+                string val = new string(SetDate.Value[aCursorX], 1);
+
+                Core.Utils.DrawingUtils.DrawRectangle(
+                    10 + xLocation, 83, space + 1, 29, true, DrawingUtils.PixelColor.White);
+
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
+                    val, 10 + xLocation + 1, 85, true);
+
+                // Update the display
+                Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
+            }
+            else
+            {
+                string val = new string(SetDate.Value[aCursorX], 1);
+
+                //Draw Cursor
+                Core.Utils.DrawingUtils.DrawRectangle(
+                    10 + xLocation, 83, space + 1, 29, true, DrawingUtils.PixelColor.Blue);
+
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
+                    val, 10 + xLocation + 1, 85, false);
+
+                // Update the display
+                Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
+            }
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using Core.Hardware;
+using Core.Screens;
+using Core.Text;
+using Core.Text.Menus.Setup.KeypadSounds;
+using Core.Utils;
+using Microsoft.SPOT;
+
+namespace UI.Menus.Setup
+{
+    /// <summary>
+    /// Keypad volume menu; item n stores volume level n - 1.
+    /// </summary>
+    internal class KeypadSounds : IMenu
+    {
+        private static Int32 CurrentSelectedItem = 1;
+        private string[] mMenuItems;
+
+        public KeypadSounds()
+        {
+            // Level 0..3 maps to item 1..4, so level 2 highlights item 3.
+            CurrentSelectedItem = (byte)Core.Environment.KeyPad.SoundVolumeLevel + 1;
+            AbstractBaseClass oNI = null;
+            // If the language matches none of the four branches, oNI stays null and building the
+            // item list fails.
+            if (OldSettings.Language == Phrases.Language.ENGLISH)
+                oNI = new Core.Text.Menus.Setup.KeypadSounds.English();
+            else if (OldSettings.Language == Phrases.Language.PORTUGUESE)
+                oNI = new Core.Text.Menus.Setup.KeypadSounds.Portuguese();
+            else if (OldSettings.Language == Phrases.Language.CHINESE)
+                oNI = new Core.Text.Menus.Setup.KeypadSounds.Chinese();
+            else if (OldSettings.Language == Phrases.Language.SPANISH)
+                oNI = new Core.Text.Menus.Setup.KeypadSounds.Spanish();
+            this.mMenuItems = new string[] { oNI.DISABLED, oNI.QUIET, oNI.DEFAULT, oNI.LOUD };
+            oNI = null;
+        }
+
+        public int DefaultItem()
+        {
+            return CurrentSelectedItem;
+        }
+
+        public string[] MenuItems()
+        {
+            return this.mMenuItems;
+        }
+
+        public void OnKeyDown(int aKeyCode, DateTime aTimestamp)
+        {
+            if (aKeyCode == KeyPad.KeyCode.Left)
+            {
+                MenuController.Setup(new Menu());
+                MenuController.Draw();
+                return;
+            }
+            if (aKeyCode == KeyPad.KeyCode.Right)
+            {
+                GenericMessage.DrawCentered(Phrases.Common.SAVING);
+                Beeper.SoundCode(Beeper.SOUND_SAVING);
+                // The volume is changed in memory before it is saved, so the new level is used at
+                // once.
+                Core.Environment.KeyPad.SoundVolumeLevel = (KeyPad.SoundVolume)((byte)MenuController.CurrentMenuItem - 1);
+                Settings.Write("Device.Keypad.Sounds", (byte)Core.Environment.KeyPad.SoundVolumeLevel);
+                Settings.Save();
+                CurrentSelectedItem = MenuController.CurrentMenuItem;
+                MenuController.Setup(new Menu());
+                MenuController.Draw();
+                return;
+            }
+            if (aKeyCode == KeyPad.KeyCode.Up)
+            {
+                MenuController.ScrollUp();
+                return;
+            }
+            if (aKeyCode == KeyPad.KeyCode.Down)
+            {
+                MenuController.ScrollDown();
+            }
+        }
+    }
+}

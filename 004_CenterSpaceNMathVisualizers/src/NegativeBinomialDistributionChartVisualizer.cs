@@ -1,0 +1,42 @@
+using System;
+using CenterSpace.NMath.Charting.Microsoft;
+using CenterSpace.NMath.Stats;
+using Microsoft.VisualStudio.DebuggerVisualizers;
+
+namespace CenterSpace.NMath.Visualizers
+{
+    /// <summary>
+    /// Chart visualizer that shows a NegativeBinomialDistribution's PDF in a modal dialog while
+    /// debugging.
+    /// </summary>
+    public class NegativeBinomialDistributionChartVisualizer : NMathVisualizerBase
+    {
+        public NegativeBinomialDistributionChartVisualizer()
+        {
+        }
+
+        protected override void Show(IDialogVisualizerService windowService,
+          IVisualizerObjectProvider objectProvider)
+        {
+            if (objectProvider != null)
+            {
+                try
+                {
+                    // The "as" cast returns null when the debuggee object is of another type, and
+                    // then no dialog appears.
+                    var negativeBinomialDistribution = objectProvider.GetObject() as NegativeBinomialDistribution;
+                    if (negativeBinomialDistribution != null)
+                    {
+                        var dialogResult = windowService.ShowDialog
+                            (
+                                NMathStatsChart.ToChart(negativeBinomialDistribution, NMathStatsChart.DistributionFunction.PDF)
+                            );
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}

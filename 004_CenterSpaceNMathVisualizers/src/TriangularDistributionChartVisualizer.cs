@@ -1,0 +1,42 @@
+using System;
+using CenterSpace.NMath.Charting.Microsoft;
+using CenterSpace.NMath.Stats;
+using Microsoft.VisualStudio.DebuggerVisualizers;
+
+namespace CenterSpace.NMath.Visualizers
+{
+    /// <summary>
+    /// Chart visualizer that shows a TriangularDistribution's PDF in a modal dialog while
+    /// debugging.
+    /// </summary>
+    public class TriangularDistributionChartVisualizer : NMathVisualizerBase
+    {
+        public TriangularDistributionChartVisualizer()
+        {
+        }
+
+        protected override void Show(IDialogVisualizerService windowService,
+          IVisualizerObjectProvider objectProvider)
+        {
+            if (objectProvider != null)
+            {
+                try
+                {
+                    // The "as" cast returns null when the debuggee object is of another type, and
+                    // then no dialog appears.
+                    var triangularDistribution = objectProvider.GetObject() as TriangularDistribution;
+                    if (triangularDistribution != null)
+                    {
+                        var dialogResult = windowService.ShowDialog
+                            (
+                                NMathStatsChart.ToChart(triangularDistribution, NMathStatsChart.DistributionFunction.PDF)
+                            );
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}

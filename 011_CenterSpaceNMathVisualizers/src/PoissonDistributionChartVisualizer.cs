@@ -1,0 +1,37 @@
+using System;
+
+using Microsoft.VisualStudio.DebuggerVisualizers;
+
+using CenterSpace.NMath.Stats;
+using CenterSpace.NMath.Charting.Microsoft;
+
+namespace CenterSpace.NMath.Visualizers {
+  ///<summary>
+  /// Chart visualizer for a <see cref="PoissonDistribution">PoissonDistribution</see>.
+  ///</summary>
+  public class PoissonDistributionChartVisualizer : NMathVisualizerBase {
+    ///<summary>
+    /// Default Constructor
+    ///</summary>
+    public PoissonDistributionChartVisualizer() : base() { }
+
+
+    ///<summary>
+    /// Overrides the base Show() method to provide a chart view.
+    ///</summary>
+    ///<param name="windowService"></param>
+    ///<param name="objectProvider"></param>
+    protected override void Show(Microsoft.VisualStudio.DebuggerVisualizers.IDialogVisualizerService windowService, IVisualizerObjectProvider objectProvider) {
+      if (objectProvider != null) {
+        try {
+          PoissonDistribution dist = objectProvider.GetObject() as PoissonDistribution;
+          if (dist != null) {
+            windowService.ShowDialog(NMathStatsChart.ToChart(dist));
+          }
+        }
+        catch (Exception e) {
+        }
+      }
+    }
+  }
+}

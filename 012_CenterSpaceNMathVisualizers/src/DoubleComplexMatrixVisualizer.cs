@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.DebuggerVisualizers;
+using CenterSpace.NMath.Core;
+using CenterSpace.NMath.Visualizers.Dialogs;
+using CenterSpace.NMath.Visualizers.DataProviders;
+
+namespace CenterSpace.NMath.Visualizers
+{
+   /// <summary>
+   /// Shows a DoubleComplexMatrix from the debuggee in the grid dialog through its data provider.
+   /// </summary>
+   public class DoubleComplexMatrixVisualizer : NMathVisualizerBase
+   {
+      public DoubleComplexMatrixVisualizer()
+      {
+      }
+
+      protected override void Show(IDialogVisualizerService windowService, IVisualizerObjectProvider objectProvider)
+      {
+         if (objectProvider != null)
+         {
+            try
+            {
+               // "as" yields null when the object is another type, so a mismatched or missing
+               // object opens no dialog.
+               DoubleComplexMatrix matrix = objectProvider.GetObject() as DoubleComplexMatrix;
+
+               // Nothing appears when this is null.
+               if (matrix != null)
+                  this.ShowForm(windowService, new DoubleComplexMatrixDataProvider(matrix), "CenterSpace Software NMath DoubleComplexMatrix Visualizer");
+            }
+
+            // Swallow any exception
+            catch (Exception)
+            {
+            }
+         }
+      }
+   }
+}

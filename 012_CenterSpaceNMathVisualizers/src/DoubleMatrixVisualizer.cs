@@ -1,0 +1,40 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.DebuggerVisualizers;
+using CenterSpace.NMath.Core;
+using CenterSpace.NMath.Visualizers.Dialogs;
+using CenterSpace.NMath.Visualizers.DataProviders;
+
+namespace CenterSpace.NMath.Visualizers
+{
+   /// <summary>
+   /// Shows a DoubleMatrix from the debuggee in the grid dialog through its data provider.
+   /// </summary>
+   public class DoubleMatrixVisualizer : NMathVisualizerBase
+   {
+      public DoubleMatrixVisualizer()
+      {
+      }
+
+      protected override void Show(IDialogVisualizerService windowService, IVisualizerObjectProvider objectProvider)
+      {
+         if (objectProvider != null)
+         {
+            try
+            {
+               // "as" gives null for any other type, so a mismatched object opens no dialog.
+               DoubleMatrix matrix = objectProvider.GetObject() as DoubleMatrix;
+
+               // With a null matrix, nothing is shown.
+               if (matrix != null)
+                  this.ShowForm(windowService, new DoubleMatrixDataProvider(matrix), "CenterSpace Software NMath DoubleMatrix Visualizer");
+            }
+
+            // Swallow any exception
+            catch (Exception)
+            {
+            }
+         }
+      }
+   }
+}
