@@ -135,7 +135,7 @@ namespace BuildANNModel
 
             try
             {
-                ProcessStartInfo startInfo = new ProcessStartInfo(Program.CurrentFolder + "\\Compile.cmd","") ;
+                ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(Program.CurrentFolder, "Compile.cmd"),"") ;
                 startInfo.WorkingDirectory = Program.CurrentFolder;
                 startInfo.CreateNoWindow = true;
                 startInfo.UseShellExecute = false;
