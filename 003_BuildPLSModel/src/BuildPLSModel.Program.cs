@@ -24,6 +24,7 @@ namespace BuildPLSModel
 
         static void Main(string[] args)
         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             string overview = System.IO.Path.Combine(args[0], "Overview.xml");
             string prefix = "<ID>";
             string suffix = "</ID>";
