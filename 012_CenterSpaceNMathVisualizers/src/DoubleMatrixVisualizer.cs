@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.DebuggerVisualizers;
 using CenterSpace.NMath.Core;
-using CenterSpace.NMath.Visualizers.Dialogs;
+using CenterSpace.NMath.Visualizers.Forms;
 using CenterSpace.NMath.Visualizers.DataProviders;
 
 namespace CenterSpace.NMath.Visualizers

@@ -170,7 +170,7 @@ namespace CenterSpace.NMath.Visualizers.Forms
 
             // This replaces the grid-wide default style, so the integer handler and this one
             // overwrite each other's Format; the most recent selection is the one in the style.
-            dataGrid.DefaultCellStyle = new DataGridViewCellStyle { Format = format };
+            dataGrid.DefaultCellStyle = new DataGridViewCellStyle( dataGrid.DefaultCellStyle ) { Format = format };
             data_.NumericFormat = format;
             alignColumns();
             dataGrid.Invalidate();
@@ -180,7 +180,7 @@ namespace CenterSpace.NMath.Visualizers.Forms
         {
             string format = ( (FormattedInteger)comboBoxIntegerFormat.SelectedItem ).format_;
 
-            dataGrid.DefaultCellStyle = new DataGridViewCellStyle { Format = format };
+            dataGrid.DefaultCellStyle = new DataGridViewCellStyle( dataGrid.DefaultCellStyle ) { Format = format };
             data_.IntegerFormat = format;
             alignColumns();
             dataGrid.Invalidate();
