@@ -81,7 +81,7 @@ namespace UpdateData
             DataTable dataSetTable = Database.ExecuteSelectSQL(selectSql);
 
             // Build model
-            string sourceDataPath = Path.Combine(aPath, "SourceData\\");
+            string sourceDataPath = Path.Combine(aPath, "SourceData");
 
             // Source files are cached here, so the folder must exist before any write.
             if (!Directory.Exists(sourceDataPath))

@@ -35,7 +35,7 @@ namespace UpdateData
 
 					string where = $"SELECT SpectraBuildTimestamp, SourceData, ID, ReferenceValue, Train from ModelData WHERE ModelID = {Database.EscapeGuid(model.ID)} AND SourceData IS NOT NULL Order By SpecimenID";
 					DataTable table = Database.ExecuteSelectSQL(where);
-					string logPath = Path.Combine(aPath, @"SourceData\");
+					string logPath = Path.Combine(aPath, "SourceData");
                     if (Directory.Exists(logPath) == false)
 					{
                         Directory.CreateDirectory(logPath);
