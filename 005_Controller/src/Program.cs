@@ -13,7 +13,6 @@ using Core.Text;
 using UI;
 using GHI.OSHW.Hardware;
 using GHI.OSHW.Hardware.LowLevel;
-using F75XDeviceApp.Common;
 using Core.Screens;
 using Core.Hardware.MCU;
 
@@ -46,7 +45,7 @@ namespace Controller
         Debug.EnableGCMessages(true);
       }
 
-      F75XDeviceApp.Common.Runtime.IsNETMF = true;
+      Common.Runtime.IsNETMF = true;
 
       Core.Hardware.AnalogVoltage.Enable();
 
@@ -663,6 +662,13 @@ namespace Controller
 
         if (MenuController.CurrentMenu != null)
           MenuController.CurrentMenu.OnKeyDown((int)data1, time);
+
+        // Browse flags a measurement picked with Right: the app's measurement menu opens for it.
+        if (Core.Environment.LoadMeasurementMenu && Core.Environment.CurrentApp != null)
+        {
+          Core.Environment.LoadMeasurementMenu = false;
+          Core.Environment.CurrentApp.ShowMeasurementMenu();
+        }
       }
 
       global::Core.Environment.AllowSleep = true;

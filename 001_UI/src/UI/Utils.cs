@@ -5,7 +5,6 @@ using Core.Screens;
 using UI.Input;
 using UI.Menus;
 using UI.Menus.Lots;
-using Core.CustomTypes;
 using Core.Hardware;
 using Microsoft.SPOT;
 using Microsoft.SPOT.Hardware;

@@ -1,5 +1,5 @@
 using System;
-using Core.Text.Phrases;
+using Core.Text;
 using Core.Utils;
 
 
@@ -35,9 +35,9 @@ namespace Core.Screens
             // A critical battery shows the shutting-down text instead of the low-battery text,
             // with a different x offset.
             if (aCritical)
-                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer, Common.SHUTTING_DOWN, 117, 170, false);
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer, Phrases.Common.SHUTTING_DOWN, 117, 170, false);
             else
-                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer, Common.BATTERY_LOW, 130, 170, false);
+                Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer, Phrases.Common.BATTERY_LOW, 130, 170, false);
 
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
         }

@@ -1,5 +1,5 @@
 using System;
-using Core.Text.Phrases;
+using Core.Text;
 using Core.Utils;
 
 using Microsoft.SPOT;
@@ -19,10 +19,10 @@ namespace Core.Screens
             Core.Text.Menus.Setup.Advanced.FactoryReset.AbstractBaseClass language = null;
             // Only four languages are mapped; any other language leaves this null, and the non-SD
             // branch would throw.
-            if (OldSettings.Language == Core.Text.Phrases.Language.EN) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.English();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.PT) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.Portuguese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.CN) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.Chinese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.SP) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.Spanish();
+            if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.English();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.Portuguese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.Chinese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language = new Core.Text.Menus.Setup.Advanced.FactoryReset.Spanish();
 
             if (aUseSD)
             {
@@ -45,9 +45,9 @@ namespace Core.Screens
 				// The confirm and abort hints are drawn in both cases; the caller handles the
 				// Right and Left keys.
 				Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-					Common.PRESS_RIGHT_TO_CONFIRM, 10, 125, true);
+					Phrases.Common.PRESS_RIGHT_TO_CONFIRM, 10, 125, true);
 				Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-					Common.PRESS_LEFT_TO_ABORT, 10, 165, true);
+					Phrases.Common.PRESS_LEFT_TO_ABORT, 10, 165, true);
 
             language = null;
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
@@ -71,9 +71,9 @@ namespace Core.Screens
             Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
                 "settings?", 10, 70, true);
             Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-                Common.PRESS_RIGHT_TO_CONFIRM, 10, 125, true);
+                Phrases.Common.PRESS_RIGHT_TO_CONFIRM, 10, 125, true);
             Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-                Common.PRESS_LEFT_TO_ABORT, 10, 165, true);
+                Phrases.Common.PRESS_LEFT_TO_ABORT, 10, 165, true);
 
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
         }

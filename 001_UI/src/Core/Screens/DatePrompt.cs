@@ -1,6 +1,6 @@
 using System;
 using UI.Menus.Setup;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Utils;
 using Core.Hardware;
 
@@ -16,10 +16,10 @@ namespace Core.Screens
         public void DrawText(string aPrompt)
         {
             Core.Text.Menus.Setup.SetDateTime.AbstractBaseClass language = null;
-            if (OldSettings.Language == Core.Text.Phrases.Language.EN) language = new Core.Text.Menus.Setup.SetDateTime.English();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.PT) language = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.CN) language = new Core.Text.Menus.Setup.SetDateTime.Chinese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.SP) language = new Core.Text.Menus.Setup.SetDateTime.Spanish();
+            if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language = new Core.Text.Menus.Setup.SetDateTime.English();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language = new Core.Text.Menus.Setup.SetDateTime.Chinese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language = new Core.Text.Menus.Setup.SetDateTime.Spanish();
 
             Core.Utils.DrawingUtils.ClearScreenBuffer();
 

@@ -1,5 +1,5 @@
 using System;
-using Core.Text.Phrases;
+using Core.Text;
 
 using Microsoft.SPOT;
 
@@ -52,19 +52,19 @@ namespace Core.Screens
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
                     "Press Right to ignore and continue.", 10, 125, true);
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-                    Common.PRESS_LEFT_TO_RETRY, 10, 165, true);
+                    Phrases.Common.PRESS_LEFT_TO_RETRY, 10, 165, true);
             }
             else if (aMessageType == MessageType.AbortRetry)
             {
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-                    Common.PRESS_RIGHT_TO_ABORT, 10, 125, true);
+                    Phrases.Common.PRESS_RIGHT_TO_ABORT, 10, 125, true);
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-                    Common.PRESS_LEFT_TO_RETRY, 10, 165, true);
+                    Phrases.Common.PRESS_LEFT_TO_RETRY, 10, 165, true);
             }
             else
             {
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
-                    Common.PRESS_RIGHT_TO_CONTINUE, 10, 125, true);
+                    Phrases.Common.PRESS_RIGHT_TO_CONTINUE, 10, 125, true);
             }
 
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);

@@ -27,7 +27,7 @@ namespace Core.Screens
 			AbstractBaseClass phrases = null;
 			if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) {
 				phrases = new English();
-			} else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGESE) {
+			} else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) {
 				phrases = new Portuguese();
 			} else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) {
 				phrases = new Chinese();
@@ -35,13 +35,13 @@ namespace Core.Screens
 				phrases = new Spanish();
 			}
 
-			offsetLATITUDE = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.LATITUDE);
-			offsetLONGITUDE = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.LONGITUDE);
-			offsetSATELLITES_IN_VIEW = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.SATELLITES_IN_VIEW);
-			offsetACCURACY = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.ACCURACY);
-			offsetFIX_AQUIRED = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.FIX_AQUIRED);
-			offsetUPDATED = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.UPDATED);
-			offsetCURRENT = FontUtils.MeasureString(FontUtils.FontSize.SMALL, phrases.CURRENT);
+			offsetLATITUDE = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.LATITUDE);
+			offsetLONGITUDE = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.LONGITUDE);
+			offsetSATELLITES_IN_VIEW = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.SATELLITES_IN_VIEW);
+			offsetACCURACY = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.ACCURACY);
+			offsetFIX_AQUIRED = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.FIX_AQUIRED);
+			offsetUPDATED = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.UPDATED);
+			offsetCURRENT = FontUtils.MeasureString(FontUtils.FontSize.Small, phrases.CURRENT);
 
 			DrawingUtils.ClearScreenBuffer();
             SmallFont.DrawString(ref Hardware.Display.Buffer, phrases.LATITUDE, 10, 10, true);

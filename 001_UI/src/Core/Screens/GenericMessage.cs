@@ -1,6 +1,6 @@
 using System.Threading;
 using Core;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Utils;
 using Microsoft.SPOT;
 
@@ -42,7 +42,7 @@ namespace Core.Screens
 		
 			DrawingUtils.ClearScreenBuffer();
 
-            DrawingUtils.DrawRectangle(0,0, 399,50, true, DrawingUtils.PixelColor.BLACK);
+            DrawingUtils.DrawRectangle(0,0, 399,50, true, DrawingUtils.PixelColor.Black);
             SmallFont.DrawString(ref Hardware.Display.Buffer, aHeading, 10,  14, false);
             SmallFont.DrawString(ref Hardware.Display.Buffer, aTitle, 10, 60, true);
             for (int i=0; i < aLines.Length; i++) {
@@ -112,7 +112,7 @@ namespace Core.Screens
             // Shortens the text one character at a time and appends "...", stopping once it
             // measures 390 pixels or less. The first pass has trimCount 0, so it only adds "..."
             // to the full text.
-            while (FontUtils.MeasureString(FontUtils.FontSize.SMALL, outString) > 390) {
+            while (FontUtils.MeasureString(FontUtils.FontSize.Small, outString) > 390) {
 				outString = aText.Substring(0, aText.Length - trimCount) + "...";	
 				trimCount++;		
 			}
@@ -174,14 +174,14 @@ namespace Core.Screens
 
             int width = 0;
             foreach (char c in aTextCaption) {
-                width += FontUtils.MeasureChar(FontUtils.FontSize.TINY, c)[0];
+                width += FontUtils.MeasureChar(FontUtils.FontSize.Tiny, c)[0];
             }
 
             int centerX = 200;
 
             int midX = centerX - width/2; 
             
-            int height = FontUtils.MeasureChar(FontUtils.FontSize.TINY, aTextCaption.ToCharArray()[0])[1];
+            int height = FontUtils.MeasureChar(FontUtils.FontSize.Tiny, aTextCaption.ToCharArray()[0])[1];
             
             int y = 28;
     		
@@ -190,31 +190,31 @@ namespace Core.Screens
     		
     		width = 0;
             foreach (char c in aText) {
-                width += FontUtils.MeasureChar(FontUtils.FontSize.LARGE, c)[0];
+                width += FontUtils.MeasureChar(FontUtils.FontSize.Large, c)[0];
             }
 
             centerX = 200;
 
             midX = centerX - width/2; 
-            height = FontUtils.MeasureChar(FontUtils.FontSize.LARGE, aText.ToCharArray()[0])[1];
+            height = FontUtils.MeasureChar(FontUtils.FontSize.Large, aText.ToCharArray()[0])[1];
             LargeFont.DrawString(ref Hardware.Display.Buffer, aText, midX, y, false);
     		y += 5 + height;
     		
     		width = 0;
             foreach (char c in aText2Caption) {
-                width += FontUtils.MeasureChar(FontUtils.FontSize.TINY, c)[0];
+                width += FontUtils.MeasureChar(FontUtils.FontSize.Tiny, c)[0];
             }
 
             centerX = 200;
 
             midX = centerX - width/2; 
-            height = FontUtils.MeasureChar(FontUtils.FontSize.TINY, aText2Caption.ToCharArray()[0])[1];
+            height = FontUtils.MeasureChar(FontUtils.FontSize.Tiny, aText2Caption.ToCharArray()[0])[1];
     		TinyFont.DrawString(ref Hardware.Display.Buffer, aText2Caption, midX, y, false);
     		y += 5 + height;
     		
     		width = 0;
             foreach (char c in aText2) {
-                width += FontUtils.MeasureChar(FontUtils.FontSize.LARGE, c)[0];
+                width += FontUtils.MeasureChar(FontUtils.FontSize.Large, c)[0];
             }
 
             centerX = 200;

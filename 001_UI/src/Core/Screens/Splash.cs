@@ -1,7 +1,7 @@
 using Core;
 using Core.Hardware;
 using Core.Utils;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Microsoft.SPOT;
 using GHI.OSHW.Hardware;
 
@@ -16,14 +16,14 @@ namespace Core.Screens {
             if (Environment.ShutingDown) return;
 			// Fills the whole display buffer from address 0x60000000. The shutdown checks before
 			// and after this call let the draw stop early if the device begins shutting down.
-			LowLevel.AddressSpace.Read(0x60000000u, Hardware.Display.Buffer, 0, Hardware.Display.Buffer.Length);
+			GHI.OSHW.Hardware.LowLevel.AddressSpace.Read(0x60000000u, Hardware.Display.Buffer, 0, Hardware.Display.Buffer.Length);
 			if (Environment.ShutingDown) return;
 
             // Filled black boxes sit behind the button prefixes drawn at y 108 and y 153.
-            DrawingUtils.DrawRectangle(25,100, 45,75, true, DrawingUtils.PixelColor.BLACK);
-            DrawingUtils.DrawRectangle(105,100, 210,75, true, DrawingUtils.PixelColor.BLACK);
+            DrawingUtils.DrawRectangle(25,100, 45,75, true, DrawingUtils.PixelColor.Black);
+            DrawingUtils.DrawRectangle(105,100, 210,75, true, DrawingUtils.PixelColor.Black);
 
-            FontUtils.MeasureString(FontUtils.FontSize.TINY, Core.Text.Phrases.Common.SPLASH_BUTTON_1_PREFIX);
+            FontUtils.MeasureString(FontUtils.FontSize.Tiny, Core.Text.Phrases.Common.SPLASH_BUTTON_1_PREFIX);
 
             SmallFont.DrawString(ref Hardware.Display.Buffer, Core.Text.Phrases.Common.SPLASH_BUTTON_1_PREFIX, 10,  108, false);
             SmallFont.DrawString(ref Hardware.Display.Buffer, Core.Text.Phrases.Common.SPLASH_BUTTON_1_SUFFIX, 108, 108, false);

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.SPOT;
 using Microsoft.SPOT.Hardware;
+using UI.Menus;
 using Core.Hardware;
 using Core.Utils;
 
@@ -60,10 +61,9 @@ namespace UI.Input
         }
 
         /// <summary>
-        /// Hides the base method with new, so the base class's own calls still reach
-        /// GenericDataInput.OnComplete, not this one.
+        /// Overrides the base method, so the keypad path in GenericDataInput completes here.
         /// </summary>
-        public new bool OnComplete()
+        public override bool OnComplete()
         {
             Core.Screens.GenericMessage.DrawCentered("Processing...");
             bool success = false;
@@ -146,7 +146,7 @@ namespace UI.Input
             return success;
         }
 
-        public new bool OnCancel()
+        public override bool OnCancel()
         {
             // Without a cancel menu the handler receives null to signal the abort, so handlers
             // must accept a null value.

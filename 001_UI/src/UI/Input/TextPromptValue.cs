@@ -20,9 +20,9 @@ namespace UI.Input
 
         public bool Update(object value)
         {
-            // The handler is invoked by reflection with the delegate itself as target, and its
-            // return value is cast to bool, so it must return a bool.
-            return (bool)HandleValueChange.Method.Invoke(HandleValueChange,new object[] { value });
+            // The handler is invoked with its own target, and its return value is cast to bool, so
+            // it must return a bool.
+            return (bool)HandleValueChange.DynamicInvoke(new object[] { value });
         }
     }
 }

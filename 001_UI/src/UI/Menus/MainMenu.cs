@@ -1,7 +1,7 @@
 using Core.Hardware;
 using Core.Screens;
 using Core.Text.Menus;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Utils;
 using UI.Menus.Setup;
 using UI.Menus.Apps;
@@ -32,10 +32,10 @@ namespace UI.Menus
         {
             // Item texts come from this instance, and OnKeyDown dispatches by comparing against
             // the same strings.
-            if (Core.Utils.OldSettings.Language == Language.EN) this.language = (AbstractBaseClass)new English();
-            else if (Core.Utils.OldSettings.Language == Language.PT) this.language = (AbstractBaseClass)new Portuguese();
-            else if (Core.Utils.OldSettings.Language == Language.ZH) this.language = (AbstractBaseClass)new Chinese();
-            else if (Core.Utils.OldSettings.Language == Language.ES) this.language = (AbstractBaseClass)new Spanish();
+            if (Core.Utils.OldSettings.Language == Language.ENGLISH) this.language = (AbstractBaseClass)new English();
+            else if (Core.Utils.OldSettings.Language == Language.PORTUGUESE) this.language = (AbstractBaseClass)new Portuguese();
+            else if (Core.Utils.OldSettings.Language == Language.CHINESE) this.language = (AbstractBaseClass)new Chinese();
+            else if (Core.Utils.OldSettings.Language == Language.SPANISH) this.language = (AbstractBaseClass)new Spanish();
 
             // With no app loaded, only Load app (if any apps exist) and Setup are offered.
             if (Core.Environment.CurrentApp == null)

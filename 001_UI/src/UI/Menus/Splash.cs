@@ -1,5 +1,5 @@
 using System;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using KeyCode = Core.Hardware.KeyPad.KeyCode;
 using Core.Screens;
 

@@ -1,5 +1,5 @@
 using System;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Screens;
 
 using Microsoft.SPOT;

@@ -104,16 +104,16 @@ namespace UI.Menus.Lots
 
             for (int i = 0; i < folders.Length; i++)
             {
-                items[i] = folders[i].ToUpper();
+                items[i] = folders[i];
             }
             for (int i = folders.Length; i < (folders.Length + files.Length); i++)
             {
-                items[i] = files[i - folders.Length].ToUpper();
+                items[i] = files[i - folders.Length];
             }
 
 
-            // Items are upper-cased so this lookup ignores case.
-            int index = Array.IndexOf(items, Core.Environment.CurrentFile.ToUpper());
+            // Items keep the card's case (the host's file system tells case apart); the lookup ignores it.
+            int index = Array.FindIndex(items, x => string.Equals(x, Core.Environment.CurrentFile, StringComparison.OrdinalIgnoreCase));
 
             if (index > -1)
             {

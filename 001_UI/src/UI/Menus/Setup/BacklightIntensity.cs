@@ -1,7 +1,7 @@
 using System;
 using Core.Hardware;
 using Core.Screens;
-using Core.Text;
+using Phrases = Core.Text.Phrases;
 using Core.Text.Menus.Setup.BacklightIntensity;
 using Core.Utils;
 using Microsoft.SPOT;
@@ -24,7 +24,7 @@ namespace UI.Menus.Setup
         {
             // The stored level is clamped to OFF..HIGH, so the item number below stays within the
             // four entries.
-            this.oldIntensity = (byte)Settings.Read("Device.Backlight.Intensity", (float)Backlight.IntensityLevel.OFF, (float)Backlight.IntensityLevel.OFF, (float)Backlight.IntensityLevel.HIGH);
+            this.oldIntensity = (byte)Settings.Read("Device.Backlight.Intensity", (float)Backlight.IntensityLevel.Off, (float)Backlight.IntensityLevel.Off, (float)Backlight.IntensityLevel.High);
             // Menu items are 1-based, level 0 is item 1: a stored level 2 highlights item 3.
             CurrentSelectedItem = this.oldIntensity + 1;
             AbstractBaseClass oNI = null;

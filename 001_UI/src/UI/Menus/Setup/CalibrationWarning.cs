@@ -1,7 +1,4 @@
 using Core.Hardware;
-using Core.UI;
-using Language;
-using UI.Output;
 
 namespace UI.Menus.Setup
 {

@@ -1,7 +1,7 @@
 using System.Threading;
 using Core.Hardware;
 using Core.Screens;
-using Core.Text;
+using Phrases = Core.Text.Phrases;
 using Core.Utils;
 
 using UI.Menus.Setup.Advanced;

@@ -34,10 +34,10 @@ namespace UI.Menus.Setup
 
             // Only EN, PT, CN and SP are handled; any other language leaves this null and the item
             // list below would throw.
-            if (OldSettings.Language == Core.Text.Phrases.Language.EN) language = new Core.Text.Menus.Setup.English();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.PT) language = new Core.Text.Menus.Setup.Portuguese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.CN) language = new Core.Text.Menus.Setup.Chinese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.SP) language = new Core.Text.Menus.Setup.Spanish();
+            if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language = new Core.Text.Menus.Setup.English();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language = new Core.Text.Menus.Setup.Portuguese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language = new Core.Text.Menus.Setup.Chinese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language = new Core.Text.Menus.Setup.Spanish();
 
             // The wireless entry is shown on boards of version 5 or later, or on devices that are
             // not F750; otherwise the list has seven items.
@@ -168,10 +168,10 @@ namespace UI.Menus.Setup
                 Core.Utils.DrawingUtils.ClearScreenBuffer(false);
 
                 Core.Text.Menus.Setup.SetDateTime.AbstractBaseClass dateTimeLanguage = null;
-                if (OldSettings.Language == Core.Text.Phrases.Language.EN) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.English();
-                else if (OldSettings.Language == Core.Text.Phrases.Language.PT) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
-                else if (OldSettings.Language == Core.Text.Phrases.Language.CN) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.Chinese();
-                else if (OldSettings.Language == Core.Text.Phrases.Language.SP) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.Spanish();
+                if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.English();
+                else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
+                else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.Chinese();
+                else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) dateTimeLanguage = new Core.Text.Menus.Setup.SetDateTime.Spanish();
 
                 Core.Screens.DatePrompt p = new Core.Screens.DatePrompt();
                 p.DrawText(dateTimeLanguage.SET_DATE_TIME_PROMPT);
@@ -184,7 +184,7 @@ namespace UI.Menus.Setup
             {
                 // USBMODE is not in either item list shown here, so this branch is reached only if
                 // some item text matches it.
-                Core.Screens.GenericMessage.DrawMultiline("USB Mode", "Connecting...", ".", ".", ".");
+                Core.Screens.GenericMessage.DrawMultiline("USB Mode", "Connecting...", new string[] { ".", ".", "." });
                 Core.Environment.USBMode = true;
             }
         }
@@ -202,7 +202,7 @@ namespace UI.Menus.Setup
                 if (((string)value).Trim().Equals("1111"))
                 {
                     enteredPasscode = true;
-                    CurrentSelectedVisibleItem = 1;
+                    CurrentSelectedVisibleItem = CurrentSelectedItem = 1;
                     result = true;
                 }
             }

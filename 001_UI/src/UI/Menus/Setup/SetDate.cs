@@ -1,6 +1,6 @@
 using System;
 using Core.Utils;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Screens;
 using KeyPad = Core.Hardware.KeyPad;
 using KeyCode = Core.Hardware.KeyPad.KeyCode;
@@ -42,15 +42,15 @@ namespace UI.Menus.Setup
 
         public SetDate()
         {
-            if (OldSettings.Language == Core.Text.Phrases.Language.EN) language = new Core.Text.Menus.Setup.SetDateTime.English();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.PT) language = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.CN) language = new Core.Text.Menus.Setup.SetDateTime.Chinese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.SP) language = new Core.Text.Menus.Setup.SetDateTime.Spanish();
+            if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language = new Core.Text.Menus.Setup.SetDateTime.English();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language = new Core.Text.Menus.Setup.SetDateTime.Chinese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language = new Core.Text.Menus.Setup.SetDateTime.Spanish();
 
-            if (OldSettings.Language == Core.Text.Phrases.Language.EN) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.English();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.PT) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Portuguese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.CN) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Chinese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.SP) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Spanish();
+            if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.English();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Portuguese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Chinese();
+            else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Spanish();
         }
 
         private string[] mMenuItems = new string[] { " " };

@@ -1,9 +1,8 @@
 using System;
 using Core.Hardware;
-using Core.Net;
 using Core.Screens;
 using Core.Text;
-using Core.Text.Menus.Setup.TemperatureAdjustment;
+using Core.Text.Menus.Setup.Advanced.TemperatureSensors;
 using Core.Utils;
 using Microsoft.SPOT.Hardware;
 using UI.Menus.Setup.Advanced;

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using Core.Hardware;
 using Core.Screens;
-using Core.Text;
+using Phrases = Core.Text.Phrases;
 using Core.Text.Menus.Setup.GPSReceiver;
 using Core.Utils;
 using UI.Menus.Setup.GPSReceiver.ViewStatus;

@@ -1,5 +1,4 @@
 using Core.Hardware;
-using Core.Net;
 using Core.Text;
 using Core.Utils;
 

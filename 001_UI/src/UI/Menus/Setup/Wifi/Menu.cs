@@ -1,7 +1,7 @@
 using Core.Hardware;
 using Core.Screens;
 using Core.Text.Menus.Setup.Wifi;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Utils;
 using System;
 using System.Threading;
@@ -32,10 +32,10 @@ namespace UI.Menus.Setup.Wifi
         /// </summary>
         public Menu()
         {
-            if (Core.Utils.OldSettings.Language == Language.EN) this.language = (AbstractBaseClass)new English();
-            else if (Core.Utils.OldSettings.Language == Language.PT) this.language = (AbstractBaseClass)new Portuguese();
-            else if (Core.Utils.OldSettings.Language == Language.ZH) this.language = (AbstractBaseClass)new Chinese();
-            else if (Core.Utils.OldSettings.Language == Language.ES) this.language = (AbstractBaseClass)new Spanish();
+            if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) this.language = (AbstractBaseClass)new English();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) this.language = (AbstractBaseClass)new Portuguese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.CHINESE) this.language = (AbstractBaseClass)new Chinese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.SPANISH) this.language = (AbstractBaseClass)new Spanish();
         }
 
         #endregion

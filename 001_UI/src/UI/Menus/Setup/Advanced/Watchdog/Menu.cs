@@ -1,7 +1,6 @@
 using Core.Hardware;
-using Core.Net;
 using Core.Screens;
-using Core.Text;
+using Phrases = Core.Text.Phrases;
 using Core.Text.Menus.Setup.Advanced.Watchdog;
 using Core.Utils;
 using Microsoft.SPOT.Hardware;

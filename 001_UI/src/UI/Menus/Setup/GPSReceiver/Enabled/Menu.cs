@@ -1,7 +1,7 @@
 using System;
 using Core.Hardware;
 using Core.Screens;
-using Core.Text;
+using Phrases = Core.Text.Phrases;
 using Core.Text.Menus.Setup.GPSReceiver;
 using Core.Utils;
 using Microsoft.SPOT.Hardware;

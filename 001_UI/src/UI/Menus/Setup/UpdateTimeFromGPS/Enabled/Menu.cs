@@ -1,7 +1,7 @@
 using Core.Hardware;
 using Core.Screens;
 using Core.Text.Menus.Setup.GPSReceiver;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Utils;
 using System;
 using UI.Input;
@@ -25,10 +25,10 @@ namespace UI.Menus.Setup.UpdateTimeFromGPS.Enabled
 
         public Menu()
         {
-            if (Core.Utils.OldSettings.Language == Language.EN) this.language = (AbstractBaseClass)new English();
-            else if (Core.Utils.OldSettings.Language == Language.PT) this.language = (AbstractBaseClass)new Portuguese();
-            else if (Core.Utils.OldSettings.Language == Language.ZH) this.language = (AbstractBaseClass)new Chinese();
-            else if (Core.Utils.OldSettings.Language == Language.ES) this.language = (AbstractBaseClass)new Spanish();
+            if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) this.language = (AbstractBaseClass)new English();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) this.language = (AbstractBaseClass)new Portuguese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.CHINESE) this.language = (AbstractBaseClass)new Chinese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.SPANISH) this.language = (AbstractBaseClass)new Spanish();
             this.mMenuItems = new string[2];
             this.mMenuItems[0] = language.ENABLED;
             this.mMenuItems[1] = language.DISABLED;
@@ -63,7 +63,7 @@ namespace UI.Menus.Setup.UpdateTimeFromGPS.Enabled
             {
                 if (val >= -12 && val <= 14)
                 {
-                    GenericMessage.DrawCentered(Common.SAVING);
+                    GenericMessage.DrawCentered(Core.Text.Phrases.Common.SAVING);
 
                     GPS.TimeZoneOffset = (float)val;
                     Settings.Write("Device.GPS.TimeZoneOffset", GPS.TimeZoneOffset);
@@ -134,7 +134,7 @@ namespace UI.Menus.Setup.UpdateTimeFromGPS.Enabled
                     }
                     else
                     {
-                        GenericMessage.DrawCentered(Common.SAVING);
+                        GenericMessage.DrawCentered(Core.Text.Phrases.Common.SAVING);
                         MenuController.Setup(new UI.Menus.Setup.GPSReceiver.Menu());
                         MenuController.Draw();
                     }

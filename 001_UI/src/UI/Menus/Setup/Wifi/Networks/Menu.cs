@@ -1,7 +1,7 @@
 using Core.Hardware;
 using Core.Screens;
 using Core.Text.Menus.Setup.Wifi;
-using Core.Text.Phrases;
+using static Core.Text.Phrases;
 using Core.Utils;
 using System;
 using UI.Input;
@@ -35,10 +35,10 @@ namespace UI.Menus.Setup.Wifi.Networks
             CurrentPage = DefaultPage;
             CurrentSelectedItem = -1;
 
-            if (Core.Utils.OldSettings.Language == Language.EN) this.language = (AbstractBaseClass)new English();
-            else if (Core.Utils.OldSettings.Language == Language.PT) this.language = (AbstractBaseClass)new Portuguese();
-            else if (Core.Utils.OldSettings.Language == Language.ZH) this.language = (AbstractBaseClass)new Chinese();
-            else if (Core.Utils.OldSettings.Language == Language.ES) this.language = (AbstractBaseClass)new Spanish();
+            if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) this.language = (AbstractBaseClass)new English();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) this.language = (AbstractBaseClass)new Portuguese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.CHINESE) this.language = (AbstractBaseClass)new Chinese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.SPANISH) this.language = (AbstractBaseClass)new Spanish();
 
             
             allItems = Networks;
@@ -60,10 +60,10 @@ namespace UI.Menus.Setup.Wifi.Networks
             try
             {
                 AbstractBaseClass language = null;
-                if (Core.Utils.OldSettings.Language == Language.EN) language = new English();
-                else if (Core.Utils.OldSettings.Language == Language.PT) language = new Portuguese();
-                else if (Core.Utils.OldSettings.Language == Language.ZH) language = new Chinese();
-                else if (Core.Utils.OldSettings.Language == Language.ES) language = new Spanish();
+                if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language = new English();
+                else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language = new Portuguese();
+                else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language = new Chinese();
+                else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language = new Spanish();
 
                 Beeper.On(50);
                 GenericMessage.DrawCentered(language.INITIALIZING_WIFI);
