@@ -1,5 +1,5 @@
-using F75XDeviceApp.Core.MathUtils;
-using F75XDeviceApp.Core.Utils;
+using Core.Utils;
+using Core.Utils;
 using Microsoft.SPOT;
 using System;
 

@@ -1,8 +1,8 @@
 using F75XDeviceApp;
-using F75XDeviceApp.Core;
-using F75XDeviceApp.Core.Logging;
-using F75XDeviceApp.Core.MathUtils;
-using F75XDeviceApp.Core.Utils;
+using Core;
+using Core.Logging;
+using Core.Utils;
+using Core.Utils;
 using Microsoft.SPOT;
 using System;
 using System.IO;

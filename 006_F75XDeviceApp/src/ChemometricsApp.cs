@@ -45,7 +45,7 @@ namespace F75XDeviceApp
 
             // The screen is cleared to the opposite of the drawing color, so text drawn with isRed
             // stands out against it.
-            Core.Utils.Drawing.ClearScreenBuffer(!isRed);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(!isRed);
 
             // The top row shows the parent lot, and the large title shows the lot's own folder
             // name. For the root lot, the parent is empty and is shown as "\".
@@ -162,7 +162,7 @@ namespace F75XDeviceApp
                 int chrWidth = FontUtils.MeasureString(FontUtils.FontSize.Tiny, TotalText);
                 TinyFont.DrawString(TotalText, (int)(width - (chrWidth + 5)), 5, isRed);
             }
-            Drawing.DrawVerticalScrollbar(aTotalLotCount, aCurrentLotNo, false);
+            DrawingUtils.DrawVerticalScrollbar(aTotalLotCount, aCurrentLotNo, false);
 
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
         }
@@ -178,7 +178,7 @@ namespace F75XDeviceApp
         {
             bool isRed = true;
 
-            Core.Utils.Drawing.ClearScreenBuffer(!isRed);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(!isRed);
 
             // The lot row is drawn in the red color (true) regardless of isRed.
             SmallFont.DrawString(ref Core.Hardware.Display.Buffer, LotUtils.GetRelativeLotPath(aRelativeLot), 7, 5, true); // lot row
@@ -250,7 +250,7 @@ namespace F75XDeviceApp
             // With a single record there is nothing to scroll, so the scrollbar is skipped.
             if (aRecordCount > 1)
             {
-                Drawing.DrawVerticalScrollbar(aRecordCount, aRecordNumber, false);
+                DrawingUtils.DrawVerticalScrollbar(aRecordCount, aRecordNumber, false);
             }
 
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);

@@ -41,7 +41,7 @@ namespace F75XDeviceApp
 
 		public override void ShowNotes()
 		{
-			Core.Utils.Drawing.ClearScreenBuffer(true);
+			Core.Utils.DrawingUtils.ClearScreenBuffer(true);
 			
 			Core.Utils.SmallFont.DrawString(@"Synolin Kiwi App", 5, 10, false);
             Core.Utils.SmallFont.DrawString(@"Version 5 (6/24/2021)", 5, 40, false);
@@ -234,7 +234,7 @@ namespace F75XDeviceApp
 			string[] dirs = System.IO.Directory.GetDirectories(LotUtils.Root);
 			foreach (string dir in dirs)
 			{
-				records.Add(dir.Substring(dir.LastIndexOf(@"\") + 1));
+				records.Add(Path.GetFileName(dir));
 			}
 
 			ExistingBins = new string[records.Count];
@@ -341,8 +341,8 @@ namespace F75XDeviceApp
 		/// </summary>
 		public override void UpdateStatus(string aDescription, float aProgress)
 		{
-			Utils.DrawingUtils.DrawProgressRect(150, 115, 175, 5, aProgress, Core.Utils.Drawing.PixelColor.White);
-			Core.Utils.Drawing.DrawRectangle(150, 120, 240, 30, true, Core.Utils.Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(150, 115, 175, 5, aProgress, Core.Utils.DrawingUtils.PixelColor.White);
+			Core.Utils.DrawingUtils.DrawRectangle(150, 120, 240, 30, true, Core.Utils.DrawingUtils.PixelColor.Black);
 			Core.Utils.TinyFont.DrawString(aDescription, 150, 125, false);
 			Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
 		}

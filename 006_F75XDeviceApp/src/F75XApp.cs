@@ -127,12 +127,12 @@ namespace F75XDeviceApp
         public bool DisplayMeasurementWhileCollecting = false;
         public bool DisplayMiniProgressBarWhileCollecting = false;
 
-        public Core.Utils.Drawing.PixelColor pbColor = (Core.Utils.Drawing.PixelColor)2;
+        public Core.Utils.DrawingUtils.PixelColor pbColor = (Core.Utils.DrawingUtils.PixelColor)2;
         public void DrawProgressRect(int aX, int aY, int aWidth, int aHeight, float aProgress)
         {
             // The bar width is clamped to between 1 and aWidth. For example, 0.35 of 184 gives 64
             // pixels, and a progress value above 1 still draws only 184.
-            Core.Utils.Drawing.DrawRectangle(aX, aY, System.Math.Max(1, (int)System.Math.Min(aWidth, aWidth * aProgress)), aHeight, true, pbColor);
+            Core.Utils.DrawingUtils.DrawRectangle(aX, aY, System.Math.Max(1, (int)System.Math.Min(aWidth, aWidth * aProgress)), aHeight, true, pbColor);
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
             
         }
@@ -329,7 +329,7 @@ namespace F75XDeviceApp
                     Core.Environment.KeyPad.keyCode = 0;
 
                     ErrorMessage nemsg = new ErrorMessage();
-                    nemsg.Draw(true, "GPS Error", ErrorMessage.MessageType.Error);
+                    nemsg.Draw(true, "GPS Error", ErrorMessage.MessageType.ContinueRetry);
                     nemsg = null;
 
                     while (Core.Environment.KeyPad.keyCode == 0)

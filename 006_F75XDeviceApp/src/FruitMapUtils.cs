@@ -23,10 +23,9 @@ namespace F75XDeviceApp
 
         public bool UploadData(F75XApp aApp)
         {
-            bool ret = false;
+            bool ret = true;
             UI.Utils.DrawProgressBar("Processing", "Connecting to FruitMaps.com...", "", 0.07f);
-            // Shows the error screen on failure; ret is never set to true, so this method returns
-            // false even when the upload succeeds.
+            // Shows the error screen on failure.
             if (!Upload())
             {
                 GenericMessage.DrawMultiline(Phrases.Common.FRUITMAPS_ERROR_UPLOADING, Phrases.Common.FRUITMAPS_ERROR_UPLOADING_DEVICE_UNKNOWN, new string[] { Phrases.Common.FRUITMAPS_ERROR_UPLOADING_LINE_1, Phrases.Common.FRUITMAPS_ERROR_UPLOADING_LINE_2, Phrases.Common.FRUITMAPS_ERROR_UPLOADING_LINE_3 }, true);
@@ -40,7 +39,7 @@ namespace F75XDeviceApp
             Uploading = true;
             // The TLS connection is opened only when asked for, i.e. for the first file or after a
             // failure.
-            if (aSSLInit) { WifiUtils.ESP32.ConnectServer("fruitmaps.com", 443, true, 5000); }
+            if (aSSLInit) { WifiUtils.ESP32.ConnectServer("fruitmaps.com", "443", true, 5000); }
             AppMeasurement lMeasurement = new AppMeasurement();
             lMeasurement.FromBytes(File.ReadAllBytes(aFile));
             // Only the in-memory copy is renamed; the file on disk is unchanged.
@@ -60,7 +59,7 @@ namespace F75XDeviceApp
                 + ","
                 + lMeasurement.Latitude.ToString()
                 + "%22,%20%22Key%22:%22%7BYOUR-FRUITMAPS-API-KEY%7D%22,%20%22Lot%22:%22"
-                + StringUtils.Replace(StringUtils.Replace(StringUtils.Replace(Path.GetDirectoryName(aFile), LotUtils.Root, ""), @"\", @"%5C%5C"), " ", "%20")
+                + StringUtils.Replace(StringUtils.Replace(StringUtils.Replace(Path.GetDirectoryName(aFile).Replace('/', '\\'), LotUtils.Root, ""), @"\", @"%5C%5C"), " ", "%20")
                 + "%22,%20%22Data%22:%7B";
             for (int ii = 0; ii < lMeasurement.PredictionNames.Length; ii++)
             {
@@ -79,7 +78,7 @@ namespace F75XDeviceApp
             bool success = false;
 
             // Retries while the reply is empty, up to five attempts.
-            for (parameters_processed = 0; WifiUtils.ESP32.SendServerData("fruitmaps.com", 443, "GET " + lMeasure + " HTTP/1.1\r\nAccept: */*\r\nHost: fruitmaps.com\r\nUser-Agent: ESP8266\r\nConnection: keep-alive\r\n\r\n\n").Length == 0 && parameters_processed <= 3; parameters_processed++) { }
+            for (parameters_processed = 0; WifiUtils.ESP32.SendServerData("fruitmaps.com", "443", "GET " + lMeasure + " HTTP/1.1\r\nAccept: */*\r\nHost: fruitmaps.com\r\nUser-Agent: ESP8266\r\nConnection: keep-alive\r\n\r\n\n").Length == 0 && parameters_processed <= 3; parameters_processed++) { }
             // Counts as success only if a reply arrived within the first three attempts.
             if (parameters_processed < 3) { success = true; }
             if (success)
@@ -137,12 +136,11 @@ namespace F75XDeviceApp
                 processedCount = 0;
                 failedCount = 0;
                 UploadFiles(LotUtils.Root, true);
-                ret = true;
+                ret = failedCount == 0;
             }
             catch
             {
-                // Any exception during the walk fails the whole upload, but per-file failures only
-                // increase failedCount.
+                // Any exception during the walk fails the whole upload, as does any file that failed.
                 ret = false;
             }
             return ret;

@@ -15,8 +15,8 @@ namespace F75XDeviceApp
         /// </summary>
         public static bool UserPrompt(string aHeading, string aLine1, string aLine2, string aLine3, string aConfirmText, string aAbortText)
         {
-            Drawing.ClearScreenBuffer();
-            Drawing.DrawRectangle(0, 0, 399, 50, true, Drawing.PixelColor.White);
+            DrawingUtils.ClearScreenBuffer();
+            DrawingUtils.DrawRectangle(0, 0, 399, 50, true, DrawingUtils.PixelColor.White);
 
             SmallFont.DrawString(ref Display.Buffer, aHeading, 10, 14, false);
             SmallFont.DrawString(ref Display.Buffer, aLine1, 10, 75, true);

@@ -10,6 +10,7 @@ namespace F75XDeviceApp
     public class ModelBuildingApp : Common.App
     {
         private const uint DisplayBufferAddress = 0x6000D0F2;
+        private Core.Hardware.Esp32 Esp32 = new Core.Hardware.Esp32();
 
         public int MeasurementsToUpload = 0;
         public int MeasurementsUploaded = 0;
@@ -135,7 +136,7 @@ namespace F75XDeviceApp
 
         public virtual void ShowNotes()
         {
-            Core.Utils.Drawing.ClearScreenBuffer(true);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(true);
             Core.Utils.SmallFont.DrawString(Name, 5, 10, false);
             Core.Utils.TinyFont.DrawString("ID:" + ID, 10, 40, false);
             Core.Utils.TinyFont.DrawString("Modified:" + BuildDate.ToString("MM/dd/yyyy HH:mm:ss"), 10, 60, false);
@@ -148,7 +149,7 @@ namespace F75XDeviceApp
 
         public override void DisplayMeasurement(Common.Measurement aMeasurement)
         {
-            Core.Utils.Drawing.ClearScreenBuffer(true);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(true);
             AppMeasurement measurement = (AppMeasurement)aMeasurement;
             Core.Utils.TinyFont.DrawString("Saving...", 350, 5, false);
             Core.Utils.TinyFont.DrawString("Created: " + measurement.Timestamp.ToString("MM/dd/yyyy HH:mm:ss"), 5, 205, false);
@@ -157,19 +158,19 @@ namespace F75XDeviceApp
 
         public override void DisplayMeasurement(string aMeasurementFile, int aRecordNumber, int aRecordCount)
         {
-            Core.Utils.Drawing.ClearScreenBuffer(true);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(true);
             AppMeasurement measurement = new AppMeasurement();
             measurement.FromStream(new MemoryStream(File.ReadAllBytes(aMeasurementFile)));
             Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer, Core.Utils.LotUtils.GetRelativeLotPath(Path.GetDirectoryName(aMeasurementFile)), 7, 10, false);
             Core.Utils.TinyFont.DrawString((aRecordNumber + " of " + aRecordCount), 350, 5, false);
             Core.Utils.TinyFont.DrawString("Created: " + measurement.Timestamp.ToString("MM/dd/yyyy HH:mm:ss"), 5, 205, false);
-            if (aRecordCount != 1) { Core.Utils.Drawing.DrawVerticalScrollbar(aRecordCount, aRecordNumber); }
+            if (aRecordCount != 1) { Core.Utils.DrawingUtils.DrawVerticalScrollbar(aRecordCount, aRecordNumber); }
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
         }
 
         public override void DisplayLot(string aFullLotPath, int aCurrentLotNo, int aTotalLotCount)
         {
-            Core.Utils.Drawing.ClearScreenBuffer(true);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(true);
             // Stats index 0 holds the record count; prediction stats use index i+1 (see
             // SaveMeasurement).
             Core.Utils.LotUtils.LotStats stats = Core.Utils.LotUtils.GetStats(aFullLotPath, 0);
@@ -197,7 +198,7 @@ namespace F75XDeviceApp
             Core.Utils.SmallFont.DrawString(Core.Text.Phrases.Common.AVG_DM_PERC, 136, 213, false);
             Core.Utils.SmallFont.DrawString(Core.Text.Phrases.Common.STDEV, 292, 213, false);
 
-            Core.Utils.Drawing.DrawVerticalScrollbar(aTotalLotCount, aCurrentLotNo);
+            Core.Utils.DrawingUtils.DrawVerticalScrollbar(aTotalLotCount, aCurrentLotNo);
             Core.Utils.TinyFont.DrawString((aCurrentLotNo + " of " + aTotalLotCount), 350, 5, false);
             Core.Hardware.Display.Update(Core.Hardware.Display.Buffer);
         }
@@ -338,7 +339,7 @@ namespace F75XDeviceApp
                 while (Core.Hardware.GPS.Fix == false && ignoreGpsFailure == false)
                 {
                     Core.Environment.KeyPad.keyCode = 0;
-                    Core.Screens.ErrorMessage.Draw(true, "GPS Error", Core.Screens.ErrorMessage.MessageType.Retry);
+                    new Core.Screens.ErrorMessage().Draw(true, "GPS Error", Core.Screens.ErrorMessage.MessageType.ContinueRetry);
                     // Busy-waits for a key while resetting the watchdog so the wait does not
                     // trigger a reset.
                     while (Core.Environment.KeyPad.keyCode == 0) { Core.Environment.KeyPad.SetKeyCode(); Core.Hardware.Watchdog.Reset(); Thread.Sleep(100); }
@@ -383,12 +384,12 @@ namespace F75XDeviceApp
             }
 
             //record the wavelength interpolation values
-            measurement.WavelengthInterpolationC0 = Core.Utils.SpectraUtils.C0;
-            measurement.WavelengthInterpolationC1 = Core.Utils.SpectraUtils.C1;
-            measurement.WavelengthInterpolationC2 = Core.Utils.SpectraUtils.C2;
-            measurement.WavelengthInterpolationC3 = Core.Utils.SpectraUtils.C3;
-            measurement.WavelengthInterpolationC4 = Core.Utils.SpectraUtils.C4;
-            measurement.WavelengthInterpolationC5 = Core.Utils.SpectraUtils.C5;
+            measurement.WavelengthInterpolationC0 = SpectraUtils.C0;
+            measurement.WavelengthInterpolationC1 = SpectraUtils.C1;
+            measurement.WavelengthInterpolationC2 = SpectraUtils.C2;
+            measurement.WavelengthInterpolationC3 = SpectraUtils.C3;
+            measurement.WavelengthInterpolationC4 = SpectraUtils.C4;
+            measurement.WavelengthInterpolationC5 = SpectraUtils.C5;
 
             //build the spectra arrays
             //take note now of the model used, so if the model changes while the user is reviewingr esults the saved data isn't impacted
@@ -604,13 +605,13 @@ namespace F75XDeviceApp
             try
             {
                 UI.Utils.DrawProgressBar("Processing", "Connecting to network...", "SSID: " + ssid, 0.07f);
-                Core.Hardware.Esp32.Init();
+                Esp32.Init();
                 UI.Utils.DrawProgressBar("Processing", "Connecting to network...", "SSID: " + ssid, 0.10f);
-                Core.Hardware.Esp32.Connect(ssid, key);
+                Esp32.Connect(ssid, key);
                 ct = 0;
                 // Polls IsConnected up to 50 times with no delay, so the wait length depends only
                 // on how long each poll takes.
-                while (Core.Hardware.Esp32.IsConnected(ssid) == false & ct < 50) { ct++; }
+                while (Esp32.IsConnected(ssid) == false & ct < 50) { ct++; }
                 if (ct >= 50)
                 {
                     return false;
@@ -630,7 +631,7 @@ namespace F75XDeviceApp
                 ct = 0;
                 // Up to three connect attempts; any exception is reported as failure rather than
                 // raised.
-                while (Core.Hardware.Esp32.ConnectServer(Options.DataServer, Options.DataServerPort, false, 7200) == false & ct < 3) { ct++; }
+                while (Esp32.ConnectServer(Options.DataServer, Options.DataServerPort, false, 7200) == false & ct < 3) { ct++; }
                 if (ct >= 3)
                 {
                     return false;
@@ -643,7 +644,7 @@ namespace F75XDeviceApp
         public void DeinitUploadProcess()
         {
             UI.Utils.DrawProgressBar("Processing", "Turning Wifi off", "", 1.0f);
-            Core.Hardware.Esp32.Deinit();
+            Esp32.Deinit();
         }
 
         public bool UploadMeasurements(string aPath)
@@ -697,7 +698,7 @@ namespace F75XDeviceApp
             {
                 ct = 0;
                 // An empty reply counts as failure; each request is retried up to three times.
-                while (Core.Hardware.Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/ HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
+                while (Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/ HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
                 if (ct >= 3) { Core.Screens.GenericMessage.DrawCentered("Data server error.", true); return false; }
 
                 byte[] ba = new byte[0];
@@ -714,7 +715,7 @@ namespace F75XDeviceApp
                     fs.Read(ba, 0, ba.Length);
                     hex = Core.Utils.StringUtils.ByteArrayToHexViaLookup(ba);
                     ct = 0;
-                    while (Core.Hardware.Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/?device=" + Core.Utils.StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") + "&log=" + measurementID + "&len=" + fs.Length + "&size=" + hex.Length + "&bin=" + hex + " HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
+                    while (Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/?device=" + Core.Utils.StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") + "&log=" + measurementID + "&len=" + fs.Length + "&size=" + hex.Length + "&bin=" + hex + " HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
                     // A chunk failing three times stops the loop; ct stays at 3 so the method
                     // returns false.
                     if (ct >= 3) { break; }
@@ -742,7 +743,7 @@ namespace F75XDeviceApp
             string measurementID = Core.Utils.StringUtils.ByteArrayToHexViaLookup(measurement.MeasurementID.ToByteArray());
             fs.Position = 0;
             ct = 0;
-            while (Core.Hardware.Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/ HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
+            while (Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/ HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
             if (ct >= 3)
             {
                 fs.Close();
@@ -763,7 +764,7 @@ namespace F75XDeviceApp
                 }
                 fs.Read(ba, 0, ba.Length);
                 hex = Core.Utils.StringUtils.ByteArrayToHexViaLookup(ba);
-                r = Core.Hardware.Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/?device=" + Core.Utils.StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") + "&dat=" + measurementID + "&len=" + fs.Length + "&index=" + i + "&size=" + hex.Length + "&bin=" + hex + " HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n");
+                r = Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/?device=" + Core.Utils.StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") + "&dat=" + measurementID + "&len=" + fs.Length + "&index=" + i + "&size=" + hex.Length + "&bin=" + hex + " HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n");
                 // A reply ending in "0" ends the upload early and counts the file as uploaded.
                 // Chunk replies are not retried, and the file also counts as uploaded when all
                 // chunks are sent regardless of replies.

@@ -26,24 +26,25 @@ namespace F75XDeviceApp
 		/// </summary>
 		public static float MaturityCriteria = 21.0f;					// Each model's threshold may not be appropriate for continued use in this year's harvest, so instead we'll pick a threshold that seems more appropriate
 		public static string DefaultBinPrefix = "BIN";					// Prefix for default bin folder names, followed by the zero-padded bin number
-		public static string[] ExistingBins = new string[0];			// Names of the folders found in the measurement root, in reverse order
+		// The bin the menus show (Bin ... Measuring) is kept in CustomAppCode's fields: the bin menus (SelectBin, BrowseBin, BrowseFruit) read them there.
+		public static string[] ExistingBins { get { return CustomAppCode.ExistingBins; } set { CustomAppCode.ExistingBins = value; } }			// Names of the folders found in the measurement root, in reverse order
 		public static string[] SideNames = new string[0];				// Names of the sides, presumably in some logical order, although not required.  These are used to name folders sort of like this: SIDE + fruit-number + SIDE + side-name
 		public static int BinWarningModelOrdinal = 0;					// For future expansion.  Currently 0 is the only working value.  Determines which column of data to base warning off of.  Currently supports any one model only!
 		public static bool PromptForNumberOfFruitInBin = false;			// If we want to just use the default number of fruit per bin rather than prompting, this could be set to false
 		public static int SideNumber = 0;								// Works in conjunction with Bin and FruitNumber to complete the measurement lot folder
-		public static int FruitNumber = 0;								// The fruit number corresponding to the current state of the Bin folder
+		public static int FruitNumber { get { return CustomAppCode.FruitNumber; } set { CustomAppCode.FruitNumber = value; } }								// The fruit number corresponding to the current state of the Bin folder
 		public static int SidesPerFruit = 2;							// How many sides should be scanned before the fruit is complete
 		public static int ScanNumber = 0;								// The number of scans already saved for the current side, taken from the side folder's record count in GetNextMeasurementLot()
 		public static int ScansPerSide = 2;								// How many scans to be saved for each side
-		public static string Bin = "";									// Key piece of data specific to SDK App.  BIN-prefixed folders with incomplete collections of fruit are represented by this variable
-		public static string BinPrefix = "";							// The part of the bin name before its three-digit number
-		public static int BinNumber = 0;								// Keep separate from bin # in Bin string because the latter has variable zero-padding lengths
-		public static int BinTargetFruitCount = 10;						// Maximum number of fruit that can be placed in the currently selected bin
+		public static string Bin { get { return CustomAppCode.Bin; } set { CustomAppCode.Bin = value; } }									// Key piece of data specific to SDK App.  BIN-prefixed folders with incomplete collections of fruit are represented by this variable
+		public static string BinPrefix { get { return CustomAppCode.BinPrefix; } set { CustomAppCode.BinPrefix = value; } }							// The part of the bin name before its three-digit number
+		public static int BinNumber { get { return CustomAppCode.BinNumber; } set { CustomAppCode.BinNumber = value; } }								// Keep separate from bin # in Bin string because the latter has variable zero-padding lengths
+		public static int BinTargetFruitCount { get { return CustomAppCode.BinTargetFruitCount; } set { CustomAppCode.BinTargetFruitCount = value; } }						// Maximum number of fruit that can be placed in the currently selected bin
 		public static int IncompleteBinFruitCount = 0;					// The cached value that should reflect the array length of IncompleteBinFruit
 		public static int BinSidesPerFruit = 0;							// Required sides scanned for completion of each fruit
 		public static int BinScansPerSide = 0;							// Number of scans for each side
 		public static int[] IncompleteBinFruit = new int[0];			// Array of fruit numbers whose scans must be completed before going elsewhere (ie. bad scan, missed side, etc...)
-		public static bool Measuring = false;							// True while CollectRawSpectra() is collecting a measurement
+		public static bool Measuring { get { return CustomAppCode.Measuring; } set { CustomAppCode.Measuring = value; } }							// True while CollectRawSpectra() is collecting a measurement
 		public static bool ShowCollectSideScansMenu = true;              // Setting this value to true, will show the Autoscan and Multiple Side Scan choices. Defaults to true, setting this to false will cause the code to move to the next fruit as though the Autoscan were disabled.
 		public static bool AutoCollectSideScans = true;					// If true, do not increment the fruit and start a measurement, repeat another measurement last collected with SAVED status on SaveMeasurement
 		public static bool ShowSideDetails = false;                     // If true, the BrowseFruit menu shows the number of sides and scans for the fruit
@@ -258,7 +259,7 @@ namespace F75XDeviceApp
 
 			foreach (string rootdir in rootdirs)
 			{
-				existingBins.Add(rootdir.Substring(rootdir.LastIndexOf("\\") + 1));
+				existingBins.Add(Path.GetFileName(rootdir));
 			}
 
 			ExistingBins = new string[existingBins.Count];
@@ -392,7 +393,7 @@ namespace F75XDeviceApp
 		/// <param name="aProgress">Ok, extended to go beyond what's happening with scans and support general progress events</param>
 		public override void UpdateStatus(string aDescription, float aProgress)
 		{
-			DrawingUtils.DrawProgressRect(150, 115, 175, 5, aProgress, Core.Utils.DrawingUtils.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(150, 115, 175, 5, aProgress, Core.Utils.DrawingUtils.PixelColor.Black);
 			DrawingUtils.DrawRectangle(150, 120, 240, 30, true, Core.Utils.DrawingUtils.PixelColor.White);
 			TinyFont.DrawString(aDescription, 150, 125, false);
 			Display.Update(Display.Buffer);
@@ -783,6 +784,7 @@ namespace F75XDeviceApp
 							UI.Utils.DrawProgressBar(TextPhrases.PROCESSING, TextPhrases.PREPARING_TO_ARCHIVE, TextPhrases.INITIALIZING_WIFI, 0.02f);
 							esp32 = new Core.Hardware.Esp32();
 							esp32.Init();
+							WifiUtils.ESP32 = esp32;
 
 							UI.Utils.DrawProgressBar(TextPhrases.PROCESSING, TextPhrases.CONNECTING_TO_NETWORK, "SSID: " + Core.Hardware.Esp32.SSID, 0.10f);
 							if (!esp32.ConnectToDefaultNetwork())
@@ -797,7 +799,7 @@ namespace F75XDeviceApp
 								{
 									UI.Utils.DrawProgressBar(TextPhrases.PROCESSING, TextPhrases.UPLOADING_TO_FRUITMAPS, TextPhrases.CONNECTING_TO_SERVER, 0.05f);
 									FruitMapUtils fruitMapUtils = new FruitMapUtils();
-									failedMove = fruitMapUtils.UploadData(this, esp32);
+									failedMove = fruitMapUtils.UploadData(this);
 									fruitMapUtils = null;
 								}
 
@@ -807,7 +809,7 @@ namespace F75XDeviceApp
 									DataServerUtils dataServerUtils = new DataServerUtils();
 									// When both uploads are selected, this result replaces the
 									// FruitMaps result.
-									failedMove = dataServerUtils.UploadData(this, totalBins, esp32);
+									failedMove = dataServerUtils.UploadData(this, totalBins);
 									dataServerUtils = null;
 								}
 							}

@@ -17,6 +17,7 @@ namespace F75XDeviceApp
 {
     public class SynolinApp : Common.App
     {
+        private Esp32 Esp32 = new Esp32();
         public override Common.Measurement CreateMeasurement()
         {
             return new AppMeasurement();
@@ -135,7 +136,7 @@ namespace F75XDeviceApp
         /// </summary>
         public virtual void ShowNotes()
         {
-            Drawing.ClearScreenBuffer(true);
+            DrawingUtils.ClearScreenBuffer(true);
 
             SmallFont.DrawString(Name, 5, 10, false);
             TinyFont.DrawString("ID:" + ID.ToString(), 10, 40, false);
@@ -153,7 +154,7 @@ namespace F75XDeviceApp
         /// </summary>
         public override void DisplayMeasurement(Common.Measurement aMeasurement)
         {
-            Drawing.ClearScreenBuffer(true);
+            DrawingUtils.ClearScreenBuffer(true);
 
             AppMeasurement m = (AppMeasurement)aMeasurement;
 
@@ -168,7 +169,7 @@ namespace F75XDeviceApp
         /// </summary>
         public override void DisplayMeasurement(string aMeasurementFile, int aRecordNumber, int aRecordCount)
         {
-            Drawing.ClearScreenBuffer(true);
+            DrawingUtils.ClearScreenBuffer(true);
 
             AppMeasurement m = new AppMeasurement();
             m.FromStream(new MemoryStream(File.ReadAllBytes(aMeasurementFile)));
@@ -181,7 +182,7 @@ namespace F75XDeviceApp
             // The scrollbar is skipped when there is only one record.
             if (aRecordCount != 1) 
             {
-                Drawing.DrawVerticalScrollbar((float)aRecordCount, (float)aRecordNumber);
+                DrawingUtils.DrawVerticalScrollbar((float)aRecordCount, (float)aRecordNumber);
             }
 
             Display.Update(Display.Buffer);
@@ -192,7 +193,7 @@ namespace F75XDeviceApp
         /// </summary>
         public override void DisplayLot(string aFullLotPath, int aCurrentLotNo, int aTotalLotCount)
         {
-            Drawing.ClearScreenBuffer(true);
+            DrawingUtils.ClearScreenBuffer(true);
             
             LotUtils.LotStats s = LotUtils.GetStats(aFullLotPath, 0);
             string parentLot = LotUtils.GetParentLot(LotUtils.GetRelativeLotPath(aFullLotPath));
@@ -224,7 +225,7 @@ namespace F75XDeviceApp
             SmallFont.DrawString(Phrases.Common.RECORDS, 7, 213, false);
             SmallFont.DrawString(Phrases.Common.AVG_DM_PERC, 136, 213, false);
             SmallFont.DrawString(Phrases.Common.STDEV, 292, 213, false);
-            Drawing.DrawVerticalScrollbar((float)aTotalLotCount, (float)aCurrentLotNo);
+            DrawingUtils.DrawVerticalScrollbar((float)aTotalLotCount, (float)aCurrentLotNo);
             TinyFont.DrawString(aCurrentLotNo.ToString() + " of " + aTotalLotCount.ToString(), 350, 5, false);
 
             Display.Update(Display.Buffer);
@@ -330,7 +331,7 @@ namespace F75XDeviceApp
             {
                 // In estimate mode, a flat dark equal to the lowest light count replaces a real
                 // dark read. This skips the 1000 ms wait and the extra scan.
-                float dark = MathUtils.Min(m.LightSpecimenSpectra);
+                float dark = Core.Utils.MathUtils.Min(m.LightSpecimenSpectra);
                 for (int i = 0; i < m.DarkSpecimenSpectra.Length; i++)
                 {
                     m.DarkSpecimenSpectra[i] = dark;
@@ -352,7 +353,7 @@ namespace F75XDeviceApp
             m.DarkReferenceSpectra = new float[256];
             if (Options.EstimateReferenceDarkSpectra)
             {
-                float dark = MathUtils.Min(m.LightReferenceSpectra);
+                float dark = Core.Utils.MathUtils.Min(m.LightReferenceSpectra);
                 for (int i = 0; i < m.DarkReferenceSpectra.Length; i++)
                 {
                     m.DarkReferenceSpectra[i] = dark;
@@ -385,7 +386,7 @@ namespace F75XDeviceApp
                 while (GPS.Fix == false && ignoreGPSError == false)
                 {
                     Core.Environment.KeyPad.keyCode = 0;
-                    ErrorMessage.Draw(true, "GPS Error", ErrorMessage.MessageType.GPS_Error);
+                    new ErrorMessage().Draw(true, "GPS Error", ErrorMessage.MessageType.ContinueRetry);
 
                     // The key is polled every 100 ms, and the watchdog is reset on each poll so
                     // waiting for the user cannot trigger a reboot.
@@ -1801,7 +1802,7 @@ namespace F75XDeviceApp
             //Loop until we get at least 30000 counts
             intTimes[0] = 2;
             Core.Hardware.Spectrometer.Read(intTimes[0], aScansToAvg);
-            counts[0] = MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
+            counts[0] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
             long timeStart = System.DateTime.Now.Ticks;
             // Repeats until the peak reaches 30000 counts, so the regression below starts from a
@@ -1815,7 +1816,7 @@ namespace F75XDeviceApp
                 // the division gives infinity.
                 intTimes[0] = 50000 / (counts[0] / intTimes[0]);
                 Core.Hardware.Spectrometer.Read(intTimes[0], aScansToAvg);
-                counts[0] = MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
+                counts[0] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
                 // Ticks are 100 ns units, so dividing by TicksPerMillisecond compares elapsed
                 // milliseconds against the 50000 ms limit.
@@ -1830,15 +1831,15 @@ namespace F75XDeviceApp
             // first fit.
             intTimes[1] = counts[0] * 1.05f / (counts[0] / intTimes[0]);
             Core.Hardware.Spectrometer.Read(intTimes[1], aScansToAvg);
-            counts[1] = MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
+            counts[1] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
             intTimes[2] = counts[0] * 1.10f / (counts[0] / intTimes[0]);
             Core.Hardware.Spectrometer.Read(intTimes[2], aScansToAvg);
-            counts[2] = MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
+            counts[2] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
             // Fits integration time as a function of counts, x = counts and y = time, over the
             // first three samples. Slope is therefore in ms per count.
-            MathUtils.LinearSlope ls = MathUtils.LinearRegression(counts, intTimes, 0, 3);
+            Core.Utils.MathUtils.LinearSlope ls = Core.Utils.MathUtils.LinearRegression(counts, intTimes, 0, 3);
             // This starting value is returned only if the loop never runs, which needs
             // aNumberOfSamples ≤ 0.
             float curTime = 10;            
@@ -1855,11 +1856,11 @@ namespace F75XDeviceApp
                 // time that should give dTime * i counts.
                 intTimes[i] = (float)(dTime * i * ls.Slope + ls.Intercept);
                 Core.Hardware.Spectrometer.Read(intTimes[i], aScansToAvg);
-                counts[i] = MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
+                counts[i] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
                 // Refits with every sample taken so far, so later predictions use the wider spread
                 // of points.
-                ls = MathUtils.LinearRegression(counts, intTimes, 0, i + 1);
+                ls = Core.Utils.MathUtils.LinearRegression(counts, intTimes, 0, i + 1);
 
                 // The result is accepted only while the fit stays linear (R² above 0.9). Once a
                 // later sample breaks linearity, the last accepted time is kept.

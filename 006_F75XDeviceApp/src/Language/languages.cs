@@ -198,16 +198,16 @@ namespace F75XDeviceApp.Language
             // both a subclass and a case here.
             switch (aLanguage)
             {
-                case (Core.Text.Phrases.Language.Chinese):
+                case (Core.Text.Phrases.Language.CHINESE):
                     SDKAppCode.TextPhrases = new Chinese();
                     break;
-                case (Core.Text.Phrases.Language.Portuguese):
+                case (Core.Text.Phrases.Language.PORTUGUESE):
                     SDKAppCode.TextPhrases = new Portuguese();
                     break;
-                case (Core.Text.Phrases.Language.Spanish):
+                case (Core.Text.Phrases.Language.SPANISH):
                     SDKAppCode.TextPhrases = new Spanish();
                     break;
-                case (Core.Text.Phrases.Language.English):
+                case (Core.Text.Phrases.Language.ENGLISH):
                     SDKAppCode.TextPhrases = new English();
                     break;
             }

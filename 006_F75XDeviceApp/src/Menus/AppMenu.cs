@@ -52,7 +52,7 @@ namespace F75XDeviceApp.Menus
 			}
 			else
 			{
-				MenuController.Setup(new MainMenu());
+				MenuController.Setup(new UI.Menus.MainMenu());
 				MenuController.Draw();
 			}
 		}
@@ -78,7 +78,7 @@ namespace F75XDeviceApp.Menus
 			
 			if (aCurrentMenuItemText == SDKAppCode.TextPhrases.ARCHIVE_DATA || aCurrentMenuItemText == SDKAppCode.TextPhrases.UPLOAD_TO_FRUITMAPS)
 			{
-				((CustomAppCode)Core.Environment.CurrentApp).ArchiveData();
+				((SDKAppCode)Core.Environment.CurrentApp).ArchiveData();
 			}
 		}
 		

@@ -44,7 +44,7 @@ namespace F75XDeviceApp.Menus
 			DefaultVisibleItem = CurrentSelectedVisibleItem;
 			// Resets the page so the next time this menu opens it starts on the first page.
 			DefaultPage = 0;
-			MenuController.Setup(new MainMenu());
+			MenuController.Setup(new UI.Menus.MainMenu());
 			MenuController.Draw();
 		}
 		

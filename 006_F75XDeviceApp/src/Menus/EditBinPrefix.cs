@@ -61,7 +61,7 @@ namespace F75XDeviceApp.Menus
 			TextPromptValue.ValueChanged valueChanged = new TextPromptValue.ValueChanged(InputDialogValueChanged);
 			TextPromptValue textPromptValue = new TextPromptValue(valueChanged);
 			
-			textPromptValue.Type = TextPromptValueType.Text;
+			textPromptValue.Type = TextPromptValueType.String;
 			
 			var digits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_".ToCharArray();
 			
@@ -70,7 +70,7 @@ namespace F75XDeviceApp.Menus
 			genericTextInput.InputFontSize = FontUtils.FontSize.Medium;
 			
 			MenuController.Setup(genericTextInput);
-			genericTextInput.Draw(GenericTextInput.TextPromptDataType.Prompt);
+			genericTextInput.Draw(GenericTextInput.TextPromptDataType.AlphaNumeric);
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace F75XDeviceApp.Menus
 		{
 			TextPromptValue.ValueChanged valueChanged = new TextPromptValue.ValueChanged(InputDialogValueChanged);
 			TextPromptValue textPromptValue = new TextPromptValue(valueChanged);
-			textPromptValue.Type = TextPromptValueType.Decimal;
+			textPromptValue.Type = TextPromptValueType.Decimal_1;
 			
 			var digits = "0123456789.".ToCharArray();
 			string longPhrase = SDKAppCode.TextPhrases.ENTER_MATURITY_CRITERIA_PREFIX + Core.Environment.CurrentApp.Models[0].PredictionName + SDKAppCode.TextPhrases.ENTER_MATURITY_CRITERIA_SUFFIX;
@@ -68,7 +68,7 @@ namespace F75XDeviceApp.Menus
 			genericTextInput.InputFontSize = FontUtils.FontSize.Medium;
 			
 			MenuController.Setup(genericTextInput);
-			genericTextInput.Draw(GenericTextInput.TextPromptDataType.Prompt);
+			genericTextInput.Draw(GenericTextInput.TextPromptDataType.Numeric);
 		}
 	}
 }

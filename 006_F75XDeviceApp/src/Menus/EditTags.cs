@@ -63,7 +63,7 @@ namespace F75XDeviceApp.Menus
 			TextPromptValue.ValueChanged valueChanged = new TextPromptValue.ValueChanged(InputDialogValueChanged);
 			TextPromptValue textPromptValue = new TextPromptValue(valueChanged);
 			
-			textPromptValue.Type = TextPromptValueType.Text;
+			textPromptValue.Type = TextPromptValueType.String;
 			
 			// Only digits, capital letters and underscore can be typed.
 			var digits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_".ToCharArray();
@@ -75,7 +75,7 @@ namespace F75XDeviceApp.Menus
 			genericTextInput.InputFontSize = FontUtils.FontSize.Small;
 			
 			MenuController.Setup(genericTextInput);
-			genericTextInput.Draw(GenericTextInput.TextPromptDataType.Prompt);
+			genericTextInput.Draw(GenericTextInput.TextPromptDataType.AlphaNumeric);
 		}
 	}
 }

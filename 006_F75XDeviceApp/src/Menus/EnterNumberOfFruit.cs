@@ -77,12 +77,12 @@ namespace F75XDeviceApp.Menus
 			
 			TextPromptValue.ValueChanged valueChanged = new TextPromptValue.ValueChanged(InputDialogValueChanged);
 			TextPromptValue textPromptValue = new TextPromptValue(valueChanged);
-			textPromptValue.Type = TextPromptValueType.Number;
+			textPromptValue.Type = TextPromptValueType.Integer;
 			var digits = "0123456789".ToCharArray();
 			GenericTextInput genericTextInput = new GenericTextInput(digits, SDKAppCode.TextPhrases.ENTER_NUMBER_OF_FRUIT_IN_BIN, aFruitCount.ToString().ToCharArray(), textPromptValue, null, null, true);
 			genericTextInput.InputFontSize = FontUtils.FontSize.Medium;
 			MenuController.Setup(genericTextInput);
-			genericTextInput.Draw(GenericTextInput.TextPromptDataType.Prompt);
+			genericTextInput.Draw(GenericTextInput.TextPromptDataType.Numeric);
 		}
 	}
 }

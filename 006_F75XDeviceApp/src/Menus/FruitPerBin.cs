@@ -67,7 +67,7 @@ namespace F75XDeviceApp.Menus
 			fruitPerBinInput.InputFontSize = FontUtils.FontSize.Normal;
 
 			MenuController.Setup(fruitPerBinInput);
-			fruitPerBinInput.Draw(GenericTextInput.TextPromptDataType.INTEGER);
+			fruitPerBinInput.Draw(GenericTextInput.TextPromptDataType.Numeric);
 		}
 	}
 }

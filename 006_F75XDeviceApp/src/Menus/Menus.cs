@@ -12,14 +12,14 @@ using Microsoft.SPOT.Hardware;
 using Core;
 using Core.Data;
 using Core.Hardware;
-using Core.Hardware.KeyPad;
+using static Core.Hardware.KeyPad;
 using Core.Measurement;
 using Core.Prompts;
 using Core.Screens;
 using Core.Utils;
 
 using F75XDeviceApp.Prompts;
-using F75XDeviceApp.Screens;
+using Core.Screens;
 
 using UI.Input;
 using UI.Menus;
@@ -27,7 +27,7 @@ using UI.Menus;
 using IMenu = UI.Menus.IMenu;
 
 namespace F75XDeviceApp.Menus {
-	internal class BrowseFruit : UserDrawnMenu {
+	internal class BrowseFruit : UserDrawnMenu, IMenu {
 		
 		private Core.Utils.LotUtils.LotStats[] binStats;
 		private Core.Utils.LotUtils.LotStats[] fruitStats;
@@ -65,7 +65,7 @@ namespace F75XDeviceApp.Menus {
 				// fruit-count prompt for a new lot. Any bin with records, or one already listed,
 				// returns to BrowseBin.
 				if (binStats[0].RecordCount == 0 && binArrayPos == -1) {
-					EnterNumberOfFruit newLotScreen = new EnterNumberOfFruit();
+					Prompts.EnterNumberOfFruit newLotScreen = new Prompts.EnterNumberOfFruit();
 					newLotScreen.Show();
 				} else {
 					MenuController.Setup(new BrowseBin());
@@ -105,22 +105,22 @@ namespace F75XDeviceApp.Menus {
 		}
 		
 		private void DrawFruitEmpty() {
-			Drawing.ClearScreenBuffer(true);
+			DrawingUtils.ClearScreenBuffer(true);
 			SmallFont.DrawString("Fruit " + CustomAppCode.FruitNumber, 150, 10, false);
 			LargeFont.DrawString("Empty", 150, 40, false);
 			
-			Drawing.DrawRectangle(133, 0, 1, 240, false, Drawing.PixelColor.Black);
+			DrawingUtils.DrawRectangle(133, 0, 1, 240, false, DrawingUtils.PixelColor.Black);
 
-			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.SMALL, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
+			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.Small, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
 			TinyFont.DrawString("Fruit " + binStats[0].RecordCount + " of " + CustomAppCode.BinTargetFruitCount, 5, 40, false);
 			// The fill fraction is records / target, so 15 of 20 fills 0.75 of the 120-pixel bar.
-			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), DrawingUtils.PixelColor.Black);
 			
-			Drawing.DrawRectangle(5, 60, 120, 12, false, Drawing.PixelColor.Black);
+			DrawingUtils.DrawRectangle(5, 60, 120, 12, false, DrawingUtils.PixelColor.Black);
 		
 			// The scrollbar thumb runs from the top at fruit 1 to the bottom at the target. With a
 			// target of 20, fruit 1 maps to 20 and fruit 20 maps to 1.
-			Drawing.DrawVerticalScrollbar((float)CustomAppCode.BinTargetFruitCount, (float) (CustomAppCode.BinTargetFruitCount - (CustomAppCode.FruitNumber - 1)));
+			DrawingUtils.DrawVerticalScrollbar((float)CustomAppCode.BinTargetFruitCount, (float) (CustomAppCode.BinTargetFruitCount - (CustomAppCode.FruitNumber - 1)));
 			
 		}
 
@@ -140,8 +140,10 @@ namespace F75XDeviceApp.Menus {
 			LargeFont.DrawString(Core.Utils.StringUtils.Format(fruitStats[1].Avg, 1), leftMargin, baseRow - 20, false, true);
 			SmallFont.DrawString(Core.Environment.CurrentApp.Models[0].PredictionName, leftMargin+modelLabelOffset, baseRow + modelNameVerticalOffset - xOffset, false);
 			baseRow+= rowDistance;
+			if (Core.Environment.CurrentApp.Models.Length > 1) {
 			LargeFont.DrawString(Core.Utils.StringUtils.Format(fruitStats[2].Avg, 1), leftMargin, baseRow - 20, false, true);
 			SmallFont.DrawString(Core.Environment.CurrentApp.Models[1].PredictionName, leftMargin + modelLabelOffset, baseRow + modelNameVerticalOffset - xOffset, false);
+			}
 			baseRow+= rowDistance;
 			if (Core.Environment.CurrentApp.Models.Length > 2) {
 				LargeFont.DrawString(Core.Utils.StringUtils.Format(fruitStats[3].Avg, 1), leftMargin, baseRow - 20, false, true);
@@ -151,70 +153,73 @@ namespace F75XDeviceApp.Menus {
 		
 		private void DrawComplete() {
 			
-			Drawing.ClearScreenBuffer(true);
+			DrawingUtils.ClearScreenBuffer(true);
 			
 			SmallFont.DrawString("Fruit " + CustomAppCode.FruitNumber, 150, 10, false);
 				
 			DrawFruitPredictions();
 			
-			Drawing.DrawRectangle(133, 0, 1, 240, false, Drawing.PixelColor.Black);
+			DrawingUtils.DrawRectangle(133, 0, 1, 240, false, DrawingUtils.PixelColor.Black);
 
-			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.SMALL, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
+			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.Small, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
 			TinyFont.DrawString("Fruit " + binStats[0].RecordCount + " of " + CustomAppCode.BinTargetFruitCount, 5, 40, false);
-			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), DrawingUtils.PixelColor.Black);
 			
-			Drawing.DrawRectangle(5, 60, 120, 12, false, Drawing.PixelColor.Black);
+			DrawingUtils.DrawRectangle(5, 60, 120, 12, false, DrawingUtils.PixelColor.Black);
 			SmallFont.DrawString(Core.Utils.StringUtils.Format(binStats[1].Avg, 1), 60, 90, false, true);
-			SmallFont.DrawString(Core.Utils.StringUtils.Format(binStats[2].Avg, 1), 60, 120, false, true);
+			if (Core.Environment.CurrentApp.Models.Length > 1) SmallFont.DrawString(Core.Utils.StringUtils.Format(binStats[2].Avg, 1), 60, 120, false, true);
 			if (Core.Environment.CurrentApp.Models.Length > 2) {
 				SmallFont.DrawString(Core.Utils.StringUtils.Format(binStats[3].Avg, 1), 60, 150, false, true);
 			}
 			TinyFont.DrawString(Core.Environment.CurrentApp.Models[0].PredictionName, 65, 93, false, false);
-			TinyFont.DrawString(Core.Environment.CurrentApp.Models[1].PredictionName, 65, 123, false, false);
+			if (Core.Environment.CurrentApp.Models.Length > 1) TinyFont.DrawString(Core.Environment.CurrentApp.Models[1].PredictionName, 65, 123, false, false);
 			if (Core.Environment.CurrentApp.Models.Length > 2) {
 				TinyFont.DrawString(Core.Environment.CurrentApp.Models[2].PredictionName, 65, 153, false, false);
 			}
-			Drawing.DrawVerticalScrollbar((float)CustomAppCode.BinTargetFruitCount, (float) (CustomAppCode.BinTargetFruitCount - (CustomAppCode.FruitNumber - 1)));
+			DrawingUtils.DrawVerticalScrollbar((float)CustomAppCode.BinTargetFruitCount, (float) (CustomAppCode.BinTargetFruitCount - (CustomAppCode.FruitNumber - 1)));
 			
 		}
 
 		private void DrawMeasuring() {
-			Drawing.ClearScreenBuffer(true);
+			DrawingUtils.ClearScreenBuffer(true);
 			
 			SmallFont.DrawString("Fruit " + CustomAppCode.FruitNumber, 150, 10, false);
 			LargeFont.DrawString("Wait...", 150, 45, false);
 
 			// A fixed 5 % fill shows activity only. It does not track the real progress of the
 			// measurement.
-			Utils.DrawingUtils.DrawProgressRect(165, 115, 175, 5, 0.05f, Drawing.PixelColor.Black);
-			Drawing.DrawRectangle(133, 0, 1, 240, false, Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(165, 115, 175, 5, 0.05f, DrawingUtils.PixelColor.Black);
+			DrawingUtils.DrawRectangle(133, 0, 1, 240, false, DrawingUtils.PixelColor.Black);
 
-			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.SMALL, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
+			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.Small, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
 			TinyFont.DrawString("Fruit " + binStats[0].RecordCount + " of " + CustomAppCode.BinTargetFruitCount, 5, 40, false);
-			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), Drawing.PixelColor.Black);
-			Drawing.DrawRectangle(5, 60, 120, 12, false, Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), DrawingUtils.PixelColor.Black);
+			DrawingUtils.DrawRectangle(5, 60, 120, 12, false, DrawingUtils.PixelColor.Black);
 		}
 		
 		private void DrawIncomplete() {
-			Drawing.ClearScreenBuffer(true);
+			DrawingUtils.ClearScreenBuffer(true);
 			
 			SmallFont.DrawString("Fruit " + CustomAppCode.FruitNumber, 150, 10, false);
 			DrawFruitPredictions();
-			Drawing.DrawRectangle(133, 0, 1, 240, false, Drawing.PixelColor.Black);
+			DrawingUtils.DrawRectangle(133, 0, 1, 240, false, DrawingUtils.PixelColor.Black);
 
-			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.SMALL, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
+			SmallFont.DrawString(FontUtils.AddEllipseToBeginningOfString(FontUtils.FontSize.Small, CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 125), 5, 10, false);
 			TinyFont.DrawString("Fruit " + binStats[0].RecordCount + " of " + CustomAppCode.BinTargetFruitCount, 5, 40, false);
-			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(5, 60, 120, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), DrawingUtils.PixelColor.Black);
 			
-			Drawing.DrawRectangle(5, 60, 120, 12, false, Drawing.PixelColor.Black);
-			Drawing.DrawVerticalScrollbar((float)CustomAppCode.BinTargetFruitCount, (float) (CustomAppCode.BinTargetFruitCount - (CustomAppCode.FruitNumber - 1)));
+			DrawingUtils.DrawRectangle(5, 60, 120, 12, false, DrawingUtils.PixelColor.Black);
+			DrawingUtils.DrawVerticalScrollbar((float)CustomAppCode.BinTargetFruitCount, (float) (CustomAppCode.BinTargetFruitCount - (CustomAppCode.FruitNumber - 1)));
 		}
 	}
 	
-	internal class BrowseBin : UserDrawnMenu {
+	internal class BrowseBin : UserDrawnMenu, IMenu {
 		
 		private Core.Utils.LotUtils.LotStats[] binStats;
 		private int binPos;
+		// The running app's warning model and maturity criteria (the SDK app keeps its own).
+		private static int WarningModelOrdinal { get { return Core.Environment.CurrentApp is SDKAppCode ? SDKAppCode.BinWarningModelOrdinal : CustomAppCode.BinWarningModelOrdinal; } }
+		private static float MaturityCriteria { get { return Core.Environment.CurrentApp is SDKAppCode ? SDKAppCode.MaturityCriteria : CustomAppCode.MaturityCriteria; } }
 		
 		private void Draw() {
 			// Stats are reloaded on every draw, because Up and Down switch CustomAppCode.Bin
@@ -229,12 +234,12 @@ namespace F75XDeviceApp.Menus {
 		}
 		
 		private void DrawStats() {
-			Drawing.ClearScreenBuffer(true);
+			DrawingUtils.ClearScreenBuffer(true);
 			
 			SmallFont.DrawString(CustomAppCode.BinPrefix + Core.Utils.StringUtils.ZeroPadString(CustomAppCode.BinNumber, 3), 5, 10, false);
 			TinyFont.DrawString("Fruit " + binStats[0].RecordCount + " of " + CustomAppCode.BinTargetFruitCount, 5, 40, false);
-			Utils.DrawingUtils.DrawProgressRect(5, 60, 375, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), Drawing.PixelColor.Black);
-			Drawing.DrawRectangle(5, 60, 370, 12, false, Drawing.PixelColor.Black);
+			Utils.DrawingUtils.DrawProgressRect(5, 60, 375, 12, ((float)binStats[0].RecordCount / (float)CustomAppCode.BinTargetFruitCount), DrawingUtils.PixelColor.Black);
+			DrawingUtils.DrawRectangle(5, 60, 370, 12, false, DrawingUtils.PixelColor.Black);
 			// With no records, the table and the maturity percentage are skipped, which keeps
 			// predictionCount from being used as a divisor.
 			if (binStats[0].RecordCount == 0) {
@@ -248,6 +253,9 @@ namespace F75XDeviceApp.Menus {
 				if (Core.Environment.CurrentApp.Models.Length > 2) {
 					rows = new string[] { "", Core.Environment.CurrentApp.Models[0].PredictionName, Core.Environment.CurrentApp.Models[1].PredictionName, Core.Environment.CurrentApp.Models[2].PredictionName };
 					stats = new string[][] { cols, new string[] { Core.Utils.StringUtils.Format(binStats[1].Avg, 1), Core.Utils.StringUtils.Format(binStats[1].SD, 2), Core.Utils.StringUtils.Format(binStats[1].Min, 1), Core.Utils.StringUtils.Format(binStats[1].Max, 1) }, new string[] { Core.Utils.StringUtils.Format(binStats[2].Avg, 1), Core.Utils.StringUtils.Format(binStats[2].SD, 2), Core.Utils.StringUtils.Format(binStats[2].Min, 1), Core.Utils.StringUtils.Format(binStats[2].Max, 1) }, new string[] { Core.Utils.StringUtils.Format(binStats[3].Avg, 1), Core.Utils.StringUtils.Format(binStats[3].SD, 2), Core.Utils.StringUtils.Format(binStats[3].Min, 1), Core.Utils.StringUtils.Format(binStats[3].Max, 1) } };
+				} else if (Core.Environment.CurrentApp.Models.Length == 1) {
+					rows = new string[] { "", Core.Environment.CurrentApp.Models[0].PredictionName };
+					stats = new string[][] { cols, new string[] { Core.Utils.StringUtils.Format(binStats[1].Avg, 1), Core.Utils.StringUtils.Format(binStats[1].SD, 2), Core.Utils.StringUtils.Format(binStats[1].Min, 1), Core.Utils.StringUtils.Format(binStats[1].Max, 1) } };
 				} else {
 					rows = new string[] { "", Core.Environment.CurrentApp.Models[0].PredictionName, Core.Environment.CurrentApp.Models[1].PredictionName };
 					stats = new string[][] { cols, new string[] { Core.Utils.StringUtils.Format(binStats[1].Avg, 1), Core.Utils.StringUtils.Format(binStats[1].SD, 2), Core.Utils.StringUtils.Format(binStats[1].Min, 1), Core.Utils.StringUtils.Format(binStats[1].Max, 1) }, new string[] { Core.Utils.StringUtils.Format(binStats[2].Avg, 1), Core.Utils.StringUtils.Format(binStats[2].SD, 2), Core.Utils.StringUtils.Format(binStats[2].Min, 1), Core.Utils.StringUtils.Format(binStats[2].Max, 1) } };
@@ -273,19 +281,19 @@ namespace F75XDeviceApp.Menus {
 				// whole-bin record count. The percentage is matureCount / predictionCount * 100,
 				// so 7 of 20 predictions above the criterion prints 35. matureCount is a float so
 				// the division keeps its fraction.
-				int predictionCount = binStats[CustomAppCode.BinWarningModelOrdinal + 1].Predictions.Length;
-				foreach (float prediction in binStats[CustomAppCode.BinWarningModelOrdinal + 1].Predictions) {
+				int predictionCount = binStats[WarningModelOrdinal + 1].Predictions.Length;
+				foreach (float prediction in binStats[WarningModelOrdinal + 1].Predictions) {
 					// Strictly greater: a prediction equal to MaturityCriteria is not counted as
 					// mature.
-					if (prediction > CustomAppCode.MaturityCriteria) {
+					if (prediction > MaturityCriteria) {
 						matureCount++;
 					}
 				}
-				TinyFont.DrawString(Core.Utils.StringUtils.Format(matureCount / predictionCount * 100f, 0) + "% of fruit > " + Core.Utils.StringUtils.Format(CustomAppCode.MaturityCriteria, 1) + " " + Core.Environment.CurrentApp.Models[CustomAppCode.BinWarningModelOrdinal].Name, 10, 220, false);
+				TinyFont.DrawString(Core.Utils.StringUtils.Format(matureCount / predictionCount * 100f, 0) + "% of fruit > " + Core.Utils.StringUtils.Format(MaturityCriteria, 1) + " " + Core.Environment.CurrentApp.Models[WarningModelOrdinal].Name, 10, 220, false);
 			}
 			// binPos comes from ExistingBins. The thumb is at the top for the first bin and at the
 			// bottom for the last.
-			Drawing.DrawVerticalScrollbar((float)CustomAppCode.ExistingBins.Length, (float) (CustomAppCode.ExistingBins.Length - binPos));
+			DrawingUtils.DrawVerticalScrollbar((float)CustomAppCode.ExistingBins.Length, (float) (CustomAppCode.ExistingBins.Length - binPos));
 		}
 		
 		public BrowseBin() {
@@ -302,14 +310,14 @@ namespace F75XDeviceApp.Menus {
 					// LoadBinAppData runs after Bin is set, so bin-specific values such as the
 					// target count match the bin that is about to be drawn.
 					CustomAppCode.Bin = CustomAppCode.ExistingBins[binPos];
-					CustomAppCode.LoadBinAppData();
+					if (Core.Environment.CurrentApp is SDKAppCode) SDKAppCode.LoadBinAppData(); else CustomAppCode.LoadBinAppData();
 					Draw();
 				}
 			} else if (aKeyCode == KeyCode.Down) {
 				if (binPos < CustomAppCode.ExistingBins.Length - 1) {
 					binPos++;
 					CustomAppCode.Bin = CustomAppCode.ExistingBins[binPos];
-					CustomAppCode.LoadBinAppData();
+					if (Core.Environment.CurrentApp is SDKAppCode) SDKAppCode.LoadBinAppData(); else CustomAppCode.LoadBinAppData();
 					Draw();
 				}
 			} else if (aKeyCode == KeyCode.Left) {
@@ -484,12 +492,12 @@ namespace F75XDeviceApp.Menus {
 			}
 			TextPromptValue.ValueChanged inputEvent = new TextPromptValue.ValueChanged(InputDialogValueChanged);
 			TextPromptValue tpv = new TextPromptValue(inputEvent);
-			tpv.Type = TextPromptValueType.NUMERIC_INPUT;
+			tpv.Type = TextPromptValueType.Decimal_2;
 			// The prompt starts with the current offset to two decimals and accepts only digits, a
 			// point and a minus sign.
 			GenericTextInput ti = new GenericTextInput("0123456789.-".ToCharArray(), "Enter the measurement offset to use\nfor " + CustomAppCode.Variety + " " + modelName +" values.", Core.Utils.StringUtils.Format(Core.Environment.CurrentApp.Models[ModelIndex].BiasCorrectionIntercept, 2).ToCharArray(), tpv, (IMenu) null, (IMenu) null, true);
 			MenuController.Setup(ti);
-			ti.Draw(GenericDataInput.TextPromptDataType.NUMERIC);
+			ti.Draw(GenericDataInput.TextPromptDataType.Numeric);
 		}
 		
 		private bool InputDialogValueChanged(object value) {

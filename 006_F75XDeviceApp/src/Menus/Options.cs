@@ -92,7 +92,7 @@ namespace F75XDeviceApp.Menus
                 // which splits back to an empty port.
                 GenericTextInput nameInput = new GenericTextInput("ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789-.: ".ToCharArray(), "Enter the address of the data server\nused to archive measurements.", (f75app.Options.DataServer + ":" + f75app.Options.DataServerPort).ToCharArray(), textPromptVal, new DataServerMenu(), new DataServerMenu(), true);
                 MenuController.Setup(nameInput);
-                nameInput.Draw();
+                nameInput.Draw(GenericDataInput.TextPromptDataType.AlphaNumeric);
             }
         }
 
@@ -403,7 +403,7 @@ namespace F75XDeviceApp.Menus
             // The variety name becomes part of a type name, so it must match the generated
             // namespace exactly.
             String classNamespace = "F75XDeviceApp.AppBuilderGeneratedCode." + aAppName + ".GeneratedCode";
-            object obj = AppDomain.CurrentDomain.CreateInstanceAndUnwrap(Assembly.GetExecutingAssembly().FullName, classNamespace);
+            object obj = Activator.CreateInstance(Assembly.GetExecutingAssembly().GetType(classNamespace));
 
             Type t = Assembly.GetExecutingAssembly().GetType(classNamespace);
 
@@ -585,7 +585,7 @@ namespace F75XDeviceApp.Menus
 
                 CustomAppCode.RefreshListOfExistingBins();
                 CustomAppCode.RemoveBinData();
-                CustomAppCode.ResetState();
+                if (Core.Environment.CurrentApp is SDKAppCode) SDKAppCode.ResetState(); else CustomAppCode.ResetState();
 
                 MenuController.Setup(new SelectBin());
                 MenuController.Draw();
@@ -599,7 +599,7 @@ namespace F75XDeviceApp.Menus
                 // "\BIN\FRUIT007" under the bin.
                 f75app.DeleteLot(LotUtils.GetFullLotPath("\\" + CustomAppCode.Bin + "\\FRUIT" + StringUtils.ZeroPadString(CustomAppCode.FruitNumber, 3)));
                 // The number is recorded as empty so EditFruit will not offer deleting it again.
-                CustomAppCode.AddFruitToEmptyBins(CustomAppCode.FruitNumber);
+                if (Core.Environment.CurrentApp is SDKAppCode) SDKAppCode.AddFruitToIncompleteBin(CustomAppCode.FruitNumber); else CustomAppCode.AddFruitToEmptyBins(CustomAppCode.FruitNumber);
 
                 MenuController.Setup(new BrowseFruit());
             }

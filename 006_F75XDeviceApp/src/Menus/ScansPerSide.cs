@@ -83,7 +83,7 @@ namespace F75XDeviceApp.Menus
 			scanCountInput.InputFontSize = FontUtils.FontSize.Normal;
 
 			MenuController.Setup(scanCountInput);
-			scanCountInput.Draw(GenericTextInput.TextPromptDataType.INTEGER);
+			scanCountInput.Draw(GenericTextInput.TextPromptDataType.Numeric);
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace F75XDeviceApp.Menus
             // Remembers the visible position so the list can be restored when it is reopened.
             DefaultVisibleItem = CurrentSelectedVisibleItem;
             DefaultPage = 0;
-            MenuController.Setup(new VarietyMenu());
+            MenuController.Setup(Core.Environment.CurrentApp is SDKAppCode ? (IMenu)new AppMenu() : new VarietyMenu());
             MenuController.Draw();
         }
 
@@ -56,15 +56,15 @@ namespace F75XDeviceApp.Menus
             {
                 // clear out the current configuration
                 CustomAppCode.BinNumber = 0;
-                CreateNewBin lPrompt = new CreateNewBin();
-                lPrompt.Show("0");
+                if (Core.Environment.CurrentApp is SDKAppCode) new CreateNewBin().Show("0");
+                else new Prompts.CreateNewBin().Show("0");
             }
             else
             {
                 // Switching bins restarts the fruit count at 1 before that bin's data is loaded.
                 CustomAppCode.FruitNumber = 1;
                 CustomAppCode.Bin = aCurrentMenuItemText;
-                CustomAppCode.LoadBinAppData();
+                if (Core.Environment.CurrentApp is SDKAppCode) SDKAppCode.LoadBinAppData(); else CustomAppCode.LoadBinAppData();
 
                 MenuController.Setup(new BrowseBin());
 

@@ -68,7 +68,7 @@ namespace F75XDeviceApp.Menus
 			sideCountInput.InputFontSize = FontUtils.FontSize.Normal;
 
 			MenuController.Setup(sideCountInput);
-			sideCountInput.Draw(GenericTextInput.TextPromptDataType.INTEGER);
+			sideCountInput.Draw(GenericTextInput.TextPromptDataType.Numeric);
 		}
 	}
 }

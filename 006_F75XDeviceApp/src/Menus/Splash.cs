@@ -14,7 +14,7 @@ namespace F75XDeviceApp.Menus
     /// <summary>
     /// Start screen showing readiness, key hints, firmware version, serial number and battery.
     /// </summary>
-    public class Splash : UserDrawnMenu
+    public class Splash : UserDrawnMenu, IMenu
     {
         public Splash()
         {
@@ -27,7 +27,7 @@ namespace F75XDeviceApp.Menus
             {
                 Close();
 
-                MenuController.Setup(new MainMenu());
+                MenuController.Setup(Core.Environment.CurrentApp is CustomAppCode ? (IMenu)new MainMenu() : new UI.Menus.MainMenu());
                 MenuController.Draw();
             }
         }
@@ -39,8 +39,8 @@ namespace F75XDeviceApp.Menus
             GHI.OSHW.Hardware.LowLevel.AddressSpace.Read(0x60000000, Display.Buffer, 0, Display.Buffer.Length);
 
             // White boxes clear the areas behind the key hint labels.
-            Drawing.DrawRectangle(25, 100, 45, 75, true, Drawing.PixelColor.White);
-            Drawing.DrawRectangle(105, 100, 210, 75, true, Drawing.PixelColor.White); 
+            Core.Utils.DrawingUtils.DrawRectangle(25, 100, 45, 75, true, Core.Utils.DrawingUtils.PixelColor.White);
+            Core.Utils.DrawingUtils.DrawRectangle(105, 100, 210, 75, true, Core.Utils.DrawingUtils.PixelColor.White); 
             FontUtils.MeasureString(FontUtils.FontSize.Tiny, Phrases.Common.SPLASH_BUTTON_1_PREFIX);
 
             // Labels
@@ -54,7 +54,7 @@ namespace F75XDeviceApp.Menus
             TinyFont.DrawString(ref Display.Buffer, "S/N: " + Device.SerialNumber, 10, 220);
             // false: the battery is drawn into the buffer only, and the whole screen is pushed out
             // once below.
-            DrawingUtils.DrawBattery(false, true);
+            Utils.DrawingUtils.DrawBattery(false, true);
             // With aDisplay false the caller can add more drawing before updating the display.
             if (aDisplay)
             {

@@ -73,7 +73,7 @@ namespace F75XDeviceApp.Prompts
             GenericTextInput lInput = new GenericTextInput("0123456789".ToCharArray(), "Enter the ID number for this bin.", aDefaultBin.ToCharArray(), lValue, null, null, true);
             lInput.InputFontSize = FontUtils.FontSize.Medium;
             MenuController.Setup(lInput);
-            lInput.Draw(GenericDataInput.TextPromptDataType.MaskedEntry);
+            lInput.Draw(GenericDataInput.TextPromptDataType.Numeric);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace F75XDeviceApp.Prompts
             GenericTextInput lInput = new GenericTextInput("0123456789".ToCharArray(), "Enter the number of fruit for this bin.", CustomAppCode.BinTargetFruitCount.ToString().ToCharArray(), lValue, null, null, true);
             lInput.InputFontSize = FontUtils.FontSize.Medium;
             MenuController.Setup(lInput);
-            lInput.Draw(GenericDataInput.TextPromptDataType.MaskedEntry);
+            lInput.Draw(GenericDataInput.TextPromptDataType.Numeric);
         }
     }
 }

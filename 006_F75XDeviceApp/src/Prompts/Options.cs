@@ -18,12 +18,12 @@ namespace F75XDeviceApp.Prompts
         {
             TextPromptValue.ValueChanged valChanged = new TextPromptValue.ValueChanged(InputDialogValueChanged);
             TextPromptValue textPromptVal = new TextPromptValue(valChanged);
-            textPromptVal.Type = TextPromptValueType.Double;
+            textPromptVal.Type = TextPromptValueType.Float;
 
-            GenericTextInput nameInput = new GenericTextInput("0123456789.".ToCharArray(), "Enter the DM maturity criteria.", StringUtils.Format(CustomAppCode.MaturityCriteria, 1).ToCharArray(), textPromptVal);
+            GenericTextInput nameInput = new GenericTextInput("0123456789.".ToCharArray(), "Enter the DM maturity criteria.", StringUtils.Format(CustomAppCode.MaturityCriteria, 1).ToCharArray(), textPromptVal, null, null);
             nameInput.InputFontSize = FontUtils.FontSize.Normal;
             MenuController.Setup(nameInput);
-            nameInput.Draw();
+            nameInput.Draw(GenericDataInput.TextPromptDataType.Numeric);
 
         }
 
@@ -80,10 +80,10 @@ namespace F75XDeviceApp.Prompts
             TextPromptValue textPromptVal = new TextPromptValue(valChanged);
             textPromptVal.Type = TextPromptValueType.String;
 
-            GenericTextInput nameInput = new GenericTextInput("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_".ToCharArray(), "Enter the metadata tags to use for\nnew measurements.", ((F75XApp)Core.Environment.CurrentApp).Options.DefaultTags.ToCharArray(), textPromptVal);
+            GenericTextInput nameInput = new GenericTextInput("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_".ToCharArray(), "Enter the metadata tags to use for\nnew measurements.", ((F75XApp)Core.Environment.CurrentApp).Options.DefaultTags.ToCharArray(), textPromptVal, null, null);
             nameInput.InputFontSize = FontUtils.FontSize.Small;
             MenuController.Setup(nameInput);
-            nameInput.Draw();
+            nameInput.Draw(GenericDataInput.TextPromptDataType.Numeric);
         }
 
         private bool InputDialogValueChanged(object value)
@@ -134,10 +134,10 @@ namespace F75XDeviceApp.Prompts
             TextPromptValue textPromptVal = new TextPromptValue(valChanged);
             textPromptVal.Type = TextPromptValueType.String;
 
-            GenericTextInput nameInput = new GenericTextInput("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_".ToCharArray(), "Enter the text to prefix new bins.", CustomAppCode.DefaultBinPrefix.ToString().ToCharArray(), textPromptVal);
+            GenericTextInput nameInput = new GenericTextInput("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_".ToCharArray(), "Enter the text to prefix new bins.", CustomAppCode.DefaultBinPrefix.ToString().ToCharArray(), textPromptVal, null, null);
             nameInput.InputFontSize = FontUtils.FontSize.Normal;
             MenuController.Setup(nameInput);
-            nameInput.Draw();
+            nameInput.Draw(GenericDataInput.TextPromptDataType.Numeric);
         }
 
         private bool InputDialogValueChanged(object value)

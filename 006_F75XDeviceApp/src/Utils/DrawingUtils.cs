@@ -8,11 +8,11 @@ namespace F75XDeviceApp.Utils
     {
         private static long lastBatteryCheck = 0;
 
-        public static void DrawProgressRect(int aX, int aY, int aWidth, int aHeight, float aProgress, Drawing.PixelColor aColor)
+        public static void DrawProgressRect(int aX, int aY, int aWidth, int aHeight, float aProgress, Core.Utils.DrawingUtils.PixelColor aColor)
         {
             // Fill width is clamped to 1 through aWidth, so 0% still shows one pixel and values
             // over 100% never overflow.
-            Drawing.DrawRectangle(aX, aY, (int)Math.Max(1, Math.Min(aWidth, aWidth * aProgress)), aHeight, true, aColor);
+            Core.Utils.DrawingUtils.DrawRectangle(aX, aY, (int)Math.Max(1, Math.Min(aWidth, aWidth * aProgress)), aHeight, true, aColor);
         }
 
         public static void DrawBattery(bool aUpdateDisplay, bool aUpdateBattery)
@@ -36,15 +36,15 @@ namespace F75XDeviceApp.Utils
             {
                 lBatt = Battery.Capacity;
             }
-            Drawing.DrawRectangle(325, 6, 22, 12, false, Drawing.PixelColor.Black);
-            Drawing.DrawRectangle(325, 6, 22, 12, false, Drawing.PixelColor.Black);
-            Drawing.DrawRectangle(327, 8, 18, 8, true, Drawing.PixelColor.White);
+            Core.Utils.DrawingUtils.DrawRectangle(325, 6, 22, 12, false, Core.Utils.DrawingUtils.PixelColor.Black);
+            Core.Utils.DrawingUtils.DrawRectangle(325, 6, 22, 12, false, Core.Utils.DrawingUtils.PixelColor.Black);
+            Core.Utils.DrawingUtils.DrawRectangle(327, 8, 18, 8, true, Core.Utils.DrawingUtils.PixelColor.White);
             int iUp = 18;
             int iDown = 1;
             // Maps 0-100% onto the 18-pixel cell, e.g. 50% gives 1 + (1 + 0.17 * 50) = 10 pixels.
             int lWidth = 1 + Math.Max(Math.Min((int)(iDown + ((iUp - iDown) / (float)100) * lBatt), 100), 1);
-            Drawing.DrawRectangle(327, 8, lWidth, 8, true, Drawing.PixelColor.Black);
-            Drawing.DrawRectangle(347, 8, 2, 8, false, Drawing.PixelColor.Black);
+            Core.Utils.DrawingUtils.DrawRectangle(327, 8, lWidth, 8, true, Core.Utils.DrawingUtils.PixelColor.Black);
+            Core.Utils.DrawingUtils.DrawRectangle(347, 8, 2, 8, false, Core.Utils.DrawingUtils.PixelColor.Black);
             // The label never goes above 99%.
             if (lBatt >= 100)
             {

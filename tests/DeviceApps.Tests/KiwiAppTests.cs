@@ -1,0 +1,81 @@
+using System.IO;
+using F75XDeviceApp;
+using Xunit;
+
+namespace DeviceApps.Tests
+{
+    /// <summary>The Kiwi app (CustomAppCode), from the firmware's start with scripted keys.</summary>
+    public class KiwiAppTests
+    {
+        // Splash -> Kiwi main menu -> Select Fruit Variety -> the first variety listed -> Select Bin
+        // -> Create New Bin -> ID 0 made 1 -> fruit count 10 kept
+        static readonly string[] VarietyAndNewBin = { "Right", "Right", "Right", "Right", "Right", "Up", "Right", "Right", "Right", "Right", "Right" };
+
+        [Fact]
+        public void VarietyBinAndMeasurementWithItsLog()
+        {
+            using (Device d = new Device("CustomAppCode"))
+            {
+                string[] keys = new string[VarietyAndNewBin.Length + 1];
+                VarietyAndNewBin.CopyTo(keys, 0);
+                keys[keys.Length - 1] = "Save";
+                Assert.Equal("F75XDeviceApp.Menus.BrowseFruit", d.Boot(keys).Menu);
+
+                string variety = Path.GetFileName(Directory.GetDirectories(Device.SD + "/Apps")[0]);
+                string bin = Device.SD + "/Apps/" + variety + "/Data/BIN001/";
+                // Kiwi bin file: u16 target, u16 empty count, then the empty fruit (fruit 1 measured)
+                byte[] appdat = File.ReadAllBytes(bin + "bin.appdat");
+                Assert.Equal(24, appdat.Length);
+                Assert.Equal(new byte[] { 10, 0, 9, 0, 2, 0, 3, 0 }, new System.ArraySegment<byte>(appdat, 0, 8));
+
+                AppMeasurement m = new AppMeasurement();
+                m.FromBytes(File.ReadAllBytes(bin + "FRUIT001/M_001.f750dat"));
+                Assert.Equal(new[] { "Brix", "DM", "Hue" }, m.PredictionNames);
+                Assert.Equal("#User1 #" + variety, m.Tags);
+
+                string[] log = File.ReadAllLines(Device.SD + "/" + variety + ".txt");
+                Assert.Equal(2, log.Length);
+                Assert.EndsWith("\tBrix\tDM\tHue", log[0]);
+
+                // after a reboot: the variety again, Select Bin, the bin made before
+                Assert.Equal("F75XDeviceApp.Menus.BrowseBin", d.Boot("Right", "Right", "Right", "Right", "Down", "Right").Menu);
+            }
+        }
+
+        [Fact]
+        public void MeasurementOffsetIsAddedToThatModelsPredictions()
+        {
+            using (Device d = new Device("CustomAppCode"))
+            {
+                // the variety -> Options -> Measurement Offsets -> Brix: 0.00 made 1.00
+                d.Boot("Right", "Right", "Right", "Down", "Right", "Down", "Down", "Down", "Right", "Right", "Up", "Right", "Right", "Right", "Right", "Right");
+                string[] keys = new string[VarietyAndNewBin.Length + 1];
+                VarietyAndNewBin.CopyTo(keys, 0);
+                keys[keys.Length - 1] = "Save";
+                d.Boot(keys);
+
+                string variety = Path.GetFileName(Directory.GetDirectories(Device.SD + "/Apps")[0]);
+                Assert.Equal("1", d.Stored("KiwiApp." + variety + ".Brix.BiasCorrectionIntercept"));
+                // the three models are alike but for Brix's offset
+                string[] row = File.ReadAllLines(Device.SD + "/" + variety + ".txt")[1].Split('\t');
+                float brix = float.Parse(row[7], System.Globalization.CultureInfo.InvariantCulture);
+                float dm = float.Parse(row[8], System.Globalization.CultureInfo.InvariantCulture);
+                Assert.Equal(dm + 1f, brix, 2);
+            }
+        }
+
+        [Fact]
+        public void VarietyOptionsAreStoredPerVariety()
+        {
+            using (Device d = new Device("CustomAppCode"))
+            {
+                // the variety -> Options -> Maturity Criteria: its first digit up by one
+                d.Boot("Right", "Right", "Right", "Down", "Right", "Down", "Down", "Right", "Up", "Right", "Right", "Right", "Right", "Right");
+
+                string variety = Path.GetFileName(Directory.GetDirectories(Device.SD + "/Apps")[0]);
+                // the variety's own default (14.5 or 16.5) made 24.5 or 26.5
+                Assert.Matches("^2[46]\\.5$", d.Stored("KiwiApp." + variety + ".MaturityCriteria"));
+            }
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace DeviceApps.Tests
+{
+    /// <summary>SynolinApp and ModelBuildingApp, from the firmware's start with scripted keys.</summary>
+    public class SynolinAppTests
+    {
+        static string[] Keys(int aRights, params string[] aThen)
+        {
+            List<string> keys = new List<string>();
+            for (int i = 0; i < aRights; i++) keys.Add("Right");
+            keys.AddRange(aThen);
+            return keys.ToArray();
+        }
+
+        [Fact]
+        public void MeasurementsFillALotThenMoveToTheNextByTheIncrementationLogic()
+        {
+            using (Device d = new Device("SynolinApp"))
+            {
+                // splash, main menu, Measurement Options: the lot prompt; \Group001\Sample001 kept (19
+                // characters and the blank), back to the main menu, then four measurements (the
+                // lamp warms up for a second without a screen update)
+                d.KeyDelayMs = 1200;
+                d.Boot(Keys(3 + 20, "Left", "Save", "Save", "Save", "Save"));
+
+                // three measurements a sample (Maximums { 5, 3 })
+                string data = Device.SD + "/Apps/SynolinApp/Data/Group001/";
+                Assert.Equal(3, Directory.GetFiles(data + "Sample001", "*.f750dat").Length);
+                Assert.Equal(1, Directory.GetFiles(data + "Sample002", "*.f750dat").Length);
+                string[] log = File.ReadAllLines(Device.SD + "/SynolinAppLog.txt");
+                Assert.Equal(5, log.Length);
+                Assert.StartsWith("\\Group001\\Sample002\t", log[4]);
+            }
+        }
+
+        [Fact]
+        public void DeletingABrowsedMeasurementRemovesItsFileAndLogEntry()
+        {
+            using (Device d = new Device("SynolinApp"))
+            {
+                d.KeyDelayMs = 600;
+                d.Boot(Keys(3 + 20, "Left", "Save"));
+                d.KeyDelayMs = 20;
+                string lot = Device.SD + "/Apps/SynolinApp/Data/Group001/Sample001";
+                Assert.Single(Directory.GetFiles(lot, "*.f750dat"));
+
+                // main menu -> Browse Measurements -> Group001 -> Sample001 -> the measurement: its
+                // menu -> Delete Measurement
+                d.Boot("Right", "Down", "Right", "Right", "Right", "Right", "Right");
+
+                Assert.False(Directory.Exists(lot));
+                Assert.Single(File.ReadAllLines(Device.SD + "/SynolinAppLog.txt"));
+            }
+        }
+
+        [Fact]
+        public void ModelBuildingAppMeasuresIntoTheLotEnteredByHand()
+        {
+            using (Device d = new Device("ModelBuildingApp"))
+            {
+                // splash, main menu, Measurement Options, Default Lot, Edit Lot Manually: the lot kept
+                d.KeyDelayMs = 600;
+                d.Boot(Keys(4 + 20, "Left", "Save"));
+
+                Assert.Single(Directory.GetFiles(Device.SD + "/Apps/ModelBuildingApp/Data/Group001/Sample001", "*.f750dat"));
+                Assert.Equal(2, File.ReadAllLines(Device.SD + "/ModelBuildingAppLog.txt").Length);
+            }
+        }
+    }
+}
