@@ -134,11 +134,14 @@ namespace Core.Utils
       return GetStats(aFullLotPath, aIndex, true);
     }
 
-    /// <summary>Count, average, standard deviation, minimum and maximum of the lot's values (and its sub-lots').</summary>
+    /// <summary>
+    /// Count, average, standard deviation, minimum and maximum of the lot's values and its
+    /// sub-lots' (a bin's figures are its fruit's), whichever flag the caller passes.
+    /// </summary>
     public static LotStats GetStats(string aFullLotPath, int aIndex, bool aIncludeSubLots)
     {
       LotStats s = new LotStats();
-      s.Predictions = ReadStats(aFullLotPath, aIndex, aIncludeSubLots).ToArray();
+      s.Predictions = ReadStats(aFullLotPath, aIndex, true).ToArray();
       s.RecordCount = s.Predictions.Length;
       if (s.RecordCount == 0)
         return s;

@@ -66,12 +66,18 @@ namespace Core.Utils
       if (dir.Length > 0 && !Directory.Exists(dir))
         Directory.CreateDirectory(dir);
 
-      StringBuilder sb = new StringBuilder();
-      for (int i = 0; i < Keys.Length; i++)
-        sb.Append(Keys[i]).Append('\t').Append(Values[i]).Append("\r\n");
-      File.WriteAllText(aPath, sb.ToString());
-      SDCard.Flush();
+      // The key handler's prompts and the boot thread both save: one writer at a time.
+      lock (saveLock)
+      {
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < Keys.Length; i++)
+          sb.Append(Keys[i]).Append('\t').Append(Values[i]).Append("\r\n");
+        File.WriteAllText(aPath, sb.ToString());
+        SDCard.Flush();
+      }
     }
+
+    static readonly object saveLock = new object();
 
     /// <summary>Sets the device from the stored values (defaults for what is missing).</summary>
     public static void Apply()
