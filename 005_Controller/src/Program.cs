@@ -293,7 +293,7 @@ namespace Controller
                 appToBoot = app;
             }
 
-            if (file != appToBoot || ext.Equals(".bootonce"))
+            if (appToBoot != @"\SD\" + Path.GetFileNameWithoutExtension(file) + ".app" || ext.Equals(".bootonce"))
               File.Delete(file);
           }
         }

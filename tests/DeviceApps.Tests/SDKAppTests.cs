@@ -27,6 +27,7 @@ namespace DeviceApps.Tests
             {
                 Assert.Equal("F75XDeviceApp.Menus.Splash", d.Boot().Menu);
                 Assert.Equal("F75XDeviceApp.Menus.AppMenu", d.Boot(ToAppMenu).Menu);
+                Assert.True(File.Exists(Device.SD + "/Apps/SDKAppCode.boot"));
             }
         }
 
@@ -144,6 +145,7 @@ namespace DeviceApps.Tests
                 Assert.True(File.Exists(Device.SD + "/Apps/SDKAppCode.boot"));
 
                 Assert.Equal("F75XDeviceApp.Menus.AppMenu", d.Boot(ToAppMenu).Menu);
+                Assert.True(File.Exists(Device.SD + "/Apps/SDKAppCode.boot"));
             }
         }
     }
