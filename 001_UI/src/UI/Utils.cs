@@ -307,7 +307,7 @@ namespace UI
 
             tia = null;
 
-            if (TextInputDialogClosed != string.Empty)
+            if (!string.IsNullOrEmpty(TextInputDialogClosed))
             {
                 // Trimmed, so entering only spaces yields an empty string.
                 return TextInputDialogClosed.Trim();
