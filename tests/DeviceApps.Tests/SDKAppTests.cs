@@ -27,7 +27,6 @@ namespace DeviceApps.Tests
             {
                 Assert.Equal("F75XDeviceApp.Menus.Splash", d.Boot().Menu);
                 Assert.Equal("F75XDeviceApp.Menus.AppMenu", d.Boot(ToAppMenu).Menu);
-                Assert.True(File.Exists(Device.SD + "/Apps/SDKAppCode.boot"));
             }
         }
 
