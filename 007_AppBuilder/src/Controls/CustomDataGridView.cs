@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Data.OleDb;
+using System.Data.Common;
 using System.Drawing;
 using System.Linq;
 using System.Text;
@@ -11,7 +11,7 @@ using System.Windows.Forms;
 namespace AppBuilder.Controls
 {
 	/// <summary>
-	/// Grid bound to a DataTable, with an OleDbDataAdapter kept in Tag, that writes deletes,
+	/// Grid bound to a DataTable, with a DbDataAdapter kept in Tag, that writes deletes,
 	/// cleared cells and pastes back to the database. Column 0 is read as a Guid row key
 	/// throughout.
 	/// </summary>
@@ -141,7 +141,7 @@ namespace AppBuilder.Controls
 					}
 					CommitEdit(DataGridViewDataErrorContexts.Commit);
 					EndEdit();
-					OleDbDataAdapter da = (OleDbDataAdapter)(this.Tag);
+					DbDataAdapter da = (DbDataAdapter)(this.Tag);
 					DataTable dt = (DataTable)((DataGridView)sender).DataSource;
 
 
@@ -243,7 +243,7 @@ namespace AppBuilder.Controls
 			}
 			if (lcols.Length > 0)
 			{
-				lclipboardString.Append(Environment.NewLine);
+				lclipboardString.Append("\r\n");
 			}
 			var lcells = SelectedCells.Cast<DataGridViewCell>().OrderBy(c => c.RowIndex).ThenBy(c => c.ColumnIndex).ToArray();
 			var lLastRow = -1;
@@ -258,7 +258,7 @@ namespace AppBuilder.Controls
 						// cell.
 						if (lLastRow != -1 && lLastRow != cell.RowIndex)
 						{
-							lclipboardString.Append(Environment.NewLine);
+							lclipboardString.Append("\r\n");
 						}
 
 						lclipboardString.Append(cell.Value);
@@ -291,7 +291,7 @@ namespace AppBuilder.Controls
 			// Index of the last fully visible row, used later to scroll the pasted area into view.
 			int aOriginalLastVisibleRowY = FirstDisplayedScrollingRowIndex + DisplayedRowCount(false) - 1;
 			
-			OleDbDataAdapter da = (OleDbDataAdapter)Tag;
+			DbDataAdapter da = (DbDataAdapter)Tag;
 
 			DataTable dt = (DataTable)this.DataSource;
 
@@ -694,7 +694,7 @@ namespace AppBuilder.Controls
 								// The adapter saves only while the grid is enabled.
 								if (this.Enabled == true)
 								{
-									var adapter = (OleDbDataAdapter)Tag;
+									var adapter = (DbDataAdapter)Tag;
 									adapter.Update((DataTable)DataSource);
 									CommitEdit(DataGridViewDataErrorContexts.CurrentCellChange);
 									EndEdit();

@@ -16,9 +16,9 @@ namespace AppBuilder.Utils
 			dllsFromOtherFolders.AddRange(Directory.GetFiles(systemPath, "SYSTEM*.dll"));
 			dllsFromOtherFolders.AddRange(Directory.GetFiles(systemPath, "Microsoft*.dll"));
 			dllsFromOtherFolders.AddRange(Directory.GetFiles(systemPath, "GHI*.dll"));
-			dllsFromOtherFolders.Add(Path.Combine(systemPath, "Core.dll"));
-			dllsFromOtherFolders.Add(Path.Combine(systemPath, "Common.dll"));
-			dllsFromOtherFolders.Add(Path.Combine(systemPath, "Language.dll"));
+			dllsFromOtherFolders.Add(Path.Combine(systemPath, "Core.Hardware.dll"));
+			dllsFromOtherFolders.Add(Path.Combine(systemPath, "Framework.dll"));
+			dllsFromOtherFolders.Add(Path.Combine(systemPath, "CoreText.dll"));
 			dllsFromOtherFolders.Add(Path.Combine(systemPath, "UI.dll"));
 
 			string[] dllsToLoad = dllsFromOtherFolders.ToArray();

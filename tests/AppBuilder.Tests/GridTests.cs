@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AppBuilder.Controls;
+using AppBuilder.Dialogs;
+using Xunit;
+
+/// <summary>
+/// The data tab's grid jobs, run through the grid's own key, mouse and menu handlers; each change
+/// is read back from AppData.mdb. Rows are specimens 1, 2, 3, 4, 5, 10; columns 6 Lots, 7 Tags,
+/// 8 Reference Value, 10 Train, 12 Graph Color.
+/// </summary>
+public class GridTests : IDisposable
+{
+	readonly AppFolder app = new AppFolder();
+	readonly CustomDataGridView grid;
+
+	public GridTests()
+	{
+		grid = app.Open().dataTabContents.grid;
+	}
+
+	public void Dispose()
+	{
+		app.Dispose();
+	}
+
+	object Cell(int specimen, string column)
+	{
+		return app.Sql("SELECT " + column + " FROM ModelData WHERE SpecimenID = " + specimen);
+	}
+
+	void Select(params int[] columnRowPairs)
+	{
+		grid.ClearSelection();
+		for (int i = 0; i < columnRowPairs.Length; i += 2)
+			grid[columnRowPairs[i], columnRowPairs[i + 1]].Selected = true;
+	}
+
+	void Handler(string name, params object[] args)
+	{
+		typeof(CustomDataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), args[1].GetType() }, null).Invoke(grid, args);
+	}
+
+	void Key(Keys key)
+	{
+		Handler("OnKeyDown", grid, new KeyEventArgs(key));
+	}
+
+	/// <summary>
+	/// Right-clicks the cell (row -1: the column header) and picks the menu item the grid offers.
+	/// </summary>
+	void Menu(int column, int row, string item)
+	{
+		var rect = row < 0 ? grid.GetCellDisplayRectangle(column, -1, false) : grid.GetCellDisplayRectangle(column, row, false);
+		Handler("OnMouseDown", grid, new MouseEventArgs(MouseButtons.Right, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0));
+		var menuItem = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item);
+		typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(menuItem, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+	}
+
+	/// <summary>
+	/// Answers the next dialog of type T with OK once it is shown.
+	/// </summary>
+	void AnswerDialog<T>(Action<T> fill) where T : Form
+	{
+		var timer = new Timer { Interval = 200 };
+		timer.Tick += (s, e) =>
+		{
+			var dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => !(f is MainForm));
+			if (dialog == null)
+				return;
+			timer.Stop();
+			fill(dialog);
+			dialog.DialogResult = DialogResult.OK;
+		};
+		timer.Start();
+	}
+
+	[Fact]
+	public void CopyPutsSelectedCellsOnTheClipboardAsTabSeparatedRows()
+	{
+		Select(6, 0, 7, 0, 6, 1, 7, 1);
+		Key(Keys.Control | Keys.C);
+		Assert.Equal("Lot A\t#early\r\nLot A\t", Clipboard.GetText());
+	}
+
+	[Fact]
+	public void PasteWritesTheClipboardBlockFromTheTopLeftSelectedCell()
+	{
+		Clipboard.SetText("Lot Z\t#late\r\nLot Y\tx");
+		Select(6, 2);
+		Key(Keys.Control | Keys.V);
+		Assert.Equal("Lot Z #late Lot Y x", string.Join(" ", Cell(3, "Lots"), Cell(3, "Tags"), Cell(4, "Lots"), Cell(4, "Tags")));
+	}
+
+	[Fact]
+	public void PasteOfOneValueFillsEverySelectedCellAndUnreadableNumbersBecomeNull()
+	{
+		Clipboard.SetText("7.5");
+		Select(8, 0, 8, 1);
+		Key(Keys.Control | Keys.V);
+		Assert.Equal(7.5, Cell(1, "ReferenceValue"));
+		Assert.Equal(7.5, Cell(2, "ReferenceValue"));
+
+		Clipboard.SetText("n/a\r\n16.5");
+		Select(8, 0);
+		Key(Keys.Control | Keys.V);
+		Assert.Equal(DBNull.Value, Cell(1, "ReferenceValue"));
+		Assert.Equal(16.5, Cell(2, "ReferenceValue"));
+	}
+
+	[Fact]
+	public void DeleteClearsSelectedCellsAndRemovesSelectedRows()
+	{
+		Select(7, 0, 6, 1);
+		Key(Keys.Delete);
+		Assert.Equal(DBNull.Value, Cell(1, "Tags"));
+		Assert.Equal(DBNull.Value, Cell(2, "Lots"));
+
+		grid.ClearSelection();
+		grid.Rows[4].Selected = true;
+		Key(Keys.Delete);
+		Assert.Null(Cell(5, "ID"));
+		Assert.Equal(5L, app.Sql("SELECT COUNT(*) FROM ModelData"));
+	}
+
+	[Fact]
+	public void DuplicateAddsACopyOfEachSelectedRow()
+	{
+		grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+		grid.Rows[0].Selected = true;
+		Menu(4, 0, "Duplicate Selected Rows");
+		Assert.Equal(2L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID = 1 AND Tags = '#early' AND GraphColor = '#FF0000'"));
+		Assert.Equal(7, grid.Rows.Count);
+	}
+
+	[Fact]
+	public void SetGraphColorGivesTheSelectedRowsTheChosenColour()
+	{
+		Select(12, 1, 12, 2);
+		// The dialog opens on the clicked row's colour, red, and is accepted as it is.
+		AnswerDialog<Form>(dialog => { });
+		Menu(12, 0, "Set Graph Color");
+		Assert.Equal("#FF0000", Cell(2, "GraphColor"));
+		Assert.Equal("#FF0000", Cell(3, "GraphColor"));
+	}
+
+	[Fact]
+	public void SetSelectedCellsTextWritesTheTextToEachSelectedCell()
+	{
+		Select(7, 0, 7, 1, 7, 2);
+		AnswerDialog<EnterTextForAllRows>(dialog => dialog.txtData.Text = "#batch");
+		Menu(7, 0, "Set Selected Cells Text...");
+		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE Tags = '#batch'"));
+	}
+
+	[Fact]
+	public void SortOrdersTheGridByTheClickedColumn()
+	{
+		Menu(4, -1, "Sort Descending");
+		Assert.Equal(new[] { 10, 5, 4, 3, 2, 1 }, grid.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells[4].Value));
+	}
+
+	[Fact]
+	public void AutosizeWidensTheColumnToItsText()
+	{
+		grid.Columns[7].Width = 10;
+		Menu(7, -1, "Autosize Column");
+		Assert.InRange(grid.Columns[7].Width, 40, 150);
+	}
+
+	[Fact]
+	public void CheckboxClickFillsTheSelectedCellsOfItsColumn()
+	{
+		Select(10, 3, 10, 4, 10, 5);
+		var rect = grid.GetCellDisplayRectangle(10, 3, false);
+		Handler("OnMouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, rect.X + 5, rect.Y + 5, 0));
+		grid.CurrentCell = grid[10, 3];
+		grid[10, 3].Value = true;
+		Handler("CustomDataGridView_CellContentClick", grid, new DataGridViewCellEventArgs(10, 3));
+		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID IN (4, 5, 10) AND Train = 1"));
+	}
+}
