@@ -65,6 +65,8 @@ namespace DeviceApps.Tests
                 Assert.Equal(3, log.Length);
                 Assert.EndsWith("\tBIN001\t1\t1\t2\t#User1\t0.00000\t0.00000\t0.00", log[2]);
                 Assert.Equal(2, File.ReadAllLines(Side1 + "Stats0.txt").Length);
+                // a bin's figures take in its fruit's sides
+                Assert.Equal(2, Core.Utils.LotUtils.GetStats(Device.Data + "BIN001", 0, false).RecordCount);
                 // the side is done: the next fruit scan goes to side 2
                 Assert.Equal(new byte[] { 10, 0 }, new System.ArraySegment<byte>(File.ReadAllBytes(Device.Data + "BIN001/bin.appdat"), 2, 2));
             }
