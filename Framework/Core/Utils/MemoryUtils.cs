@@ -7,7 +7,8 @@ namespace Core.Utils
   {
     /// <summary>
     /// Loads an app assembly from its bytes and sets Core.Environment.CurrentApp to a new instance
-    /// of its Common.App class named like the app file (Core.Environment.CurrentAppFilename).
+    /// of its Common.App class named like the app file (Core.Environment.CurrentAppFilename), or,
+    /// for a group app (PREFIX_Name), like the part after the group prefix.
     /// </summary>
     public static void LoadAssembly(ref byte[] aAssembly)
     {
@@ -15,7 +16,7 @@ namespace Core.Utils
       string name = Core.Environment.CurrentAppFilename;
       foreach (Type t in asm.GetTypes())
       {
-        if (t.Name == name && typeof(Common.App).IsAssignableFrom(t) && !t.IsAbstract)
+        if ((t.Name == name || t.Name == name.Substring(name.IndexOf('_') + 1)) && typeof(Common.App).IsAssignableFrom(t) && !t.IsAbstract)
         {
           Core.Environment.CurrentApp = (Common.App)Activator.CreateInstance(t);
           return;
