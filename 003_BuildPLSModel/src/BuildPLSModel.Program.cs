@@ -291,12 +291,10 @@ namespace BuildPLSModel
                 File.Delete(outPath);
             }
 
-            // StreamWriter writes each value as its text form in the current culture, with nothing
-            // between values.
             var outStream = File.OpenWrite(outPath);
             outStream.SetLength(0);
 
-            var sw = new StreamWriter(outStream);
+            var sw = new BinaryWriter(outStream);
 
             foreach (var v in  model.HotellingsT2)
             {
@@ -320,7 +318,7 @@ namespace BuildPLSModel
             var outStream = File.OpenWrite(outPath);
             outStream.SetLength(0);
 
-            var sw = new StreamWriter(outStream);
+            var sw = new BinaryWriter(outStream);
 
             // Loadings arrive flattened in wavelength-major order, as filled in PLSUtils.Build.
             foreach (var v in model.Loadings)
@@ -345,7 +343,7 @@ namespace BuildPLSModel
             var outStream = File.OpenWrite(outPath);
             outStream.SetLength(0);
 
-            var sw = new StreamWriter(outStream);
+            var sw = new BinaryWriter(outStream);
 
             foreach (var v in model.Scores)
             {

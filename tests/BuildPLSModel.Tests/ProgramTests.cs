@@ -82,6 +82,12 @@ namespace BuildPLSModel.Tests
                 while (r.Read())
                     Assert.Equal(r.GetDouble(0), intercept + r.GetString(1).Split(',').Select(double.Parse).Zip(b, (x, w) => x * w).Sum(), 6);
             Assert.Equal(3, StatisticsFiles().Length);
+            // Binary floats: T² (12), loadings (11 x 3), scores (12 x 3); each T² follows from its scores.
+            float[][] f = StatisticsFiles().Select(p => { var d = File.ReadAllBytes(p); return Enumerable.Range(0, d.Length / 4).Select(i => BitConverter.ToSingle(d, 4 * i)).ToArray(); }).ToArray();
+            Assert.Equal(new[] { 12, 33, 36 }, StatisticsFiles().Select(p => (int)new FileInfo(p).Length / 4));
+            double[] variance = Enumerable.Range(0, 3).Select(a => Enumerable.Range(0, 12).Sum(i => (double)f[2][3 * i + a] * f[2][3 * i + a]) / 11).ToArray();
+            for (int i = 0; i < 12; i++)
+                Assert.Equal(f[0][i], Enumerable.Range(0, 3).Sum(a => f[2][3 * i + a] * f[2][3 * i + a] / variance[a]), 3);
             Assert.Contains("PLSModel model_aaaaaaaa000000000000000000000001 = new PLSModel();", code);
             Assert.Contains(".Intercept = " + intercept.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "f;", code);
         }

@@ -74,6 +74,7 @@ namespace NMathVisualizers.Tests
         {
             var cells = Cells<DoubleMatrixVisualizer>(Matrix(2, 1, 2.5, 0, 4));
             Assert.Equal(new[] { new[] { "1.00", "2.50" }, new[] { "", "4.00" } }, cells);
+            Assert.Equal(new[] { new[] { "", "-4.50" } }, Cells<DoubleMatrixVisualizer>(Matrix(1, 0, -4.5)));
         }
 
         [Fact]

@@ -458,10 +458,6 @@ namespace CenterSpace.NMath.Visualizers.Forms
                     {
                         dataGrid.Rows.AddCopies( 0, (int)data_.NumberRows - 1 );
                     }
-                    else
-                    {
-                        int foo = dataGrid.Rows.AddCopies( 0, 1 );
-                    }
                     // Set up events to accommodate virtual mode
                     dataGrid.CellValueNeeded +=
                         new DataGridViewCellValueEventHandler( data_.CellValueNeeded );
