@@ -65,6 +65,26 @@ namespace DeviceApps.Tests
         }
 
         [Fact]
+        public void FullBinsFruitScreenDrawsEachValueLeftOfItsLabel()
+        {
+            System.Environment.SetEnvironmentVariable("F75X_SCREEN_FRAMES", "1");
+            using (Device d = new Device("CustomAppCode"))
+            {
+                // a new bin of 3 fruit (10 made 03), three measurements
+                d.Boot("Right", "Right", "Right", "Right", "Right", "Up", "Right", "Right", "Down", "Right", "Up", "Up", "Up", "Right", "Right", "Save", "Save", "Save");
+                System.Environment.SetEnvironmentVariable("F75X_SCREEN_FRAMES", null);
+
+                // the fruit screen, before the three shutdown frames: the bin's Brix average ends at x 60, its label at 65
+                string[] frames = Directory.GetFiles(d.Screens, "frame-*.png");
+                System.Array.Sort(frames);
+                bool drawn = false;
+                using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(frames[frames.Length - 4]))
+                    for (int x = 5; x < 60; x++) for (int y = 90; y < 114; y++) drawn |= b.GetPixel(x, y).R > 128;
+                Assert.True(drawn);
+            }
+        }
+
+        [Fact]
         public void VarietyOptionsAreStoredPerVariety()
         {
             using (Device d = new Device("CustomAppCode"))

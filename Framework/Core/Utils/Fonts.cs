@@ -65,7 +65,7 @@ namespace Core.Utils
     public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Small.DrawString(aBuffer, s, x, y, false, false); }
     public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Small.DrawString(aBuffer, s, x, y, aBlackOnWhite, false); }
     public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Small.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aTransparent) { FontTables.Small.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, aTransparent); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Small.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Small.MeasureString(s) : x, y, aBlackOnWhite, false); }
     public static int[] MeasureChar(char c) { return FontTables.Small.MeasureChar(c); }
   }
 
@@ -75,7 +75,7 @@ namespace Core.Utils
     public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Large.DrawString(aBuffer, s, x, y, false, false); }
     public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Large.DrawString(aBuffer, s, x, y, aBlackOnWhite, false); }
     public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Large.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aTransparent) { FontTables.Large.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, aTransparent); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Large.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Large.MeasureString(s) : x, y, aBlackOnWhite, false); }
     public static int[] MeasureChar(char c) { return FontTables.Large.MeasureChar(c); }
   }
 
@@ -85,7 +85,7 @@ namespace Core.Utils
     public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Tiny.DrawString(aBuffer, s, x, y, false, false); }
     public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Tiny.DrawString(aBuffer, s, x, y, aBlackOnWhite, false); }
     public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Tiny.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aTransparent) { FontTables.Tiny.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, aTransparent); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Tiny.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Tiny.MeasureString(s) : x, y, aBlackOnWhite, false); }
     public static int[] MeasureChar(char c) { return FontTables.Tiny.MeasureChar(c); }
   }
 
