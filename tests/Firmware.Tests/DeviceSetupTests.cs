@@ -94,6 +94,28 @@ namespace Firmware.Tests
     }
 
     [Fact]
+    public void DateAndTimeCursorSitsOnTheDigitBeingChanged()
+    {
+      System.Environment.SetEnvironmentVariable("F75X_SCREEN_FRAMES", "1");
+      using (Device d = new Device())
+      {
+        d.Calibrated();
+        // MMddyyyyHHmm: Up on the day's tens digit, drawn at x 10 + 3 cells of 12 px (12/dd)
+        d.Boot(Keys("Down", "Down", "Right", "Right", "Right", "Up"));
+        System.Environment.SetEnvironmentVariable("F75X_SCREEN_FRAMES", null);
+
+        // the editor, before the three shutdown frames: the cursor's box starts at x 46
+        string[] frames = System.IO.Directory.GetFiles(d.Screens, "frame-*.png");
+        Array.Sort(frames);
+        using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(frames[frames.Length - 4]))
+        {
+          Assert.True(b.GetPixel(45, 84).R > 128);
+          Assert.True(b.GetPixel(57, 84).R < 128);
+        }
+      }
+    }
+
+    [Fact]
     public void KeypadSoundsLoud()
     {
       using (Device d = new Device())

@@ -63,15 +63,14 @@ namespace Core.Screens
         /// </summary>
         public void Draw(int aCursorX)
         {
-            int offset = 6;
-            int offset2 = 6;
+            int offset = SmallFont.MeasureChar(':')[0];
+            int offset2 = SmallFont.MeasureChar(' ')[0];
             int xLocation = 0;
-            int delta = 6;
-            int space = 13;
+            int delta = SmallFont.MeasureChar('/')[0];
+            int space = SmallFont.MeasureChar('0')[0];
 
-            // Adds gaps for the separators. Each digit is 13 pixels wide; separators add 6 after
-            // the month and day and 6 more after the year and hour. For example, cursor 10 gives
-            // 130+12+6+6=154.
+            // Adds gaps for the separators, each as wide as the small font draws it: "/" after the
+            // month and day, " " after the year and ":" after the hour.
             if (aCursorX > 9)
             {
                 xLocation = (space * aCursorX) + (delta * 2) + offset2 + offset;
