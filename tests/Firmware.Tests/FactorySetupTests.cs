@@ -193,6 +193,19 @@ namespace Firmware.Tests
     }
 
     [Fact]
+    public void LoadSettingsFromSdCardKeepsNewKeysWhoseValueHoldsAComma()
+    {
+      using (Device d = new Device())
+      {
+        d.Calibrated();
+        File.WriteAllText(Device.SD + "/F75XSettings.txt", "Lots\tA,B\r\nDefaultLot\tLot7\r\n");
+        d.Boot(Item(9, "Right", "Right"));
+        Assert.Equal("A,B", d.Stored("Lots"));
+        Assert.Equal("Lot7", d.Stored("DefaultLot"));
+      }
+    }
+
+    [Fact]
     public void UsbModeConnectsToThePcAppUntilAKey()
     {
       Environment.SetEnvironmentVariable("F75X_USB_PC", "1");

@@ -540,14 +540,7 @@ namespace UI
                         }
                         else 
                         {
-                            // The new-key list starts with a comma, so splitting yields an empty
-                            // first entry; it is kept here and dropped as empty on the next load.
-                            newKeys  += ",";
-                            newValues += ",";
-                            newKeys  += split[0];
-                            // A comma inside a key or value would shift later pairs in this
-                            // comma-joined list.
-                            newValues += split[1];
+                            Core.Utils.Settings.Write(split[0], split[1]);
                         }
                     }
                     line = w.ReadLine();
