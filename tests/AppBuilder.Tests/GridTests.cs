@@ -95,6 +95,20 @@ public class GridTests : IDisposable
 	}
 
 	[Fact]
+	public void PasteOnACheckboxSavesAndLeavesTheGridUsable()
+	{
+		Clipboard.SetText("True\tFalse\r\nTrue\tFalse");
+		var rect = grid.GetCellDisplayRectangle(10, 4, false);
+		foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
+			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + 5, rect.Y + 5, 0) });
+		Application.DoEvents();
+		Key(Keys.Control | Keys.V);
+		Assert.Equal(1L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID = 5 AND Train = 1 AND Test = 0"));
+		grid.CurrentCell = grid[6, 0];
+		Assert.Equal(0, grid.CurrentCell.RowIndex);
+	}
+
+	[Fact]
 	public void PasteOfOneValueFillsEverySelectedCellAndUnreadableNumbersBecomeNull()
 	{
 		Clipboard.SetText("7.5");

@@ -110,10 +110,19 @@ namespace AppBuilder.Dialogs
 	/// <summary>
 	/// The grid as .NET binds it, where Mono differs: a bound row removed from the grid is
 	/// deleted from the table, a value set in code on the cell being edited shows in its editor,
-	/// and a key the KeyDown handlers marked handled starts no cell edit.
+	/// and a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl.
 	/// </summary>
 	class DataGrid : CustomDataGridView
 	{
+		protected override bool ProcessKeyEventArgs(ref Message m)
+		{
+			if (m.Msg != 0x100 || (ModifierKeys & Keys.Control) == 0 || IsCurrentCellInEditMode)
+				return base.ProcessKeyEventArgs(ref m);
+			var e = new KeyEventArgs((Keys)m.WParam.ToInt32() | ModifierKeys);
+			OnKeyDown(e);
+			return e.Handled;
+		}
+
 		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
 		{
 			return e.Handled || base.ProcessDataGridViewKey(e);
@@ -121,7 +130,7 @@ namespace AppBuilder.Dialogs
 
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
 		{
-			if (IsCurrentCellInEditMode && CurrentCell.RowIndex == e.RowIndex && CurrentCell.ColumnIndex == e.ColumnIndex)
+			if (EditingControl != null && CurrentCell.RowIndex == e.RowIndex && CurrentCell.ColumnIndex == e.ColumnIndex)
 				RefreshEdit();
 			base.OnCellValueChanged(e);
 		}
