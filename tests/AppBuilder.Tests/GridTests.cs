@@ -49,12 +49,12 @@ public class GridTests : IDisposable
 	}
 
 	/// <summary>
-	/// Right-clicks the cell (row -1: the column header) and picks the menu item the grid offers.
+	/// Right-clicks the cell (row -1: the column header) as the mouse does and picks the menu item the grid offers.
 	/// </summary>
 	void Menu(int column, int row, string item)
 	{
 		var rect = row < 0 ? grid.GetCellDisplayRectangle(column, -1, false) : grid.GetCellDisplayRectangle(column, row, false);
-		Handler("OnMouseDown", grid, new MouseEventArgs(MouseButtons.Right, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0));
+		typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
 		var menuItem = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item);
 		typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(menuItem, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
 	}

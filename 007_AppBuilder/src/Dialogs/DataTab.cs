@@ -110,10 +110,21 @@ namespace AppBuilder.Dialogs
 	/// <summary>
 	/// The grid as .NET binds it, where Mono differs: a bound row removed from the grid is
 	/// deleted from the table, a value set in code on the cell being edited shows in its editor,
-	/// and a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl.
+	/// a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl,
+	/// and a right click on a cell keeps the selection.
 	/// </summary>
 	class DataGrid : CustomDataGridView
 	{
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			var selected = SelectedCells.Cast<DataGridViewCell>().ToList();
+			base.OnMouseDown(e);
+			if (e.Button != MouseButtons.Right || HitTest(e.X, e.Y).Type != DataGridViewHitTestType.Cell)
+				return;
+			ClearSelection();
+			selected.ForEach(c => c.Selected = true);
+		}
+
 		protected override bool ProcessKeyEventArgs(ref Message m)
 		{
 			if (m.Msg != 0x100 || (ModifierKeys & Keys.Control) == 0 || IsCurrentCellInEditMode)
