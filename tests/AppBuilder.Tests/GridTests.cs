@@ -187,12 +187,11 @@ public class GridTests : IDisposable
 	[Fact]
 	public void CheckboxClickFillsTheSelectedCellsOfItsColumn()
 	{
+		grid.CurrentCell = grid[10, 3];
 		Select(10, 3, 10, 4, 10, 5);
 		var rect = grid.GetCellDisplayRectangle(10, 3, false);
-		Handler("OnMouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, rect.X + 5, rect.Y + 5, 0));
-		grid.CurrentCell = grid[10, 3];
-		grid[10, 3].Value = true;
-		Handler("CustomDataGridView_CellContentClick", grid, new DataGridViewCellEventArgs(10, 3));
+		foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID IN (4, 5, 10) AND Train = 1"));
 	}
 }

@@ -910,9 +910,9 @@ namespace AppBuilder.Controls
 			{
 				bool value = false;
 
-				// This is the clicked checkbox's value. It is copied to the other snapshot cells
-				// in the same Boolean column, except the current cell.
-				value = (Boolean)cell.Value;
+				// This is the clicked checkbox's new (edited) value. It is copied to the other snapshot
+				// cells in the same Boolean column, except the current cell.
+				value = (Boolean)cell.EditedFormattedValue;
 
 				System.Console.WriteLine("CurrentCellDirty:" + IsCurrentCellDirty);
 				foreach (DataGridViewCell c in SelectionOnMouseDown)
