@@ -194,4 +194,15 @@ public class GridTests : IDisposable
 			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID IN (4, 5, 10) AND Train = 1"));
 	}
+
+	[Fact]
+	public void AnAppFolderWithoutAModelSaysSoAndCloses()
+	{
+		app.Sql("DELETE FROM Models");
+		AnswerDialog<Form>(dialog => { });
+		var form = new MainForm(app.Folder, Guid.Empty);
+		form.Show();
+		Application.DoEvents();
+		Assert.True(form.IsDisposed);
+	}
 }

@@ -18,6 +18,13 @@ namespace AppBuilder.Dialogs
 			if (aModelID == Guid.Empty)
 			{
 				DataTable models = Database.ExecuteSelectSQL("SELECT TOP 1 ID FROM Models ORDER BY Name");
+				if (models.Rows.Count == 0)
+				{
+					// Nothing to show: the window closes as soon as it loads, which ends the program.
+					MessageBox.Show("The app folder " + aAppFolder + " has no model.", "AppBuilder");
+					Load += (s, e) => Close();
+					return;
+				}
 				aModelID = (Guid)models.Rows[0][0];
 			}
 			Text = "AppBuilder - " + Path.GetFileName(Path.GetFullPath(aAppFolder).TrimEnd('/', '\\'));
