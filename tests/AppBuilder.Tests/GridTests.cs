@@ -1,9 +1,12 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AppBuilder.Controls;
+using AppBuilder;
 using AppBuilder.Dialogs;
+using AppBuilder.ModelTab;
 using Xunit;
 
 /// <summary>
@@ -204,5 +207,24 @@ public class GridTests : IDisposable
 		form.Show();
 		Application.DoEvents();
 		Assert.True(form.IsDisposed);
+	}
+
+	[Fact]
+	public void GraphTypeShowsItsOptionsAndDrawsItsGraph()
+	{
+		var tab = Program.mainForm.dataTabContents;
+		GridItem item = tab.chartOptions.SelectedGridItem;
+		while (item.Parent != null)
+			item = item.Parent;
+		item = item.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "Graph Type");
+		((ModelPerformanceChartOptions)tab.chartOptions.SelectedObject).GraphType = ModelPerformanceChartOptions.ModelPerformanceGraphType.ErrorHistogram;
+		typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tab.chartOptions, new object[] { new PropertyValueChangedEventArgs(item, null) });
+		Assert.IsType<ErrorHistogramChartOptions>(tab.chartOptions.SelectedObject).ParetoBinSize = 0;
+		// Absolute errors in percent, rounded: 7, 6, 3, 5, 3. Bars along a line near the bottom: 4; above half the height: the 3s' only.
+		var bitmap = new Bitmap(tab.chart.Width, tab.chart.Height);
+		tab.chart.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+		Func<int, int> bars = y => Enumerable.Range(1, bitmap.Width - 1).Count(x => bitmap.GetPixel(x, y).ToArgb() == Color.SteelBlue.ToArgb() && bitmap.GetPixel(x - 1, y).ToArgb() != Color.SteelBlue.ToArgb());
+		Assert.Equal(4, bars(tab.chart.Height - 42));
+		Assert.Equal(1, bars(tab.chart.Height / 2 - 10));
 	}
 }

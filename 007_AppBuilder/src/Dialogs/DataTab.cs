@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Drawing;
@@ -12,7 +13,7 @@ namespace AppBuilder.Dialogs
 {
 	/// <summary>
 	/// A model's ModelData rows in the grid (the adapter in its Tag), the model's chart options,
-	/// and the predicted against reference chart drawn from the rows.
+	/// and the chart of their Graph Type drawn from the rows.
 	/// </summary>
 	public class DataTab : UserControl
 	{
@@ -50,6 +51,16 @@ namespace AppBuilder.Dialogs
 				e.Column.CellTemplate.ValueType = ((DataTable)grid.DataSource).Columns[e.Column.Index].DataType;
 			};
 			chartOptions.SelectedObject = new ModelPerformanceChartOptions(ModelID);
+			// A new Graph Type shows that graph's options; any option redraws the chart.
+			chartOptions.PropertyValueChanged += (s, e) =>
+			{
+				var options = (ModelPerformanceChartOptions)chartOptions.SelectedObject;
+				if (e.ChangedItem.PropertyDescriptor.Name == nameof(options.GraphType))
+					chartOptions.SelectedObject = options.GraphType == ModelPerformanceChartOptions.ModelPerformanceGraphType.ErrorHistogram ? new ErrorHistogramChartOptions(ModelID, options)
+						: options.GraphType == ModelPerformanceChartOptions.ModelPerformanceGraphType.ErrorDistribution ? new ErrorDistributionChartOptions(ModelID, options)
+						: new ModelPerformanceChartOptions(ModelID);
+				chart.Invalidate();
+			};
 			BuildGrid();
 		}
 
@@ -84,6 +95,16 @@ namespace AppBuilder.Dialogs
 			Graphics g = e.Graphics;
 			Rectangle area = new Rectangle(60, 30, chart.Width - 90, chart.Height - 70);
 			g.DrawRectangle(Pens.Black, area);
+			if (chartOptions.SelectedObject is ErrorHistogramChartOptions histogram)
+			{
+				DrawHistogram(g, area, histogram);
+				return;
+			}
+			if (chartOptions.SelectedObject is ErrorDistributionChartOptions distribution)
+			{
+				DrawDistribution(g, area, distribution);
+				return;
+			}
 			g.DrawString(string.Format("n = {0}   RMSE = {1:0.###}   R² = {2:0.###}   SE = {3:0.###}", stats.ReferenceValues.Count, stats.RMSE, stats.R2, stats.StandardError),
 				Font, Brushes.Black, area.Left, 8);
 			g.DrawString("Reference Value", Font, Brushes.Black, area.Left + area.Width / 2 - 50, area.Bottom + 20);
@@ -103,6 +124,101 @@ namespace AppBuilder.Dialogs
 			{
 				using (Brush brush = new SolidBrush(stats.Colors[i]))
 					g.FillEllipse(brush, x(stats.ReferenceValues[i]) - 5, y(stats.Predictions[i]) - 5, 10, 10);
+			}
+		}
+
+		/// <summary>
+		/// The rows' errors (reference minus predicted), in percent of the reference or not,
+		/// absolute or signed, rounded to the decimal places.
+		/// </summary>
+		private static List<double> Errors(ModelUtils.ModelPerformanceStats rows, bool percent, bool absolute, int decimalPlaces)
+		{
+			return (percent ? rows.PercentError.Select(v => v * 100) : rows.Error).Select(v => Math.Round(absolute ? Math.Abs(v) : v, decimalPlaces)).ToList();
+		}
+
+		private static string ErrorLabel(bool percent, bool absolute)
+		{
+			return (absolute ? "Absolute Error" : "Error") + (percent ? " (%)" : "");
+		}
+
+		/// <summary>
+		/// A bar of the row count at each rounded error of the chosen rows. With absolute values,
+		/// the Pareto line: the percentage of the rows whose error is up to each of the Pareto
+		/// bins' upper edges (the bins split 0 to the largest error), on 0 to 100 % at the right.
+		/// </summary>
+		private void DrawHistogram(Graphics g, Rectangle area, ErrorHistogramChartOptions options)
+		{
+			var errors = options.TrainingData || options.TestData ? Errors(ModelUtils.GetModelPerformanceStats(ModelID, options.TestData, options.TrainingData),
+				options.PercentError, options.AbsoluteValues, options.DecimalPlaces) : new List<double>();
+			var bars = errors.GroupBy(v => v).OrderBy(bar => bar.Key).ToList();
+			g.DrawString("n = " + errors.Count, Font, Brushes.Black, area.Left, 8);
+			g.DrawString(ErrorLabel(options.PercentError, options.AbsoluteValues), Font, Brushes.Black, area.Left + area.Width / 2 - 50, area.Bottom + 20);
+			g.DrawString("Count", Font, Brushes.Black, 2, area.Top + area.Height / 2);
+			if (bars.Count == 0)
+				return;
+			double step = Math.Pow(10, -options.DecimalPlaces), min = Math.Min(0, bars[0].Key) - step, max = bars.Last().Key + step;
+			int highest = bars.Max(bar => bar.Count());
+			Func<double, float> x = v => (float)(area.Left + (v - min) / (max - min) * area.Width);
+			float width = Math.Max(3, (x(step) - x(0)) * 0.8f);
+			g.DrawString(highest.ToString(), Font, Brushes.Black, area.Left - 25, area.Top);
+			foreach (var bar in bars)
+			{
+				float height = bar.Count() * area.Height / (float)highest;
+				g.FillRectangle(Brushes.SteelBlue, x(bar.Key) - width / 2, area.Bottom - height, width, height);
+				g.DrawString(bar.Count().ToString(), Font, Brushes.Black, x(bar.Key) - 5, area.Bottom - height - 14);
+				g.DrawString(bar.Key.ToString(), Font, Brushes.Black, x(bar.Key) - 10, area.Bottom + 2);
+			}
+			if (!options.AbsoluteValues)
+				return;
+			g.DrawString("100 %", Font, Brushes.DarkRed, area.Right - 40, area.Top + 2);
+			PointF last = new PointF(x(0), area.Bottom);
+			for (int bin = 1; bin <= options.ParetoBinSize; bin++)
+			{
+				double edge = bars.Last().Key * bin / options.ParetoBinSize;
+				var point = new PointF(x(edge), area.Bottom - errors.Count(v => v <= edge) * area.Height / (float)errors.Count);
+				g.DrawLine(Pens.DarkRed, last, point);
+				g.FillEllipse(Brushes.DarkRed, point.X - 3, point.Y - 3, 6, 6);
+				last = point;
+			}
+		}
+
+		/// <summary>
+		/// The chosen rows' errors against their reference values, each point in its row's graph
+		/// colour, training rows at the train marker size and test rows at the test marker size.
+		/// </summary>
+		private void DrawDistribution(Graphics g, Rectangle area, ErrorDistributionChartOptions options)
+		{
+			var sets = new List<Tuple<ModelUtils.ModelPerformanceStats, int>>();
+			if (options.TrainingData)
+				sets.Add(Tuple.Create(ModelUtils.GetModelPerformanceStats(ModelID, false, true), options.TrainMarkerSize));
+			if (options.TestData)
+				sets.Add(Tuple.Create(ModelUtils.GetModelPerformanceStats(ModelID, true, false), options.TestMarkerSize));
+			var errors = sets.Select(set => Errors(set.Item1, options.PercentError, options.AbsoluteValues, options.DecimalPlaces)).ToList();
+			g.DrawString("n = " + errors.Sum(set => set.Count), Font, Brushes.Black, area.Left, 8);
+			g.DrawString("Reference Value", Font, Brushes.Black, area.Left + area.Width / 2 - 50, area.Bottom + 20);
+			g.DrawString(ErrorLabel(options.PercentError, options.AbsoluteValues), Font, Brushes.Black, 2, area.Top - 20);
+			if (errors.Sum(set => set.Count) == 0)
+				return;
+			var references = sets.SelectMany(set => set.Item1.ReferenceValues);
+			double left = references.Min(), right = references.Max(), bottom = Math.Min(0, errors.SelectMany(v => v).Min()), top = Math.Max(0, errors.SelectMany(v => v).Max());
+			if (right == left)
+				right = left + 1;
+			if (top == bottom)
+				top = bottom + 1;
+			g.DrawString(left.ToString("0.##"), Font, Brushes.Black, area.Left - 4, area.Bottom + 2);
+			g.DrawString(right.ToString("0.##"), Font, Brushes.Black, area.Right - 20, area.Bottom + 2);
+			g.DrawString(top.ToString("0.##"), Font, Brushes.Black, area.Left - 45, area.Top);
+			g.DrawString(bottom.ToString("0.##"), Font, Brushes.Black, area.Left - 45, area.Bottom - 12);
+			Func<double, float> x = v => (float)(area.Left + (v - left) / (right - left) * area.Width);
+			Func<double, float> y = v => (float)(area.Bottom - (v - bottom) / (top - bottom) * area.Height);
+			g.DrawLine(Pens.LightGray, area.Left, y(0), area.Right, y(0));
+			for (int set = 0; set < sets.Count; set++)
+			{
+				for (int i = 0; i < errors[set].Count; i++)
+				{
+					using (Brush brush = new SolidBrush(sets[set].Item1.Colors[i]))
+						g.FillEllipse(brush, x(sets[set].Item1.ReferenceValues[i]) - sets[set].Item2 / 2f, y(errors[set][i]) - sets[set].Item2 / 2f, sets[set].Item2, sets[set].Item2);
+				}
 			}
 		}
 	}
