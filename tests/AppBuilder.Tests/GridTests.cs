@@ -169,6 +169,7 @@ public class GridTests : IDisposable
 		Select(7, 0, 7, 1, 7, 2);
 		AnswerDialog<EnterTextForAllRows>(dialog => dialog.txtData.Text = "#batch");
 		Menu(7, 0, "Set Selected Cells Text...");
+		Application.DoEvents();
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE Tags = '#batch'"));
 	}
 
@@ -177,6 +178,20 @@ public class GridTests : IDisposable
 	{
 		Menu(4, -1, "Sort Descending");
 		Assert.Equal(new[] { 10, 5, 4, 3, 2, 1 }, grid.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells[4].Value));
+	}
+
+	[Fact]
+	public void AnEditInTheSortedColumnSavesThatRow()
+	{
+		Menu(8, -1, "Sort Descending");
+		// Reference values 22, 20, 18, 16, 15, 14: the third is specimen 3's.
+		grid.CurrentCell = grid[8, 2];
+		grid.BeginEdit(true);
+		grid.EditingControl.Text = "25";
+		typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
+		Application.DoEvents();
+		Assert.Equal(3L, app.Sql("SELECT SpecimenID FROM ModelData WHERE ReferenceValue = 25"));
+		Assert.Equal(1L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE ReferenceValue = 25"));
 	}
 
 	[Fact]
@@ -195,6 +210,7 @@ public class GridTests : IDisposable
 		var rect = grid.GetCellDisplayRectangle(10, 3, false);
 		foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
 			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
+		Application.DoEvents();
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID IN (4, 5, 10) AND Train = 1"));
 	}
 

@@ -31,14 +31,19 @@ namespace AppBuilder.Dialogs
 			ModelID = aModelID;
 			chart.Paint += DrawChart;
 			Controls.AddRange(new Control[] { grid, chartOptions, chart });
-			// Cells edited one by one (typed, text set for rows, checkboxes) are saved as they change.
+			// Cells edited one by one (typed, text set for rows, checkboxes) are saved as they change,
+			// once the grid is done with the edit: a row saved in a sorted column moves.
 			grid.CellValueChanged += (s, e) =>
 			{
 				if (e.RowIndex < 0 || !(grid.Tag is DbDataAdapter))
 					return;
-				(grid.Rows[e.RowIndex].DataBoundItem as DataRowView)?.EndEdit();
-				((DbDataAdapter)grid.Tag).Update((DataTable)grid.DataSource);
-				RefreshGraphs();
+				var row = grid.Rows[e.RowIndex].DataBoundItem as DataRowView;
+				BeginInvoke((Action)(() =>
+				{
+					row?.EndEdit();
+					((DbDataAdapter)grid.Tag).Update((DataTable)grid.DataSource);
+					RefreshGraphs();
+				}));
 			};
 			// The grid makes its columns once it is bound and shown.
 			grid.ColumnAdded += (s, e) =>
@@ -227,7 +232,8 @@ namespace AppBuilder.Dialogs
 	/// The grid as .NET binds it, where Mono differs: a bound row removed from the grid is
 	/// deleted from the table, a value set in code on the cell being edited shows in its editor,
 	/// a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl,
-	/// and a right click on a cell keeps the selection.
+	/// a right click on a cell keeps the selection, and a cell edit the user starts edits its
+	/// bound row, which is ended (and may move, in a sorted grid) before the current cell leaves it.
 	/// </summary>
 	class DataGrid : CustomDataGridView
 	{
@@ -248,6 +254,24 @@ namespace AppBuilder.Dialogs
 			var e = new KeyEventArgs((Keys)m.WParam.ToInt32() | ModifierKeys);
 			OnKeyDown(e);
 			return e.Handled;
+		}
+
+		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+		{
+			if (EditMode != DataGridViewEditMode.EditProgrammatically)
+				(Rows[e.RowIndex].DataBoundItem as DataRowView)?.BeginEdit();
+			base.OnCellBeginEdit(e);
+		}
+
+		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+		{
+			if (rowIndex != CurrentCellAddress.Y && CurrentCellAddress.Y >= 0)
+			{
+				if (!EndEdit())
+					return false;
+				BindingContext[DataSource].EndCurrentEdit();
+			}
+			return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
 		}
 
 		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
