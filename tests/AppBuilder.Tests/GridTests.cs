@@ -1,9 +1,12 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AppBuilder.Controls;
+using AppBuilder;
 using AppBuilder.Dialogs;
+using AppBuilder.ModelTab;
 using Xunit;
 
 /// <summary>
@@ -49,12 +52,12 @@ public class GridTests : IDisposable
 	}
 
 	/// <summary>
-	/// Right-clicks the cell (row -1: the column header) and picks the menu item the grid offers.
+	/// Right-clicks the cell (row -1: the column header) as the mouse does and picks the menu item the grid offers.
 	/// </summary>
 	void Menu(int column, int row, string item)
 	{
 		var rect = row < 0 ? grid.GetCellDisplayRectangle(column, -1, false) : grid.GetCellDisplayRectangle(column, row, false);
-		Handler("OnMouseDown", grid, new MouseEventArgs(MouseButtons.Right, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0));
+		typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
 		var menuItem = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item);
 		typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(menuItem, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
 	}
@@ -92,6 +95,20 @@ public class GridTests : IDisposable
 		Select(6, 2);
 		Key(Keys.Control | Keys.V);
 		Assert.Equal("Lot Z #late Lot Y x", string.Join(" ", Cell(3, "Lots"), Cell(3, "Tags"), Cell(4, "Lots"), Cell(4, "Tags")));
+	}
+
+	[Fact]
+	public void PasteOnACheckboxSavesAndLeavesTheGridUsable()
+	{
+		Clipboard.SetText("True\tFalse\r\nTrue\tFalse");
+		var rect = grid.GetCellDisplayRectangle(10, 4, false);
+		foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
+			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + 5, rect.Y + 5, 0) });
+		Application.DoEvents();
+		Key(Keys.Control | Keys.V);
+		Assert.Equal(1L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID = 5 AND Train = 1 AND Test = 0"));
+		grid.CurrentCell = grid[6, 0];
+		Assert.Equal(0, grid.CurrentCell.RowIndex);
 	}
 
 	[Fact]
@@ -152,6 +169,7 @@ public class GridTests : IDisposable
 		Select(7, 0, 7, 1, 7, 2);
 		AnswerDialog<EnterTextForAllRows>(dialog => dialog.txtData.Text = "#batch");
 		Menu(7, 0, "Set Selected Cells Text...");
+		Application.DoEvents();
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE Tags = '#batch'"));
 	}
 
@@ -160,6 +178,20 @@ public class GridTests : IDisposable
 	{
 		Menu(4, -1, "Sort Descending");
 		Assert.Equal(new[] { 10, 5, 4, 3, 2, 1 }, grid.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells[4].Value));
+	}
+
+	[Fact]
+	public void AnEditInTheSortedColumnSavesThatRow()
+	{
+		Menu(8, -1, "Sort Descending");
+		// Reference values 22, 20, 18, 16, 15, 14: the third is specimen 3's.
+		grid.CurrentCell = grid[8, 2];
+		grid.BeginEdit(true);
+		grid.EditingControl.Text = "25";
+		typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
+		Application.DoEvents();
+		Assert.Equal(3L, app.Sql("SELECT SpecimenID FROM ModelData WHERE ReferenceValue = 25"));
+		Assert.Equal(1L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE ReferenceValue = 25"));
 	}
 
 	[Fact]
@@ -173,12 +205,42 @@ public class GridTests : IDisposable
 	[Fact]
 	public void CheckboxClickFillsTheSelectedCellsOfItsColumn()
 	{
+		grid.CurrentCell = grid[10, 3];
 		Select(10, 3, 10, 4, 10, 5);
 		var rect = grid.GetCellDisplayRectangle(10, 3, false);
-		Handler("OnMouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, rect.X + 5, rect.Y + 5, 0));
-		grid.CurrentCell = grid[10, 3];
-		grid[10, 3].Value = true;
-		Handler("CustomDataGridView_CellContentClick", grid, new DataGridViewCellEventArgs(10, 3));
+		foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
+		Application.DoEvents();
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID IN (4, 5, 10) AND Train = 1"));
+	}
+
+	[Fact]
+	public void AnAppFolderWithoutAModelSaysSoAndCloses()
+	{
+		app.Sql("DELETE FROM Models");
+		AnswerDialog<Form>(dialog => { });
+		var form = new MainForm(app.Folder, Guid.Empty);
+		form.Show();
+		Application.DoEvents();
+		Assert.True(form.IsDisposed);
+	}
+
+	[Fact]
+	public void GraphTypeShowsItsOptionsAndDrawsItsGraph()
+	{
+		var tab = Program.mainForm.dataTabContents;
+		GridItem item = tab.chartOptions.SelectedGridItem;
+		while (item.Parent != null)
+			item = item.Parent;
+		item = item.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "Graph Type");
+		((ModelPerformanceChartOptions)tab.chartOptions.SelectedObject).GraphType = ModelPerformanceChartOptions.ModelPerformanceGraphType.ErrorHistogram;
+		typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tab.chartOptions, new object[] { new PropertyValueChangedEventArgs(item, null) });
+		Assert.IsType<ErrorHistogramChartOptions>(tab.chartOptions.SelectedObject).ParetoBinSize = 0;
+		// Absolute errors in percent, rounded: 7, 6, 3, 5, 3. Bars along a line near the bottom: 4; above half the height: the 3s' only.
+		var bitmap = new Bitmap(tab.chart.Width, tab.chart.Height);
+		tab.chart.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+		Func<int, int> bars = y => Enumerable.Range(1, bitmap.Width - 1).Count(x => bitmap.GetPixel(x, y).ToArgb() == Color.SteelBlue.ToArgb() && bitmap.GetPixel(x - 1, y).ToArgb() != Color.SteelBlue.ToArgb());
+		Assert.Equal(4, bars(tab.chart.Height - 42));
+		Assert.Equal(1, bars(tab.chart.Height / 2 - 10));
 	}
 }
