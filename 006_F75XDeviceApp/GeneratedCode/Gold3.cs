@@ -19,8 +19,8 @@ namespace F75XDeviceApp.AppBuilderGeneratedCode.Gold3
 			app.ID = new Guid(new byte[] { 14, 39, 19, 101, 158, 38, 55, 13, 242, 167, 77, 228, 82, 230, 180, 56 });
 
 			Core.Environment.SettingsFolder = "\\SD\\Apps\\Gold3\\Settings\\";
-			Core.Environment.ArchiveFolder = "\\SD\\Apps\\Gold3\\Archive\\";
-			LotUtils.Root = "\\SD\\Apps\\Gold3\\Data\\";
+			Core.Environment.ArchiveFolder = "\\SD\\Archive\\";
+			LotUtils.Root = "\\SD\\Data\\";
 
       PLSModel model_1818e811892f902bd23f0824128b2f33 = new PLSModel();
       model_1818e811892f902bd23f0824128b2f33.BuildDate = new DateTime(132689409520749048);

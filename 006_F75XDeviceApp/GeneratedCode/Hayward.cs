@@ -19,8 +19,8 @@ namespace F75XDeviceApp.AppBuilderGeneratedCode.Hayward
 			app.ID = new Guid(new byte[] { 207, 146, 193, 144, 172, 211, 175, 148, 15, 33, 221, 182, 108, 173, 74, 38 });
 
 			Core.Environment.SettingsFolder = "\\SD\\Apps\\Hayward\\Settings\\";
-			Core.Environment.ArchiveFolder = "\\SD\\Apps\\Hayward\\Archive\\";
-			LotUtils.Root = "\\SD\\Apps\\Hayward\\Data\\";
+			Core.Environment.ArchiveFolder = "\\SD\\Archive\\";
+			LotUtils.Root = "\\SD\\Data\\";
 
       PLSModel model_0fd630f1f29d0da9953f48f1a09f76b5 = new PLSModel();
       model_0fd630f1f29d0da9953f48f1a09f76b5.BuildDate = new DateTime(132689410428765391);

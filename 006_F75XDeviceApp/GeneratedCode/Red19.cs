@@ -19,8 +19,8 @@ namespace F75XDeviceApp.AppBuilderGeneratedCode.Red19
 			app.ID = new Guid(new byte[] { 88, 5, 109, 143, 248, 78, 56, 170, 146, 39, 102, 88, 30, 39, 161, 192 });
 
 			Core.Environment.SettingsFolder = "\\SD\\Apps\\Red19\\Settings\\";
-			Core.Environment.ArchiveFolder = "\\SD\\Apps\\Red19\\Archive\\";
-			LotUtils.Root = "\\SD\\Apps\\Red19\\Data\\";
+			Core.Environment.ArchiveFolder = "\\SD\\Archive\\";
+			LotUtils.Root = "\\SD\\Data\\";
 
       PLSModel model_923a736994e3bf911a61dbe22e44158b = new PLSModel();
       model_923a736994e3bf911a61dbe22e44158b.BuildDate = new DateTime(132688976902542663);

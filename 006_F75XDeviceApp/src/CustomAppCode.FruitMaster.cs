@@ -629,7 +629,7 @@ namespace F75XDeviceApp
                             else
                             {
                                 // Uploads run FruitMaps first, then the data server. canArchive
-                                // holds the result of whichever ran last.
+                                // stays true only when each upload that ran succeeded.
                                 if (isFruitMapsAction)
                                 {
                                     UI.Utils.DrawProgressBar("Processing", @"Uploading to FruitMaps.com...", @"Connecting to server...", 0.05f);
@@ -642,7 +642,7 @@ namespace F75XDeviceApp
                                 {
                                     UI.Utils.DrawProgressBar("Processing", @"Uploading to Dataserver...", @"Connecting to server...", 0.15f);
                                     DataServerUtils ds = new DataServerUtils();
-                                    canArchive = ds.UploadData(this, initialCount);
+                                    canArchive &= ds.UploadData(this, initialCount);
                                     ds = null;
                                 }
                             }
@@ -666,13 +666,6 @@ namespace F75XDeviceApp
                     }
                     
 
-                    if (canArchive)
-                    {
-                        UI.Utils.DrawProgressBar("Processing", @"WOULD HAVE BEEN DONE", "TEST", 0.9f);
-                        System.Threading.Thread.Sleep(5000);
-                        canArchive = false;
-                    }
-                    
                     //-- move the measurements to the archive folder
                     if (canArchive)
                     {

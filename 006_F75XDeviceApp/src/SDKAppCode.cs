@@ -229,8 +229,9 @@ namespace F75XDeviceApp
 		/// </summary>
 		public override void ShowAppMenu()
 		{
-			// The first call after boot opens the app menu. Later calls open the change-app menu.
-			if (showAppOptionsMenuOnReboot)
+			// The first call after boot opens the app menu. Later calls open the group's app list
+			// while a group app runs, else the app menu.
+			if (showAppOptionsMenuOnReboot || !Utils.AppUtils.IsGroupAppRunning())
 			{
 				showAppOptionsMenuOnReboot = false;
 				MenuController.Setup(new Menus.AppMenu());
@@ -807,9 +808,9 @@ namespace F75XDeviceApp
 								{
 									UI.Utils.DrawProgressBar(TextPhrases.PROCESSING, TextPhrases.UPLOADING_TO_DATASERVER, TextPhrases.CONNECTING_TO_SERVER, 0.15f);
 									DataServerUtils dataServerUtils = new DataServerUtils();
-									// When both uploads are selected, this result replaces the
-									// FruitMaps result.
-									failedMove = dataServerUtils.UploadData(this, totalBins);
+									// When both uploads are selected, a failure of either keeps
+									// the data.
+									failedMove &= dataServerUtils.UploadData(this, totalBins);
 									dataServerUtils = null;
 								}
 							}

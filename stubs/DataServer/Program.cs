@@ -7,7 +7,8 @@
 //                                           <folder>/<D>/<ID>.f750dat
 //   GET /F75X/?device=D&log=NAMEHEX&len=N&size=S&bin=HEX
 //                                           the next chunk of a text log, appended to
-//                                           <folder>/<D>/<name> (a new upload starts it over)
+//                                           <folder>/<D>/<name> (a new upload, or another
+//                                           announced length, starts it over)
 //   GET /devices/f751/?json=JSON            a FruitMaps upload, stored as
 //                                           <folder>/fruitmaps/<n>.json
 // A chunk is answered "OK 1" while the file lacks bytes and "OK 0" once it is complete (the
@@ -28,6 +29,7 @@ namespace DataServer
         static readonly object sync = new object();
         static readonly Dictionary<string, bool[]> datReceived = new Dictionary<string, bool[]>();
         static readonly Dictionary<string, long> logReceived = new Dictionary<string, long>();
+        static readonly Dictionary<string, long> logLength = new Dictionary<string, long>();
 
         public static int Main(string[] args)
         {
@@ -169,8 +171,9 @@ namespace DataServer
             string name = Path.GetFileName(Encoding.UTF8.GetString(Convert.FromHexString(nameHex)).Replace('\\', '/'));
             if (name.Length == 0 || name == "." || name == "..") return "";
             string file = Path.Combine(DeviceFolder(query), name);
-            long have;
-            if (!logReceived.TryGetValue(file, out have) || have >= len) have = 0;
+            long have, announced;
+            if (!logReceived.TryGetValue(file, out have) || have >= len || !logLength.TryGetValue(file, out announced) || announced != len) have = 0;
+            logLength[file] = len;
             using (FileStream f = new FileStream(file, have == 0 ? FileMode.Create : FileMode.Append, FileAccess.Write))
                 f.Write(data, 0, data.Length);
             have += data.Length;

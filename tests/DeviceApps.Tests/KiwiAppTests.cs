@@ -10,6 +10,7 @@ namespace DeviceApps.Tests
         // Splash -> Kiwi main menu -> Select Fruit Variety -> the first variety listed -> Select Bin
         // -> Create New Bin -> ID 0 made 1 -> fruit count 10 kept
         static readonly string[] VarietyAndNewBin = { "Right", "Right", "Right", "Right", "Right", "Up", "Right", "Right", "Right", "Right", "Right" };
+        const string FirstVariety = "Red19";
 
         [Fact]
         public void VarietyBinAndMeasurementWithItsLog()
@@ -21,8 +22,8 @@ namespace DeviceApps.Tests
                 keys[keys.Length - 1] = "Save";
                 Assert.Equal("F75XDeviceApp.Menus.BrowseFruit", d.Boot(keys).Menu);
 
-                string variety = Path.GetFileName(Directory.GetDirectories(Device.SD + "/Apps")[0]);
-                string bin = Device.SD + "/Apps/" + variety + "/Data/BIN001/";
+                string variety = FirstVariety;
+                string bin = Device.SD + "/Data/BIN001/";
                 // Kiwi bin file: u16 target, u16 empty count, then the empty fruit (fruit 1 measured)
                 byte[] appdat = File.ReadAllBytes(bin + "bin.appdat");
                 Assert.Equal(24, appdat.Length);
@@ -43,6 +44,28 @@ namespace DeviceApps.Tests
         }
 
         [Fact]
+        public void ArchiveMovesTheVarietiesMeasurementsAndLogs()
+        {
+            using (Device d = new Device("CustomAppCode"))
+            {
+                string[] keys = new string[VarietyAndNewBin.Length + 1];
+                VarietyAndNewBin.CopyTo(keys, 0);
+                keys[keys.Length - 1] = "Save";
+                d.Boot(keys);
+                // the second variety -> Select Bin -> Create New Bin -> ID 2 -> measure
+                d.Boot("Right", "Right", "Down", "Right", "Right", "Right", "Up", "Up", "Right", "Right", "Right", "Right", "Right", "Save");
+
+                // main menu -> Archive Data -> continue -> the message after it
+                d.Boot("Right", "Down", "Right", "Right", "Right");
+
+                string archive = Directory.GetDirectories(Device.SD + "/Archive")[0];
+                Assert.Equal(2, Directory.GetFiles(archive, "M_001.f750dat", SearchOption.AllDirectories).Length);
+                Assert.True(File.Exists(archive + "/Red19.txt") && File.Exists(archive + "/Hayward.txt"));
+                Assert.False(Directory.Exists(Device.SD + "/Data"));
+            }
+        }
+
+        [Fact]
         public void MeasurementOffsetIsAddedToThatModelsPredictions()
         {
             using (Device d = new Device("CustomAppCode"))
@@ -54,7 +77,7 @@ namespace DeviceApps.Tests
                 keys[keys.Length - 1] = "Save";
                 d.Boot(keys);
 
-                string variety = Path.GetFileName(Directory.GetDirectories(Device.SD + "/Apps")[0]);
+                string variety = FirstVariety;
                 Assert.Equal("1", d.Stored("KiwiApp." + variety + ".Brix.BiasCorrectionIntercept"));
                 // the three models are alike but for Brix's offset
                 string[] row = File.ReadAllLines(Device.SD + "/" + variety + ".txt")[1].Split('\t');
@@ -72,7 +95,7 @@ namespace DeviceApps.Tests
                 // the variety -> Options -> Maturity Criteria: its first digit up by one
                 d.Boot("Right", "Right", "Right", "Down", "Right", "Down", "Down", "Right", "Up", "Right", "Right", "Right", "Right", "Right");
 
-                string variety = Path.GetFileName(Directory.GetDirectories(Device.SD + "/Apps")[0]);
+                string variety = FirstVariety;
                 // the variety's own default (14.5 or 16.5) made 24.5 or 26.5
                 Assert.Matches("^2[46]\\.5$", d.Stored("KiwiApp." + variety + ".MaturityCriteria"));
             }

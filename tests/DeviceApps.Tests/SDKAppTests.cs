@@ -136,6 +136,31 @@ namespace DeviceApps.Tests
         }
 
         [Fact]
+        public void MeasurementOptionsASecondTimeOpensTheAppMenuAgain()
+        {
+            using (Device d = new Device("SDKAppCode"))
+            {
+                // app menu, back to the main menu, Measurement Options again, Down; then Power
+                Assert.Equal("F75XDeviceApp.Menus.AppMenu", d.Boot(Keys(ToAppMenu, new[] { "Left", "Right", "Down" })).Menu);
+            }
+        }
+
+        [Fact]
+        public void MeasurementOffsetHoldsAfterARebootAndLeftReturnsToTheOptions()
+        {
+            using (Device d = new Device("SDKAppCode"))
+            {
+                // Options -> Measurement Offsets -> the model: 0.00 made 7.00 -> Left
+                string[] offset = { "Down", "Right", "Down", "Down", "Down", "Down", "Down", "Down", "Right", "Right", "Up", "Up", "Up", "Up", "Up", "Up", "Up", "Right", "Right", "Right", "Right", "Right", "Left" };
+                Assert.Equal("F75XDeviceApp.Menus.AppOptionsMenu", d.Boot(Keys(ToAppMenu, offset)).Menu);
+
+                // after a reboot the prediction takes the offset
+                d.Boot(Keys(ToAppMenu, NewBin, new[] { "Save" }));
+                Assert.EndsWith("\t7.00", File.ReadAllLines(Device.SD + "/UntitledApp_AppLog.txt")[2]);
+            }
+        }
+
+        [Fact]
         public void LoadAppBootsTheChosenAppFromThenOn()
         {
             using (Device d = new Device("CustomAppCode", "SDKAppCode"))

@@ -57,6 +57,31 @@ namespace DeviceApps.Tests
         }
 
         [Fact]
+        public void AMovedMeasurementBelongsToItsNewLot()
+        {
+            using (Device d = new Device("SynolinApp"))
+            {
+                d.KeyDelayMs = 1200;
+                d.Boot(Keys(3 + 20, "Left", "Save", "Save"));
+                d.KeyDelayMs = 20;
+
+                // Browse Measurements -> Group001 -> Sample001 -> the second measurement: its menu
+                // -> Move Measurement -> Edit Lot Manually: Sample001 made Sample002
+                List<string> keys = new List<string>(Keys(1, "Down", "Right", "Right", "Right", "Right", "Down"));
+                keys.AddRange(Keys(1 + 18, "Up", "Right", "Right"));
+                Run r = d.Boot(keys.ToArray());
+
+                string data = Device.SD + "/Apps/SynolinApp/Data/Group001/";
+                Assert.Equal("M_002.f750dat", r.CurrentFile);
+                F75XDeviceApp.AppMeasurement m = new F75XDeviceApp.AppMeasurement();
+                m.FromBytes(File.ReadAllBytes(data + "Sample002/M_002.f750dat"));
+                Assert.Equal("\\Group001\\Sample002", m.Lot);
+                Assert.Equal(1, Core.Utils.LotUtils.GetStats(data + "Sample001", 0).RecordCount);
+                Assert.Equal(1, Core.Utils.LotUtils.GetStats(data + "Sample002", 0).RecordCount);
+            }
+        }
+
+        [Fact]
         public void ModelBuildingAppMeasuresIntoTheLotEnteredByHand()
         {
             using (Device d = new Device("ModelBuildingApp"))

@@ -83,6 +83,48 @@ namespace Uploads.Tests
         }
 
         [Fact]
+        public void WithFruitMapsDownTheDataIsKeptAndItsGrownLogArrivesWholeNextTime()
+        {
+            using (Device d = new Device("SDKAppCode", "UntitledApp", "FruitMaps.com and Data Server", true))
+            {
+                Environment.SetEnvironmentVariable("F75X_HOSTS", "fruitmaps.com=127.0.0.1:1");
+                d.Boot(SdkMeasure);
+
+                d.Boot(SdkArchive);
+
+                Assert.Equal(2, Contents(SdkData, "*.f750dat").Length);
+                Assert.False(Directory.Exists(SdkArchived));
+
+                // the fruit's second side grows the log; the next archive sends it whole
+                d.Boot("Right", "Right", "Right", "Down", "Right", "Save");
+                d.Boot(SdkArchive);
+                Assert.Equal(File.ReadAllBytes(SdkLog), File.ReadAllBytes(Path.Combine(d.Received, "F751-0001", "UntitledApp_AppLog.txt")));
+            }
+        }
+
+        [Fact]
+        public void KiwiArchiveUploadsToTheDataServerThenMovesTheDataAndLog()
+        {
+            using (Device d = new Device("CustomAppCode", "KiwiApp", "Data Server", true))
+            {
+                // Splash -> main menu -> the first variety -> Select Bin -> Create New Bin -> bin 1, 10 fruit -> Save
+                d.Boot("Right", "Right", "Right", "Right", "Right", "Up", "Right", "Right", "Right", "Right", "Right", "Save");
+                string[] measured = Contents(Device.SD + "/Data", "*.f750dat");
+                byte[] log = File.ReadAllBytes(Device.SD + "/Red19.txt");
+                Assert.Single(measured);
+
+                // main menu -> Archive Data -> continue -> the message after it
+                d.Boot("Right", "Down", "Right", "Right", "Right");
+
+                Assert.Equal(measured, Contents(d.Received, "*.f750dat"));
+                Assert.Equal(log, File.ReadAllBytes(Path.Combine(d.Received, "F751-0001", "Red19.txt")));
+                string archived = Directory.GetDirectories(Device.SD + "/Archive").Single();
+                Assert.Equal(measured, Contents(archived, "*.f750dat"));
+                Assert.Equal(log, File.ReadAllBytes(Path.Combine(archived, "Red19.txt")));
+            }
+        }
+
+        [Fact]
         public void SynolinArchiveUploadsMeasurementsAndLogToTheDataServerThenMovesThem()
         {
             using (Device d = new Device("SynolinApp", "SynolinApp v1.0", "", true))

@@ -472,7 +472,7 @@ namespace F75XDeviceApp.Menus {
 		public override void OnLeft(string aCurrentMenuItemText) {
 			DefaultVisibleItem = CurrentSelectedVisibleItem;
 			DefaultPage = 0;
-			MenuController.Setup(new VarietyOptionsMenu());
+			MenuController.Setup(Core.Environment.CurrentApp is CustomAppCode ? (IMenu) new VarietyOptionsMenu() : new AppOptionsMenu());
 			MenuController.Draw();
 		}
 		
@@ -517,9 +517,9 @@ namespace F75XDeviceApp.Menus {
 				return false;
 			}
 			Core.Environment.CurrentApp.Models[ModelIndex].BiasCorrectionIntercept = val;
-			// The settings key combines app, variety and model name, so each variety stores its
-			// own offset for each model.
-			Core.Utils.Settings.Write(Core.Environment.CurrentApp.Name + "." + CustomAppCode.Variety + "." + Core.Environment.CurrentApp.Models[ModelIndex].Name + ".BiasCorrectionIntercept", Core.Environment.CurrentApp.Models[ModelIndex].BiasCorrectionIntercept);
+			// The settings key combines app, variety (the Kiwi app's only) and model name, as each
+			// app reads it, so each variety stores its own offset for each model.
+			Core.Utils.Settings.Write(Core.Environment.CurrentApp.Name + (Core.Environment.CurrentApp is CustomAppCode ? "." + CustomAppCode.Variety : "") + "." + Core.Environment.CurrentApp.Models[ModelIndex].Name + ".BiasCorrectionIntercept", Core.Environment.CurrentApp.Models[ModelIndex].BiasCorrectionIntercept);
 			Core.Utils.Settings.Save();
 			MenuController.Setup(new MeasurementOffsetsMenu());
 			MenuController.Draw();

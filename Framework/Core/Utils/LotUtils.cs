@@ -162,8 +162,10 @@ namespace Core.Utils
     }
 
     /// <summary>
-    /// Moves a measurement file into another lot, keeping its name unless that is taken and
-    /// aAllowOverwrite is false (then the lot's next name). False when the move failed.
+    /// Moves a measurement into another lot, keeping its name unless that is taken and
+    /// aAllowOverwrite is false (then the lot's next name): the file records the new lot, its
+    /// statistics (the app's measurement's PredictionValues) go with it, and it becomes the
+    /// current file. False when the move failed.
     /// </summary>
     public static bool MoveMeasurement(string aFile, string aLot, bool aAllowOverwrite)
     {
@@ -178,7 +180,21 @@ namespace Core.Utils
           else
             dest = GetNextMeasurementFilename(aLot);
         }
-        File.Move(aFile, dest);
+        Common.Measurement m = Core.Environment.CurrentApp.CreateMeasurement();
+        m.FromBytes(File.ReadAllBytes(aFile));
+        float[] values = (float[])m.GetType().GetField("PredictionValues").GetValue(m);
+        m.Lot = GetRelativeLotPath(GetFullLotPath(aLot));
+        MemoryStream ms = new MemoryStream();
+        m.ToStream(ms);
+        File.WriteAllBytes(dest, ms.ToArray());
+        File.Delete(aFile);
+        for (int i = 0; i <= values.Length; i++)
+        {
+          RemoveStats(Path.GetDirectoryName(aFile), i, i == 0 ? 0 : values[i - 1]);
+          AddStats(aLot, i, i == 0 ? 0 : values[i - 1]);
+        }
+        Core.Environment.CurrentFile = dest;
+        Core.Environment.CurrentLot = m.Lot;
         return true;
       }
       catch (IOException)
