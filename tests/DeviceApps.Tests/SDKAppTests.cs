@@ -146,6 +146,19 @@ namespace DeviceApps.Tests
         }
 
         [Fact]
+        public void ChangeAppInAGroupLoadsTheChosenApp()
+        {
+            using (Device d = new Device("Demo_CustomAppCode", "Demo_SDKAppCode"))
+            {
+                // main menu -> Load App -> Demo_SDKAppCode -> Left: the group's apps -> CustomAppCode
+                d.Boot("Right", "Right", "Down", "Right", "Left", "Up", "Right");
+
+                // the Kiwi app boots once: its splash, then its own main menu
+                Assert.Equal("F75XDeviceApp.Menus.MainMenu", d.Boot("Right").Menu);
+            }
+        }
+
+        [Fact]
         public void MeasurementOffsetHoldsAfterARebootAndLeftReturnsToTheOptions()
         {
             using (Device d = new Device("SDKAppCode"))
