@@ -23,9 +23,9 @@ namespace Core.Utils
 
     /// <summary>
     /// Draws s with its top left at (x, y), each character cell filled: black text on white when
-    /// aBlackOnWhite, white on black otherwise; aTransparent leaves the cell background alone.
+    /// aBlackOnWhite, white on black otherwise.
     /// </summary>
-    public void DrawString(byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite, bool aTransparent)
+    public void DrawString(byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite)
     {
       if (s == null)
         return;
@@ -40,8 +40,7 @@ namespace Core.Utils
           for (int col = 0; col < Width; col++)
           {
             bool on = g >= 0 && (glyphs[(g * Height + row) * rowBytes + col / 8] & (0x80 >> (col & 7))) != 0;
-            if (on || !aTransparent)
-              DrawingUtils.Plot(aBuffer, x + col, y + row, on != aBlackOnWhite);
+            DrawingUtils.Plot(aBuffer, x + col, y + row, on != aBlackOnWhite);
           }
         }
         x += Width;
@@ -62,30 +61,30 @@ namespace Core.Utils
   public class SmallFont
   {
     public static FontData GetFont() { return FontTables.Small; }
-    public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Small.DrawString(aBuffer, s, x, y, false, false); }
-    public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Small.DrawString(aBuffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Small.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Small.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Small.MeasureString(s) : x, y, aBlackOnWhite, false); }
+    public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Small.DrawString(aBuffer, s, x, y, false); }
+    public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Small.DrawString(aBuffer, s, x, y, aBlackOnWhite); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Small.DrawString(Display.Buffer, s, x, y, aBlackOnWhite); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Small.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Small.MeasureString(s) : x, y, aBlackOnWhite); }
     public static int[] MeasureChar(char c) { return FontTables.Small.MeasureChar(c); }
   }
 
   public class LargeFont
   {
     public static FontData GetFont() { return FontTables.Large; }
-    public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Large.DrawString(aBuffer, s, x, y, false, false); }
-    public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Large.DrawString(aBuffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Large.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Large.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Large.MeasureString(s) : x, y, aBlackOnWhite, false); }
+    public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Large.DrawString(aBuffer, s, x, y, false); }
+    public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Large.DrawString(aBuffer, s, x, y, aBlackOnWhite); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Large.DrawString(Display.Buffer, s, x, y, aBlackOnWhite); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Large.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Large.MeasureString(s) : x, y, aBlackOnWhite); }
     public static int[] MeasureChar(char c) { return FontTables.Large.MeasureChar(c); }
   }
 
   public class TinyFont
   {
     public static FontData GetFont() { return FontTables.Tiny; }
-    public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Tiny.DrawString(aBuffer, s, x, y, false, false); }
-    public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Tiny.DrawString(aBuffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Tiny.DrawString(Display.Buffer, s, x, y, aBlackOnWhite, false); }
-    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Tiny.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Tiny.MeasureString(s) : x, y, aBlackOnWhite, false); }
+    public static void DrawString(ref byte[] aBuffer, string s, int x, int y) { FontTables.Tiny.DrawString(aBuffer, s, x, y, false); }
+    public static void DrawString(ref byte[] aBuffer, string s, int x, int y, bool aBlackOnWhite) { FontTables.Tiny.DrawString(aBuffer, s, x, y, aBlackOnWhite); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite) { FontTables.Tiny.DrawString(Display.Buffer, s, x, y, aBlackOnWhite); }
+    public static void DrawString(string s, int x, int y, bool aBlackOnWhite, bool aRightAligned) { FontTables.Tiny.DrawString(Display.Buffer, s, aRightAligned ? x - FontTables.Tiny.MeasureString(s) : x, y, aBlackOnWhite); }
     public static int[] MeasureChar(char c) { return FontTables.Tiny.MeasureChar(c); }
   }
 
