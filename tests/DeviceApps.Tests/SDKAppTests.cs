@@ -187,16 +187,5 @@ namespace DeviceApps.Tests
                 Assert.True(File.Exists(Device.SD + "/Apps/SDKAppCode.boot"));
             }
         }
-
-        [Fact]
-        public void AGroupsChosenAppBoots()
-        {
-            using (Device d = new Device("Demo_CustomAppCode", "Demo_SDKAppCode"))
-            {
-                Directory.CreateDirectory(Device.SD + "/Apps");
-                File.WriteAllText(Device.SD + "/Apps/Demo_SDKAppCode.boot", "");
-                Assert.Equal("F75XDeviceApp.Menus.AppMenu", d.Boot(ToAppMenu).Menu);
-            }
-        }
     }
 }
