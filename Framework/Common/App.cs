@@ -75,7 +75,8 @@ namespace Common
             Type utils = Type.GetType("UI.Utils, UI");
             if (utils != null) utils.GetMethod("ShowSplash").Invoke(null, null);
         }
-        public virtual void ShowAppMenu() { }
+        /// <summary>An app without an app menu of its own opens its start, as a boot does.</summary>
+        public virtual void ShowAppMenu() { ShowSplashScreen(); }
         public virtual void ShowMeasurementMenu() { }
         public virtual void DisplayMeasurement(Measurement aMeasurement) { }
         public virtual void DisplayMeasurement(string aMeasurementFile, int aRecordNumber, int aRecordCount) { }

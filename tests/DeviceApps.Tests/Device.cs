@@ -45,6 +45,8 @@ namespace DeviceApps.Tests
     public sealed class Device : IDisposable
     {
         public const string SD = "/SD";
+        /// <summary>The settings store on the card.</summary>
+        public const string Store = SD + "/System/Settings.txt";
         public const string Data = SD + "/Apps/UntitledApp/Data/";
         readonly FileStream sdLock;
         readonly bool madeSD;
@@ -57,7 +59,8 @@ namespace DeviceApps.Tests
             Directory.CreateDirectory(SD);
             if (Directory.GetFileSystemEntries(SD).Length > 0)
                 throw new InvalidOperationException("/SD is not empty; the device app tests need an empty card");
-            File.WriteAllText(SD + "/Settings.txt", "Device.TemperatureSensor0.CalibrationCoefficient\t1\n");
+            Directory.CreateDirectory(SD + "/System");
+            File.WriteAllText(Store, "Device.TemperatureSensor0.CalibrationCoefficient\t1\n");
             foreach (string app in apps)
                 File.Copy(typeof(F75XDeviceApp.SDKAppCode).Assembly.Location, SD + "/" + app + ".app");
             Directory.CreateDirectory(Screens);
@@ -113,7 +116,7 @@ namespace DeviceApps.Tests
 
         public string Stored(string key)
         {
-            foreach (string line in File.ReadAllLines(SD + "/Settings.txt"))
+            foreach (string line in File.ReadAllLines(Store))
                 if (line.StartsWith(key + "\t"))
                     return line.Substring(key.Length + 1);
             return null;

@@ -62,6 +62,9 @@ namespace DeviceApps.Tests
                 Assert.Equal(2, Directory.GetFiles(archive, "M_001.f750dat", SearchOption.AllDirectories).Length);
                 Assert.True(File.Exists(archive + "/Red19.txt") && File.Exists(archive + "/Hayward.txt"));
                 Assert.False(Directory.Exists(Device.SD + "/Data"));
+
+                // the settings stay: the next boot goes from the splash to the main menu, no temperature prompt
+                Assert.Equal("F75XDeviceApp.Menus.MainMenu", d.Boot("Right").Menu);
             }
         }
 

@@ -150,8 +150,9 @@ namespace DeviceApps.Tests
         {
             using (Device d = new Device("Demo_CustomAppCode", "Demo_SDKAppCode"))
             {
-                // main menu -> Load App -> Demo_SDKAppCode -> Left: the group's apps -> CustomAppCode
-                d.Boot("Right", "Right", "Down", "Right", "Left", "Up", "Right");
+                // main menu -> Load App -> Demo_SDKAppCode -> Left: the group's apps -> CustomAppCode:
+                // the Kiwi app's splash, then its own main menu
+                Assert.Equal("F75XDeviceApp.Menus.MainMenu", d.Boot("Right", "Right", "Down", "Right", "Left", "Up", "Right", "Right").Menu);
 
                 // the Kiwi app boots once: its splash, then its own main menu
                 Assert.Equal("F75XDeviceApp.Menus.MainMenu", d.Boot("Right").Menu);

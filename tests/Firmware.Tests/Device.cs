@@ -45,6 +45,8 @@ namespace Firmware.Tests
   public sealed class Device : IDisposable
   {
     public const string SD = "/SD";
+    /// <summary>The settings store on the card.</summary>
+    public const string Store = SD + "/System/Settings.txt";
     readonly FileStream sdLock;
     readonly bool madeSD;
     public readonly string Screens = Path.Combine(Path.GetTempPath(), "f75x-screens-" + Guid.NewGuid().ToString("N"));
@@ -101,13 +103,14 @@ namespace Firmware.Tests
     /// <summary>A card whose settings hold these "key&lt;TAB&gt;value" lines (a calibrated device: no temperature prompt).</summary>
     public void Calibrated(params string[] lines)
     {
-      File.WriteAllLines(SD + "/Settings.txt", lines);
-      File.AppendAllText(SD + "/Settings.txt", "Device.TemperatureSensor0.CalibrationCoefficient\t1\n");
+      Directory.CreateDirectory(SD + "/System");
+      File.WriteAllLines(Store, lines);
+      File.AppendAllText(Store, "Device.TemperatureSensor0.CalibrationCoefficient\t1\n");
     }
 
     public string Stored(string key)
     {
-      foreach (string line in File.ReadAllLines(SD + "/Settings.txt"))
+      foreach (string line in File.ReadAllLines(Store))
         if (line.StartsWith(key + "\t"))
           return line.Substring(key.Length + 1);
       return null;

@@ -160,7 +160,7 @@ namespace Firmware.Tests
       {
         d.Calibrated("Device.SerialNumber\tF751-0100");
         d.Boot(Item(9, "Right", "Right", "Right"));
-        File.AppendAllText(Device.SD + "/Settings.txt", "Device.SerialNumber\tF751-0999\n");
+        File.AppendAllText(Device.Store, "Device.SerialNumber\tF751-0999\n");
 
         d.Boot(Item(7, "Right", "Right", "Right"));
 

@@ -65,7 +65,8 @@ namespace Uploads.Tests
                 port = ((IPEndPoint)free.LocalEndpoint).Port;
                 free.Stop();
             }
-            File.WriteAllLines(SD + "/Settings.txt", new[] {
+            Directory.CreateDirectory(SD + "/System");
+            File.WriteAllLines(SD + "/System/Settings.txt", new[] {
                 "Device.TemperatureSensor0.CalibrationCoefficient\t1",
                 "Device.Wifi.Enabled\tTrue", "Device.Wifi.SSID\tOrchard", "Device.Wifi.NetworkKey\tkiwi1234",
                 aAppName + ".Options.DataServer\t127.0.0.1", aAppName + ".Options.DataServerPort\t" + port,

@@ -118,6 +118,7 @@ namespace Uploads.Tests
 
                 Assert.Equal(measured, Contents(d.Received, "*.f750dat"));
                 Assert.Equal(log, File.ReadAllBytes(Path.Combine(d.Received, "F751-0001", "Red19.txt")));
+                Assert.Equal(new[] { "Red19.txt" }, Directory.GetFiles(Path.Combine(d.Received, "F751-0001"), "*.txt").Select(Path.GetFileName));
                 string archived = Directory.GetDirectories(Device.SD + "/Archive").Single();
                 Assert.Equal(measured, Contents(archived, "*.f750dat"));
                 Assert.Equal(log, File.ReadAllBytes(Path.Combine(archived, "Red19.txt")));

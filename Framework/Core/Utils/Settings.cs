@@ -15,8 +15,8 @@ namespace Core.Utils
   /// </summary>
   public static class Settings
   {
-    public static string FilePath = @"\SD\Settings.txt";
-    public static string FactoryDefaultsPath = @"\SD\FactoryDefaults.txt";
+    public static string FilePath = @"\SD\System\Settings.txt";
+    public static string FactoryDefaultsPath = @"\SD\System\FactoryDefaults.txt";
 
     public static string[] Keys = new string[0];
     public static string[] Values = new string[0];
