@@ -92,7 +92,10 @@ public class GridTests : IDisposable
 	public void PasteWritesTheClipboardBlockFromTheTopLeftSelectedCell()
 	{
 		Clipboard.SetText("Lot Z\t#late\r\nLot Y\tx");
+		grid.CurrentCell = grid[6, 2];
 		Select(6, 2);
+		// The V key's release reaches the grid while the paste lets events run, as it does from the keyboard.
+		grid.BeginInvoke((Action)(() => typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new Message { Msg = 0x101, WParam = (IntPtr)Keys.V } })));
 		Key(Keys.Control | Keys.V);
 		Assert.Equal("Lot Z #late Lot Y x", string.Join(" ", Cell(3, "Lots"), Cell(3, "Tags"), Cell(4, "Lots"), Cell(4, "Tags")));
 	}

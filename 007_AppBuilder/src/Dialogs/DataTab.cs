@@ -231,7 +231,7 @@ namespace AppBuilder.Dialogs
 	/// <summary>
 	/// The grid as .NET binds it, where Mono differs: a bound row removed from the grid is
 	/// deleted from the table, a value set in code on the cell being edited shows in its editor,
-	/// a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl,
+	/// a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl or a key's release,
 	/// a right click on a cell keeps the selection, and a cell edit the user starts edits its
 	/// bound row, which is ended (and may move, in a sorted grid) before the current cell leaves it.
 	/// </summary>
@@ -249,6 +249,8 @@ namespace AppBuilder.Dialogs
 
 		protected override bool ProcessKeyEventArgs(ref Message m)
 		{
+			if (m.Msg == 0x101 && !IsCurrentCellInEditMode)
+				return false;
 			if (m.Msg != 0x100 || (ModifierKeys & Keys.Control) == 0 || IsCurrentCellInEditMode)
 				return base.ProcessKeyEventArgs(ref m);
 			var e = new KeyEventArgs((Keys)m.WParam.ToInt32() | ModifierKeys);
