@@ -60,7 +60,14 @@ namespace Core.Hardware
         public bool OnlyAllowPower
         {
             get { return onlyAllowPower; }
-            set { onlyAllowPower = value; Touch(); }
+            set
+            {
+                onlyAllowPower = value;
+                Touch();
+                // The boot opens the keypad before it draws its next screen: the next key waits
+                // ten key delays more, time for that screen to be set up.
+                if (!value) lastActivity += 10 * (long)(StandIn.GetFloat("F75X_KEY_DELAY_MS", 150) * TimeSpan.TicksPerMillisecond);
+            }
         }
 
         static KeyPad current;
