@@ -66,7 +66,7 @@ namespace Core.Hardware
                 Touch();
                 // The boot opens the keypad before it draws its next screen: the next key waits
                 // ten key delays more, time for that screen to be set up.
-                if (!value) lastActivity += 10 * (long)(StandIn.GetFloat("F75X_KEY_DELAY_MS", 150) * TimeSpan.TicksPerMillisecond);
+                if (!value) lastActivity += 10 * KeyDelay();
             }
         }
 
@@ -264,10 +264,16 @@ namespace Core.Hardware
         /// (or a key has waited ten times as long, for screens that keep changing).</summary>
         bool Settled()
         {
-            long delay = (long)(StandIn.GetFloat("F75X_KEY_DELAY_MS", 150) * TimeSpan.TicksPerMillisecond);
+            long delay = KeyDelay();
             long now = DateTime.Now.Ticks;
             long last = Math.Max(lastActivity, Display.LastUpdate);
             return now - last >= delay || now - lastActivity >= 10 * delay;
+        }
+
+        /// <summary>F75X_KEY_DELAY_MS in ticks.</summary>
+        static long KeyDelay()
+        {
+            return (long)(StandIn.GetFloat("F75X_KEY_DELAY_MS", 150) * TimeSpan.TicksPerMillisecond);
         }
 
         void Touch()

@@ -51,13 +51,19 @@ public class GridTests : IDisposable
 		Handler("OnKeyDown", grid, new KeyEventArgs(key));
 	}
 
+	/// <summary>Raises the grid's own mouse event (OnMouseDown, OnMouseUp, OnMouseClick) at (x, y).</summary>
+	void Mouse(string name, MouseButtons button, int x, int y)
+	{
+		typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
+	}
+
 	/// <summary>
 	/// Right-clicks the cell (row -1: the column header) as the mouse does and picks the menu item the grid offers.
 	/// </summary>
 	void Menu(int column, int row, string item)
 	{
 		var rect = row < 0 ? grid.GetCellDisplayRectangle(column, -1, false) : grid.GetCellDisplayRectangle(column, row, false);
-		typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
+		Mouse("OnMouseDown", MouseButtons.Right, rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
 		var menuItem = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item);
 		typeof(ToolStripItem).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(menuItem, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
 	}
@@ -106,7 +112,7 @@ public class GridTests : IDisposable
 		Clipboard.SetText("True\tFalse\r\nTrue\tFalse");
 		var rect = grid.GetCellDisplayRectangle(10, 4, false);
 		foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
-			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + 5, rect.Y + 5, 0) });
+			Mouse(name, MouseButtons.Left, rect.X + 5, rect.Y + 5);
 		Application.DoEvents();
 		Key(Keys.Control | Keys.V);
 		Assert.Equal(1L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID = 5 AND Train = 1 AND Test = 0"));
@@ -212,7 +218,7 @@ public class GridTests : IDisposable
 		Select(10, 3, 10, 4, 10, 5);
 		var rect = grid.GetCellDisplayRectangle(10, 3, false);
 		foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
-			typeof(DataGridView).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0) });
+			Mouse(name, MouseButtons.Left, rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
 		Application.DoEvents();
 		Assert.Equal(3L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE SpecimenID IN (4, 5, 10) AND Train = 1"));
 	}

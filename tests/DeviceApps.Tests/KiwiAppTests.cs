@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using F75XDeviceApp;
 using Xunit;
 
@@ -10,6 +11,8 @@ namespace DeviceApps.Tests
         // Splash -> Kiwi main menu -> Select Fruit Variety -> the first variety listed -> Select Bin
         // -> Create New Bin -> ID 0 made 1 -> fruit count 10 kept
         static readonly string[] VarietyAndNewBin = { "Right", "Right", "Right", "Right", "Right", "Up", "Right", "Right", "Right", "Right", "Right" };
+        // ... then a measurement
+        static readonly string[] VarietyNewBinAndMeasure = VarietyAndNewBin.Concat(new[] { "Save" }).ToArray();
         const string FirstVariety = "Red19";
 
         [Fact]
@@ -17,10 +20,7 @@ namespace DeviceApps.Tests
         {
             using (Device d = new Device("CustomAppCode"))
             {
-                string[] keys = new string[VarietyAndNewBin.Length + 1];
-                VarietyAndNewBin.CopyTo(keys, 0);
-                keys[keys.Length - 1] = "Save";
-                Assert.Equal("F75XDeviceApp.Menus.BrowseFruit", d.Boot(keys).Menu);
+                Assert.Equal("F75XDeviceApp.Menus.BrowseFruit", d.Boot(VarietyNewBinAndMeasure).Menu);
 
                 string variety = FirstVariety;
                 string bin = Device.SD + "/Data/BIN001/";
@@ -48,10 +48,7 @@ namespace DeviceApps.Tests
         {
             using (Device d = new Device("CustomAppCode"))
             {
-                string[] keys = new string[VarietyAndNewBin.Length + 1];
-                VarietyAndNewBin.CopyTo(keys, 0);
-                keys[keys.Length - 1] = "Save";
-                d.Boot(keys);
+                d.Boot(VarietyNewBinAndMeasure);
                 // the second variety -> Select Bin -> Create New Bin -> ID 2 -> measure
                 d.Boot("Right", "Right", "Down", "Right", "Right", "Right", "Up", "Up", "Right", "Right", "Right", "Right", "Right", "Save");
 
@@ -75,10 +72,7 @@ namespace DeviceApps.Tests
             {
                 // the variety -> Options -> Measurement Offsets -> Brix: 0.00 made 1.00
                 d.Boot("Right", "Right", "Right", "Down", "Right", "Down", "Down", "Down", "Right", "Right", "Up", "Right", "Right", "Right", "Right", "Right");
-                string[] keys = new string[VarietyAndNewBin.Length + 1];
-                VarietyAndNewBin.CopyTo(keys, 0);
-                keys[keys.Length - 1] = "Save";
-                d.Boot(keys);
+                d.Boot(VarietyNewBinAndMeasure);
 
                 string variety = FirstVariety;
                 Assert.Equal("1", d.Stored("KiwiApp." + variety + ".Brix.BiasCorrectionIntercept"));
