@@ -51,6 +51,15 @@ public class GridTests : IDisposable
 		Handler("OnKeyDown", grid, new KeyEventArgs(key));
 	}
 
+	/// <summary>Types text into the current cell's editor and ends the edit with key, as the grid takes keys.</summary>
+	void Edit(string text, Keys key)
+	{
+		grid.BeginEdit(true);
+		grid.EditingControl.Text = text;
+		typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(key) });
+		Application.DoEvents();
+	}
+
 	/// <summary>Raises the grid's own mouse event (OnMouseDown, OnMouseUp, OnMouseClick) at (x, y).</summary>
 	void Mouse(string name, MouseButtons button, int x, int y)
 	{
@@ -139,10 +148,19 @@ public class GridTests : IDisposable
 	[Fact]
 	public void DeleteClearsSelectedCellsAndRemovesSelectedRows()
 	{
+		grid.CurrentCell = grid[7, 0];
 		Select(7, 0, 6, 1);
 		Key(Keys.Delete);
 		Assert.Equal(DBNull.Value, Cell(1, "Tags"));
 		Assert.Equal(DBNull.Value, Cell(2, "Lots"));
+
+		// The current cell of a number column, which then moves on.
+		grid.CurrentCell = grid[8, 2];
+		Select(8, 2);
+		Key(Keys.Delete);
+		Assert.Equal(DBNull.Value, Cell(3, "ReferenceValue"));
+		grid.CurrentCell = grid[8, 3];
+		Assert.Equal(3, grid.CurrentCell.RowIndex);
 
 		grid.ClearSelection();
 		grid.Rows[4].Selected = true;
@@ -195,10 +213,10 @@ public class GridTests : IDisposable
 		Menu(8, -1, "Sort Descending");
 		// Reference values 22, 20, 18, 16, 15, 14: the third is specimen 3's.
 		grid.CurrentCell = grid[8, 2];
-		grid.BeginEdit(true);
-		grid.EditingControl.Text = "25";
-		typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
-		Application.DoEvents();
+		// An edit cancelled with Escape writes nothing and leaves the keys with the grid.
+		Edit("99", Keys.Escape);
+		Assert.True(grid.Focused);
+		Edit("25", Keys.Enter);
 		Assert.Equal(3L, app.Sql("SELECT SpecimenID FROM ModelData WHERE ReferenceValue = 25"));
 		Assert.Equal(1L, app.Sql("SELECT COUNT(*) FROM ModelData WHERE ReferenceValue = 25"));
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Data.Common;
 using System.Drawing;
@@ -234,6 +235,8 @@ namespace AppBuilder.Dialogs
 	/// a key the KeyDown handlers marked handled starts no cell edit, nor does a key with Ctrl or a key's release,
 	/// a right click on a cell keeps the selection, and a cell edit the user starts edits its
 	/// bound row, which is ended (and may move, in a sorted grid) before the current cell leaves it.
+	/// An edit cancelled with Escape gives the keys back to the grid, and a text cell's empty text
+	/// (its style's null value) is saved as DBNull.
 	/// </summary>
 	class DataGrid : CustomDataGridView
 	{
@@ -278,7 +281,31 @@ namespace AppBuilder.Dialogs
 
 		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
 		{
-			return e.Handled || base.ProcessDataGridViewKey(e);
+			if (e.Handled)
+				return true;
+			bool cancel = e.KeyCode == Keys.Escape && IsCurrentCellInEditMode;
+			bool handled = base.ProcessDataGridViewKey(e);
+			if (cancel)
+				Focus();
+			return handled;
+		}
+
+		protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
+		{
+			if (e.Column.CellTemplate.GetType() == typeof(DataGridViewTextBoxCell))
+				e.Column.CellTemplate = new TextCell();
+			base.OnColumnAdded(e);
+		}
+
+		class TextCell : DataGridViewTextBoxCell
+		{
+			/// <summary>
+			/// The style's null value (an empty text) parses to DBNull, in a number column too.
+			/// </summary>
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+			{
+				return Equals(formattedValue, cellStyle.NullValue) ? cellStyle.DataSourceNullValue : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+			}
 		}
 
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
