@@ -85,7 +85,7 @@ namespace Core.Screens
         }
     
         public static void DrawCentered(bool aUpdateScreen, string aText) {
-            DrawCentered(aUpdateScreen, aText, aUpdateScreen, Core.Text.Phrases.Common.PRESS_RIGHT_TO_CONTINUE);
+            DrawCentered(aUpdateScreen, aText, false, Core.Text.Phrases.Common.PRESS_RIGHT_TO_CONTINUE);
         }
         
         public static void DrawCentered(string aText, bool aWaitForKeypress) {
