@@ -76,9 +76,8 @@ namespace UI.Menus.Lots
                 // example, 3, 7 and 5 go to slots 2, 0 and 1.
                 for (int j = 0; j < numericNames.Length; j++)
                 {
-                    // The scan stops at the first 0 because unused slots are 0, so a file numbered
-                    // 0 ends the count early.
-                    if (numericNames[j] == 0)
+                    // The scan stops after the filled slots, so a file numbered 0 is counted too.
+                    if (j >= next)
                     {
                         break;
                     }
@@ -236,7 +235,7 @@ namespace UI.Menus.Lots
             }
             else if (aKeyCode == Core.Hardware.KeyPad.KeyCode.Down)
             {
-                if (CurrentSelectedItem == mMenuItems.Length)
+                if (CurrentSelectedItem >= mMenuItems.Length)
                 {
                     for (int i = 0; i < 10; i++)
                     {
