@@ -98,14 +98,14 @@ namespace UI.Menus
                     if (Render)
                     {
                         Display.ShiftBufferBlock(ref Display.Buffer, fontHeight, fontHeight);
-                        for (int theYPosition = Display.Height + OffsetY - fontHeight; theYPosition < Display.Height; theYPosition++)
+                        for (int theYPosition = OffsetY + lastVisibleRow - 1; theYPosition < Display.Height; theYPosition++)
                         {
                             for (int theXPosition = 0; theXPosition < Display.Width - 14; theXPosition++)
                             {
                                 Display.Buffer[Display.GetScreenBufferIndex(theXPosition + 1, theYPosition)] = (byte)Display.Colours.WHITE;
                             }
                         }
-                        SmallFont.DrawString(ref Display.Buffer, CurrentMenu.MenuItems()[CurrentMenuItem - 1], 10, lastVisibleRow, true);
+                        SmallFont.DrawString(ref Display.Buffer, CurrentMenu.MenuItems()[CurrentMenuItem - 1], 10, OffsetY + lastVisibleRow, true);
                         InvertScreenRow(currentVisibleItem);
                         return;
                         
@@ -138,15 +138,21 @@ namespace UI.Menus
                 firstVisibleRow -= 1;
                 if (Render)
                 {
-                    Display.ShiftBufferBlock(ref Display.Buffer, fontHeight, fontHeight);
-                    for (int theYPosition = Display.Height - fontHeight; theYPosition < Display.Height; theYPosition++)
+                    for (int theYPosition = Display.Height - 1; theYPosition >= OffsetY - 1 + fontHeight; theYPosition--)
+                    {
+                        for (int theXPosition = 0; theXPosition < Display.Width - 14; theXPosition++)
+                        {
+                            Display.Buffer[Display.GetScreenBufferIndex(theXPosition + 1, theYPosition)] = Display.Buffer[Display.GetScreenBufferIndex(theXPosition + 1, theYPosition - fontHeight)];
+                        }
+                    }
+                    for (int theYPosition = OffsetY - 1; theYPosition < OffsetY - 1 + fontHeight; theYPosition++)
                     {
                         for (int theXPosition = 0; theXPosition < Display.Width - 14; theXPosition++)
                         {
                             Display.Buffer[Display.GetScreenBufferIndex(theXPosition + 1, theYPosition)] = (byte)Display.Colours.WHITE;
                         }
                     }
-                    SmallFont.DrawString(ref Display.Buffer, CurrentMenu.MenuItems()[CurrentMenuItem - 1], 10, 0, true);
+                    SmallFont.DrawString(ref Display.Buffer, CurrentMenu.MenuItems()[CurrentMenuItem - 1], 10, OffsetY, true);
                     InvertScreenRow(currentVisibleItem);
                     return;
                     
