@@ -32,6 +32,7 @@ namespace UI.Menus.Setup.Advanced
             if ( (CurrentPage * 8) + CurrentSelectedVisibleItem > allItems.Length)
             {
                 CurrentSelectedVisibleItem = 1;
+                CurrentSelectedItem = (CurrentPage * 8) + CurrentSelectedVisibleItem;
             }
         }
         private void SetMenuItems()
