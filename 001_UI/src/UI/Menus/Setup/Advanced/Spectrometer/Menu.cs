@@ -103,6 +103,11 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
                         dac += offsetIterations;
                     }
                 }
+
+                if (spectDAC == 0.0f)
+                {
+                    Core.Hardware.Spectrometer.SetDAC(Core.Utils.Settings.Read("Device.Spectrometer.DACOffset", 0.5f, 0.01f, 0.99f));
+                }
             }
  
 
