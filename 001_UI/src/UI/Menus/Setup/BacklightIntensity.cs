@@ -57,6 +57,7 @@ namespace UI.Menus.Setup
                 // Writes the level that was read on entry without calling Save, undoing any
                 // preview before leaving.
                 Settings.Write("Device.Backlight.Intensity", this.oldIntensity);
+                Backlight.Intensity = (Backlight.IntensityLevel)this.oldIntensity;
                 Backlight.On();
                 MenuController.Setup(new Menu());
                 MenuController.Draw();
