@@ -65,10 +65,13 @@ namespace UI.Menus.Setup.Wifi.ViewStatus
                         updater.Draw();
                     }
                     
+                }
+                catch { }
+                finally
+                {
                     IsUpdatingGPS = false;
                     Thread.Sleep(GPSMonitorRefreshDelay);
                 }
-                catch { }
             }
         }
 
