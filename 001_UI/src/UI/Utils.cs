@@ -508,11 +508,12 @@ namespace UI
         /// </summary>
         public static void LoadSettingsFromSDCard()
         {
+            FileStream fs = null;
             try
             {
                 string path = "\\SD\\F75XSettings.txt";
 
-                FileStream fs = File.OpenRead(path);
+                fs = File.OpenRead(path);
                 StreamReader w = new StreamReader(fs);
 
                 string line = w.ReadLine();
@@ -593,6 +594,13 @@ namespace UI
             catch
             {
                 GenericMessage.DrawCentered("Error importing settings!", true);
+            }
+            finally
+            {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
             }
 
             // Runs even when import failed, so partial changes made before the error are still
