@@ -52,18 +52,11 @@ namespace BuildANNModel
                 // only prints code from stored weights.
                 if (args.Length != 3 || args[2].Equals("/Build"))
                 {
-                    try
-                    {
-                        // A missing template is ignored silently, and the script then runs with
-                        // whatever ANNBucketFinal.R already exists.
-                        string script = File.ReadAllText("ANNBucketTemplate.R");
-                        string parameters = string.Concat("d <- ", annModel["Decay"], "\r\nn <- ", annModel["Neurons"], "\r\n");
-                        script = script.Replace("#GENERATED_CODE", parameters);
-                        File.WriteAllText("ANNBucketFinal.R", script);
-                    }
-                    catch
-                    {
-                    }
+                    // A missing template or a failed write stops the build with the error.
+                    string script = File.ReadAllText("ANNBucketTemplate.R");
+                    string parameters = string.Concat("d <- ", annModel["Decay"], "\r\nn <- ", annModel["Neurons"], "\r\n");
+                    script = script.Replace("#GENERATED_CODE", parameters);
+                    File.WriteAllText("ANNBucketFinal.R", script);
 
                     RScriptUtils.BuildInputData(modelID);
                     BuildANNModel(modelID);
