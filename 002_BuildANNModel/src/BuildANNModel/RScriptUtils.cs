@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -97,13 +98,13 @@ namespace BuildANNModel
                         if (spectrumData.Columns[i].ColumnName.Equals("ReferenceValue"))
                         {
                             // "R" round-trips the double so the script reads back the exact value.
-                            builder.Append((normalValues[row].ToString("R").Trim()));
+                            builder.Append((normalValues[row].ToString("R", CultureInfo.InvariantCulture).Trim()));
                         }
                         else
                         {
                             if (spectrumData.Columns[i].DataType == typeof(double))
                             {
-                                builder.Append(((double)current[i]).ToString("R").Trim());
+                                builder.Append(((double)current[i]).ToString("R", CultureInfo.InvariantCulture).Trim());
                             }
                             else
                             {
@@ -139,11 +140,15 @@ namespace BuildANNModel
                 startInfo.WorkingDirectory = Program.CurrentFolder;
                 startInfo.CreateNoWindow = true;
                 startInfo.UseShellExecute = false;
-                // Both streams are redirected but never read, so a script that writes a lot of
-                // output can block before it exits.
+                // Both streams are redirected and read asynchronously, so a script that writes a
+                // lot of output does not block before it exits.
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 Process build = Process.Start(startInfo);
+                build.OutputDataReceived += build_DataReceived;
+                build.ErrorDataReceived += build_DataReceived;
+                build.BeginOutputReadLine();
+                build.BeginErrorReadLine();
 
                 try
                 {
