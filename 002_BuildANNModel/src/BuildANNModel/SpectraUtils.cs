@@ -75,23 +75,24 @@ namespace BuildANNModel
 	                    continue;
 	                }
 	
-	                float start = (float) double.Parse(values[0]);
-	                float end = (float)double.Parse(values[1]);
+	                decimal start = (decimal)(float) double.Parse(values[0]);
+	                decimal end = (decimal)(float)double.Parse(values[1]);
+	                decimal bin = (decimal)binSize;
 	                
 	                // A range whose span is not a whole number of bins is rejected, and the catch
 	                // below turns that into a null result.
-	                float mod = (end - start) % binSize;
+	                decimal mod = (end - start) % bin;
 	
 	                if(mod != 0)
 	                {
 	                    throw new Exception("Error!");
 	                }
 
-	                // The float loop adds binSize repeatedly, so rounding can drop the last value
+	                // The loop steps in decimal, so repeated additions keep the last value
 	                // of a long range.
-	                for(float i = start; i <= end; i += binSize)
+	                for(decimal i = start; i <= end; i += bin)
 	                {
-	                    output = output + i + ",";
+	                    output = output + (float)i + ",";
 	                }
 	            }
 
