@@ -27,11 +27,11 @@ namespace BuildPLSModel
         /// spliced into SQL text such as "Train = ...".
         /// </summary>
         public static int BooleanTrue = -1;
-        public static int BooleanFalse = 1;
+        public static int BooleanFalse = 0;
         public static int SQLServer_BooleanTrue = 1;
         public static int SQLServer_BooleanFalse = 0;
         public static int Access_BooleanTrue = -1;
-        public static int Access_BooleanFalse = 1;
+        public static int Access_BooleanFalse = 0;
 
         public static bool isSqlServer = false;
         public static bool isAzureSQL = false;
@@ -55,6 +55,12 @@ namespace BuildPLSModel
 
                 ConnectionString = aPath;
 
+                if (mConnection != null)
+                {
+                    mConnection.Close();
+                    mConnection = null;
+                }
+
                 isAzureSQL = ConnectionString.Contains(".database.windows.net"); 
 
                 if (! isAzureSQL)
@@ -73,9 +79,9 @@ namespace BuildPLSModel
                 ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + aPath + ";Mode=Share Deny None";
             }
 
-            // Only the Access branch drops the cached connection, so the next use reopens it with
-            // the new string. On SQL Server the connection that ran USE is kept, so the database
-            // switch stays in effect.
+            // The Access branch drops the cached connection here, so the next use reopens it with
+            // the new string. On SQL Server it was dropped before USE, and the connection that ran
+            // USE is kept, so the database switch stays in effect.
             if (!isSqlServer && mConnection != null)
             {
                 mConnection.Close();
