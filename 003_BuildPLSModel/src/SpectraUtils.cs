@@ -78,16 +78,16 @@ namespace BuildPLSModel
 
                         // The span of a range must be an exact multiple of binSize, or the whole
                         // list is rejected.
-                        float check = (max - min) % binSize;
+                        decimal check = ((decimal)max - (decimal)min) % (decimal)binSize;
 
                         if (check != 0)
                         {
                             throw new Exception("Error!");
                         }
 
-                        for (float val = min; val <= max; val += binSize)
+                        for (decimal val = (decimal)min; val <= (decimal)max; val += (decimal)binSize)
                         {
-                            fullString += val + ",";
+                            fullString += (float)val + ",";
                         }
                     }
                 }
