@@ -155,10 +155,15 @@ namespace CenterSpace.NMath.Visualizers.Forms {
         if (f.ShowDialog() == DialogResult.OK) {
           // The stream is not in a using block, so an exception from ToCSV or Write leaves the
           // file open.
-          StreamWriter s = new StreamWriter( f.FileName );
-          s.Write( data.ToCSV() );
-          s.Flush();
-          s.Close();
+          try {
+            StreamWriter s = new StreamWriter( f.FileName );
+            s.Write( data.ToCSV() );
+            s.Flush();
+            s.Close();
+          }
+          catch (Exception ex) {
+            MessageBox.Show( ex.Message, "Save CSV", MessageBoxButtons.OK, MessageBoxIcon.Error );
+          }
         }
       }
     }
@@ -172,8 +177,13 @@ namespace CenterSpace.NMath.Visualizers.Forms {
 
     private void CSVToClipboard() {
       // The clipboard needs an STA thread. Any exception here is raised on that worker thread, not
-      // the UI thread.
-      Clipboard.SetText( data.ToCSV() );
+      // the UI thread, and is reported there.
+      try {
+        Clipboard.SetText( data.ToCSV() );
+      }
+      catch (Exception ex) {
+        MessageBox.Show( ex.Message, "Copy CSV", MessageBoxButtons.OK, MessageBoxIcon.Error );
+      }
     }
 
     private void comboBoxNumericFormat_SelectedIndexChanged(object sender, EventArgs e) {
