@@ -30,7 +30,7 @@ namespace CenterSpace.NMath.Visualizers
                   // The chart samples the density at 100 points; a larger count gives a smoother
                   // curve at more cost.
                   DialogResult theResult = windowService.ShowDialog( NMathStatsChart.ToChart( source,
-                     NMathStatsChart.DistributionFunction.Pdf, 100 ) );
+                     NMathStatsChart.DistributionFunction.PDF, 100 ) );
                }
             }
             catch( Exception )
