@@ -140,27 +140,29 @@ namespace F75XDeviceApp
 
                 if (System.IO.File.Exists(TrainingDataStatsFile))
                 {
-                    System.IO.StreamReader sr = new System.IO.StreamReader(System.IO.File.OpenRead(TrainingDataStatsFile));
-                    string line = null;
-                    int lineCount = 0;
-
-                    while ((line = sr.ReadLine()) != null)
+                    using (System.IO.StreamReader sr = new System.IO.StreamReader(System.IO.File.OpenRead(TrainingDataStatsFile)))
                     {
-                        string[] lineSplit = line.Split('\t');
-                        if (lineSplit.Length > 0)
+                        string line = null;
+                        int lineCount = 0;
+
+                        while ((line = sr.ReadLine()) != null)
                         {
-                            // The file's first column replaces the stat name, so line order must
-                            // match TrainingDataStatNames. Extra lines run past the array and
-                            // raise the wrapped exception.
-                            TrainingDataStatNames[lineCount] = lineSplit[0];
-
-                            for (int i = 0; i < Wavelengths.Length; i++)
+                            string[] lineSplit = line.Split('\t');
+                            if (lineSplit.Length > 0)
                             {
-                                TrainingDataStats[lineCount][i] = (float)double.Parse(lineSplit[i + 1]);
+                                // The file's first column replaces the stat name, so line order must
+                                // match TrainingDataStatNames. Extra lines run past the array and
+                                // raise the wrapped exception.
+                                TrainingDataStatNames[lineCount] = lineSplit[0];
 
+                                for (int i = 0; i < Wavelengths.Length; i++)
+                                {
+                                    TrainingDataStats[lineCount][i] = (float)double.Parse(lineSplit[i + 1]);
+
+                                }
                             }
+                            lineCount++;
                         }
-                        lineCount++;
                     }
                 }
 
