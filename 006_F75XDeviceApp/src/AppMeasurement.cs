@@ -150,12 +150,8 @@ namespace F75XDeviceApp
 			}			
 
 			//tags and lot
-			data = System.Text.Encoding.UTF8.GetBytes(Tags);
-			aStream.WriteByte((byte)data.Length);
-			aStream.Write(data, 0, data.Length);
-			data = System.Text.Encoding.UTF8.GetBytes(Lot);
-			aStream.WriteByte((byte)data.Length);
-			aStream.Write(data, 0, data.Length);
+			WriteShortString(aStream, Tags);
+			WriteShortString(aStream, Lot);
 
 			//user defined values
 			data = BitUtils.GetBytes(UserDefinedValues.Length);
@@ -163,9 +159,7 @@ namespace F75XDeviceApp
 
 			foreach(string UserDefinedValue in UserDefinedValues)
 			{
-				data = System.Text.Encoding.UTF8.GetBytes(UserDefinedValue);
-				aStream.WriteByte((byte)data.Length);
-				aStream.Write(data, 0, data.Length);
+				WriteShortString(aStream, UserDefinedValue);
 			}
 
 			//GPS values from device
@@ -177,6 +171,20 @@ namespace F75XDeviceApp
 			aStream.WriteByte(GPSSatellites);
 
 			aStream.Flush();
+		}
+
+		/// <summary>
+		/// Writes a string as UTF-8 with a single-byte length prefix, keeping at most 255 bytes
+		/// and never splitting a multi-byte character.
+		/// </summary>
+		private static void WriteShortString(Stream aStream, string aValue)
+		{
+			byte[] data = System.Text.Encoding.UTF8.GetBytes(aValue);
+			int length = Math.Min(data.Length, 255);
+			while (length > 0 && length < data.Length && (data[length] & 0xC0) == 0x80)
+				length--;
+			aStream.WriteByte((byte)length);
+			aStream.Write(data, 0, length);
 		}
 		static byte[] buffer = new byte[8096];
 
