@@ -212,18 +212,18 @@ namespace F75XDeviceApp
             {
                 int[] labelLeft = { 15, 200 };
                 int[] meanLeft = { 12, 197 };
-                for (int i = 0; i < Models.Length; i++)
+                for (int i = 0; i < Models.Length && i < measurement.PredictionValues.Length; i++)
                 {
-                    // PredictionNames and PredictionValues are indexed by the current Models, so
-                    // the measurement must hold at least Models.Length entries, or this throws.
-                    // Older files saved with fewer models would fail here.
+                    // PredictionNames and PredictionValues are indexed by the current Models, and
+                    // only the entries the measurement holds are drawn. Older files saved with
+                    // fewer models show just their own predictions.
                     SmallFont.DrawString(measurement.PredictionNames[i], labelLeft[i], 124, isRed);
                     LargeFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), meanLeft[i], 142, isRed);
                 }
             }
             else if (Models.Length <= 4)
             {
-                for (int i = 0; i < Models.Length; i++)
+                for (int i = 0; i < Models.Length && i < measurement.PredictionValues.Length; i++)
                 {
                     string MeasPredType = measurement.PredictionNames[i];
                     SmallFont.DrawString(MeasPredType, 12, 128 + 27 * i, isRed);
@@ -232,14 +232,14 @@ namespace F75XDeviceApp
             }
             else if (Models.Length > 4)
             {
-                for (int i = 0; i < (Models.Length > 6 ? 6 : Models.Length); i++)
+                for (int i = 0; i < (Models.Length > 6 ? 6 : Models.Length) && i < measurement.PredictionValues.Length; i++)
                 {
                     string MeasPredType = measurement.PredictionNames[i];
                     TinyFont.DrawString(MeasPredType, 12, 132 + 18 * i, isRed);
                     TinyFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 104, 132 + 18 * i, isRed);
                 }
 
-                for (int i = 6; i < (Models.Length > 13 ? 13 : Models.Length); i++)
+                for (int i = 6; i < (Models.Length > 13 ? 13 : Models.Length) && i < measurement.PredictionValues.Length; i++)
                 {
                     string MeasPredType = measurement.PredictionNames[i];
                     TinyFont.DrawString(MeasPredType, 205, 132 + 18 * (i - 6), isRed);
