@@ -699,7 +699,7 @@ namespace F75XDeviceApp
                 ct = 0;
                 // An empty reply counts as failure; each request is retried up to three times.
                 while (Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/ HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
-                if (ct >= 3) { Core.Screens.GenericMessage.DrawCentered("Data server error.", true); return false; }
+                if (ct >= 3) { fs.Close(); Core.Screens.GenericMessage.DrawCentered("Data server error.", true); return false; }
 
                 byte[] ba = new byte[0];
                 string hex = "";
@@ -897,8 +897,8 @@ namespace F75XDeviceApp
                         for (int i = 0; i < Options.IncrementationLogic.Maximums.Length; i++)
                         {
                             string num = Core.Utils.StringUtils.GetNumericCharacters(Options.IncrementationLogic.Lots[i]);
-                            // Removes the digits to get the level name; int.Parse below throws if
-                            // a segment has no digits.
+                            // Removes the digits to get the level name; a segment with no digits
+                            // starts at 1.
                             Options.IncrementationLogic.Lots[i] = Core.Utils.StringUtils.Replace(Options.IncrementationLogic.Lots[i], num, "").Trim();
                             // New level names get maximum 999; names matching an old level keep
                             // their old maximum.
@@ -911,7 +911,7 @@ namespace F75XDeviceApp
                             }
                             // Counters are re-padded to three digits, so "Fruit2" becomes
                             // "Fruit002".
-                            defaultLot = defaultLot + @"\" + Options.IncrementationLogic.Lots[i] + Core.Utils.StringUtils.ZeroPadString(int.Parse(num), 3);
+                            defaultLot = defaultLot + @"\" + Options.IncrementationLogic.Lots[i] + Core.Utils.StringUtils.ZeroPadString(num.Length == 0 ? 1 : int.Parse(num), 3);
                         }
                         Options.DefaultLot = defaultLot;
                         SaveOptions();
@@ -1192,10 +1192,9 @@ namespace F75XDeviceApp
 
         public virtual void WriteTextFileHeader(Common.Measurement aMeasurement, TextWriter tr)
         {
-            // The header has an extra tab before Specimen Scans To Average, giving an empty column
-            // the entries do not have.
+            // The header columns match the columns written by WriteTextFileEntry.
             tr.Write("Lot\tTags\tMeasurement ID\tDevice ID\tReference Scans To Average\tReference Integration Time (ms)\t" +
-                "\tSpecimen Scans To Average\tSpecimen Integration Time (ms)\t");
+                "Specimen Scans To Average\tSpecimen Integration Time (ms)\t");
             tr.Write("\r\n");
         }
 
@@ -1278,9 +1277,9 @@ namespace F75XDeviceApp
                 Core.Hardware.Spectrometer.Read(integrationTimes[i], aScansToAvg);
                 peaks[i] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
                 linFit = Core.Utils.MathUtils.LinearRegression(peaks, integrationTimes, 0, i + 1);
-                // minIT is recomputed from the latest peak only while the fit stays linear; the
+                // minIT is recomputed from the target counts only while the fit stays linear; the
                 // last accepted value is returned.
-                if (linFit.R2 > 0.90) { minIT = (peaks[i] * aTargetSaturation - aZeroCounts) * linFit.Slope + linFit.Intercept; }
+                if (linFit.R2 > 0.90) { minIT = targetCounts * linFit.Slope + linFit.Intercept; }
                 else
                 {
                     // A poor fit after the first extrapolated point stops the search and keeps the
