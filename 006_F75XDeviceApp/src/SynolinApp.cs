@@ -903,6 +903,7 @@ namespace F75XDeviceApp
 
                 if (tries >= 3)
                 {
+                    fs.Close();
                     GenericMessage.DrawCentered("Data server error.", true);
                     return false;
                 }
@@ -1042,6 +1043,11 @@ namespace F75XDeviceApp
                               "\r\n\r\n\n";
 
                 response = Esp32.SendServerData(Options.DataServer, Options.DataServerPort, body);
+                if (response.Length == 0)
+                {
+                    fs.Close();
+                    return false;
+                }
 
                 //A response ending in 0 ends the upload
                 if (response.Length > 1 && response.Substring(response.Length-1, 1).Equals("0"))
@@ -1199,7 +1205,7 @@ namespace F75XDeviceApp
             for (int i = 0; i < Options.IncrementationLogic.Maximums.Length; i++)//Loop over each element found in
             {
                 // Each level's digits are pulled out to leave the name. Example: "Fruit012" gives
-                // num "012" and name "Fruit". int.Parse throws if a level has no digits.
+                // num "012" and name "Fruit". A level with no digits starts at 1.
                 string num = StringUtils.GetNumericCharacters(Options.IncrementationLogic.Lots[i]);
                 Options.IncrementationLogic.Lots[i] = (StringUtils.Replace(Options.IncrementationLogic.Lots[i], num, "")).Trim();
                 // Levels that were not seen before default to a rollover maximum of 999, the
@@ -1215,7 +1221,7 @@ namespace F75XDeviceApp
 
                 // Rebuilds the lot with numbers zero-padded to three digits. Example: "Fruit12"
                 // becomes "\\Fruit012".
-                newLot += ("\\" + Options.IncrementationLogic.Lots[i] + StringUtils.ZeroPadString(int.Parse(num), 3));
+                newLot += ("\\" + Options.IncrementationLogic.Lots[i] + StringUtils.ZeroPadString(num.Length == 0 ? 1 : int.Parse(num), 3));
             }
 
             Options.DefaultLot = newLot;
@@ -1755,7 +1761,6 @@ namespace F75XDeviceApp
                      "Device ID\t" +
                      "Reference Scans To Average\t" +
                      "Reference Integration Time (ms)\t" +
-                     "\t" +
                      "Specimen Scans To Average\t" +
                      "Specimen Integration Time (ms)\t");
             tr.Write("\r\n");
@@ -1867,7 +1872,7 @@ namespace F75XDeviceApp
                 if (ls.R2 > 0.9f)
                 {
                     // Converts a count level into a time using the fitted line.
-                    curTime = (float)(counts[i] * aTargetSaturation - aZeroCounts) * ls.Slope + ls.Intercept;
+                    curTime = targetCounts * ls.Slope + ls.Intercept;
                 }
                 else
                 {
