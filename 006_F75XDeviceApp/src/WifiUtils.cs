@@ -36,9 +36,8 @@ namespace F75XDeviceApp {
                     numTries++;
                 }
 
-                // Fails once three or more polls were needed, even if a later poll reported a
-                // connection.
-                if (numTries >= 3) {
+                // Fails if the network still does not report a connection after polling.
+                if (!ESP32.IsConnected(defaultSSId)) {
                     return false;
                 }
 
