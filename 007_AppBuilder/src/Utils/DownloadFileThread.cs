@@ -40,9 +40,9 @@ public class DownloadFileThread
     // new Thread(anInstance.ThreadProc).Start().
     public void ThreadProc()
     {
-        // The result code is ignored, so the callback also runs when the download failed.
-        URLDownloadToFile(frmCaller, sDownloadURL, sDownloadFile, 0, IntPtr.Zero);
-        if (callback != null)
+        // The callback runs only when the download succeeded.
+        int hr = URLDownloadToFile(frmCaller, sDownloadURL, sDownloadFile, 0, IntPtr.Zero);
+        if (hr == 0 && callback != null)
         {
             callback(sDownloadFile, frmCaller);
         }
