@@ -119,6 +119,7 @@ namespace Core.Text {
             this.ENABLED = "启用";            
             this.DISABLED = "残疾人";            
             this.YES = "对";
+            this.LOCK = "锁定";
             this.NO = "没有";            
             this.OF = "的";            
             this.LOT = "很多";            
