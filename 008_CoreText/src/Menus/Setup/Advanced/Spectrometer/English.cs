@@ -4,8 +4,8 @@ using Core;
 namespace Core.Text.Menus.Setup.Advanced.Spectrometer
 {
 	/// <summary>
-	/// Spectrometer calibration texts; CALCULATING_CORRECTION is not assigned here, so it keeps its
-	/// base class value.
+	/// Spectrometer calibration texts; CALCULATING_CORRECTION is assigned here like every other
+	/// text.
 	/// </summary>
 	public class English : AbstractBaseClass
 	{
@@ -17,6 +17,8 @@ namespace Core.Text.Menus.Setup.Advanced.Spectrometer
 			COLLECT_DATA = "Collect Data";
 			
 			ERROR_SAVING_DATA = "Error saving data.";
+			
+			CALCULATING_CORRECTION = "Calculating correction...";
 			
 			LINEARITY_CRITERIA_PROMPT = "Enter the spectrometer linearity\ncriteria below (%).";
 			DAC_OFFSET_PROMPT = "Enter the spectrometer DAC offset\nbelow (scale from 0 - 1).";
