@@ -46,6 +46,11 @@ namespace UpdateData
                 BooleanTrue = SQLServer_BooleanTrue;
                 BooleanFalse = SQLServer_BooleanFalse;
                 ConnectionString = aPath;
+                if (mConnection != null)
+                {
+                    mConnection.Close();
+                    mConnection = null;
+                }
                 isAzureSQL = ConnectionString.Contains(".database.windows.net");
                 // Runs the USE while ConnectionString was just set, so Connection opens a server
                 // connection for it; skipped for Azure SQL, where USE cannot switch databases.
