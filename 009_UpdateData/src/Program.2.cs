@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using DeviceDataLibraryV2;
@@ -111,7 +112,15 @@ namespace UpdateData
                         fileName = id.ToString() + ".f750dat";
                         spectraFilePath = Path.Combine(sourceDataPath, fileName);
 
-                        sourceData = Convert.FromBase64String((string)row["SourceData"]);
+                        try
+                        {
+                            sourceData = Convert.FromBase64String((string)row["SourceData"]);
+                        }
+                        catch (FormatException err0)
+                        {
+                            Console.WriteLine("Err: Skipping Specimen ID " + id.ToString() + " - " + err0.ToString());
+                            continue;
+                        }
 
                         System.IO.File.WriteAllBytes(spectraFilePath, sourceData);
 
@@ -163,11 +172,11 @@ namespace UpdateData
 
                     double predictionResult = predictionModel.PredictionValue;
 
-                    // The double is concatenated with current-culture formatting, so a culture
-                    // using a decimal comma would change the SQL text.
+                    // The double is written with invariant formatting, so the SQL text does not
+                    // depend on the current culture.
                     string prediction_sql = "UPDATE ModelData " +
                                             " SET " +
-                                            " Prediction = " + predictionResult +
+                                            " Prediction = " + predictionResult.ToString("R", CultureInfo.InvariantCulture) +
                                             " WHERE " +
                                             " ID = " + Database.EscapeGuid((Guid)row["ID"]) + " ";
                     Database.ExecuteSql(prediction_sql);
@@ -184,9 +193,17 @@ namespace UpdateData
                     // Get spectra for this test sample
                     string[] spectraList = ((string)row["Spectra"]).Split(',');
                     _model.Spectra = new float[spectraList.Length];
-                    for (int i = 0; i < spectraList.Length; i++)
+                    try
                     {
-                        _model.Spectra[i] = float.Parse(spectraList[i]);
+                        for (int i = 0; i < spectraList.Length; i++)
+                        {
+                            _model.Spectra[i] = float.Parse(spectraList[i], CultureInfo.InvariantCulture);
+                        }
+                    }
+                    catch (FormatException err1)
+                    {
+                        Console.WriteLine("Err: Skipping Specimen ID " + id.ToString() + " - " + err1.ToString());
+                        continue;
                     }
 
                     // Force garbage collection
@@ -206,7 +223,7 @@ namespace UpdateData
 
                     string prediction_sql = "UPDATE ModelData " +
                                             " SET " +
-                                            " Prediction = " + predictionResult +
+                                            " Prediction = " + predictionResult.ToString("R", CultureInfo.InvariantCulture) +
                                             " WHERE " +
                                             " ID = " + Database.EscapeGuid((Guid)row["ID"]) + " ";
                     Database.ExecuteSql(prediction_sql);
