@@ -55,7 +55,15 @@ namespace UpdateData
 						{
 							string newFilename = id.ToString() + ".f750dat";
 							filename = Path.Combine(logPath, newFilename);
-							data = Convert.FromBase64String(sourceData);
+							try
+							{
+								data = Convert.FromBase64String(sourceData);
+							}
+							catch (FormatException err0)
+							{
+								Console.WriteLine("Err: Skipping Specimen ID " + id.ToString() + " - " + err0.ToString());
+								continue;
+							}
 							File.WriteAllBytes(filename, data);
 							string query = "UPDATE ModelData " +
                                 $" SET " +
@@ -212,13 +220,13 @@ namespace UpdateData
 
 							if (row["ReferenceValue"] != Convert.DBNull)
 							{
-								referenceValues.Add((float)(double)row["ReferenceValue"]);
 								string[] stringSpectra = ((string)row["Spectra"]).Split(',');
 								float[] floatSpectra = new float[stringSpectra.Length];
 								for (int j = 0; j < stringSpectra.Length; ++j)
 								{
 									floatSpectra[j] = float.Parse(stringSpectra[j]);
 								}
+								referenceValues.Add((float)(double)row["ReferenceValue"]);
 								spectraList.Add(floatSpectra);
 							}
 							sums += 1;
@@ -226,8 +234,8 @@ namespace UpdateData
 
 						catch (Exception err1)
 						{
-							// A record that fails to parse is skipped. If it fails after its
-							// reference value is added, the two lists fall out of step.
+							// A record that fails to parse is skipped. Its reference value is only
+							// added once its spectra have parsed, so the two lists stay in step.
 							Console.WriteLine("Err: Skipping Specimen ID " + id.ToString() + " - " + err1.ToString());
 						}
 					}
