@@ -522,6 +522,7 @@ namespace CenterSpace.NMath.Kernel
           pardiso(pt_local, &local_maxfct, &local_mnum, &local_matrixType,
             &phase, &local_numEquations, a, ia, ja, &idum, &local_nrhs,
             iparm_local, &local_msgLevel, rhs, soln, &error);
+          GC.KeepAlive(this);
           return error;
         }
       }
@@ -720,6 +721,7 @@ namespace CenterSpace.NMath.Kernel
             &phase, &local_numEquations, a, ia, ja, &idum,
             &local_nrhs, iparm_local, &local_msgLevel, rhs,
             soln, &error);
+          GC.KeepAlive(this);
           return error;
         }
       }
