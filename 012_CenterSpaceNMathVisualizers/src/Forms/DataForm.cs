@@ -135,10 +135,17 @@ namespace CenterSpace.NMath.Visualizers.Forms
                 {
                     // The whole CSV text from the provider is built in memory and written in one
                     // call.
-                    System.IO.StreamWriter file = new System.IO.StreamWriter( dialog.FileName );
-                    file.Write( data_.ToCSV() );
-                    file.Flush();
-                    file.Close();
+                    try
+                    {
+                        System.IO.StreamWriter file = new System.IO.StreamWriter( dialog.FileName );
+                        file.Write( data_.ToCSV() );
+                        file.Flush();
+                        file.Close();
+                    }
+                    catch ( Exception exception )
+                    {
+                        MessageBox.Show( exception.Message, "Save CSV", MessageBoxButtons.OK, MessageBoxIcon.Error );
+                    }
                 }
             }
         }
@@ -157,7 +164,14 @@ namespace CenterSpace.NMath.Visualizers.Forms
 
         private void clipboardLoop()
         {
-            Clipboard.SetText( data_.ToCSV() );
+            try
+            {
+                Clipboard.SetText( data_.ToCSV() );
+            }
+            catch ( Exception exception )
+            {
+                MessageBox.Show( exception.Message, "Copy CSV", MessageBoxButtons.OK, MessageBoxIcon.Error );
+            }
         }
 
         /// <summary>
