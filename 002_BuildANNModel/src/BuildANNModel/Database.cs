@@ -13,15 +13,15 @@ namespace BuildANNModel
     class Database
     {
         /// <summary>
-        /// Defaults are the Access encoding (-1 true, 1 false); SetConnectionString overwrites both
+        /// Defaults are the Access encoding (-1 true, 0 false); SetConnectionString overwrites both
         /// to suit the backend.
         /// </summary>
         public static int BooleanTrue = -1;
-        public static int BooleanFalse = 1;
+        public static int BooleanFalse = 0;
         public static int SQLServer_BooleanTrue = 1;
         public static int SQLServer_BooleanFalse = 0;
         public static int Access_BooleanTrue = -1;
-        public static int Access_BooleanFalse = 1;
+        public static int Access_BooleanFalse = 0;
         public static bool isSqlServer = false;
         public static bool isAzureSQL = false;
         public static string ConnectionString = "";
@@ -57,6 +57,11 @@ namespace BuildANNModel
                 Database.BooleanTrue = Database.SQLServer_BooleanTrue;
                 Database.BooleanFalse = Database.SQLServer_BooleanFalse;
                 Database.ConnectionString = aPath;
+                if (mConnection != null)
+                {
+                    mConnection.Close();
+                    mConnection = null;
+                }
 
                 //USE selects the database for this connection
                 //Since we reuse access connections but may have multiple SQLServer connetions we don't pool connections with SQLServer
