@@ -50,6 +50,7 @@ namespace Core.Text {
             YES                                    = "Sim";
             NO                                     = "Não";
             OF                                     = "de";
+            LOCK                                   = "adquirido";
             LOT                                    = "Lote";
             RECORDS                                = "Registros";
             AVG_DM_PERC                            = "Avg SM %";
