@@ -34,6 +34,8 @@ namespace UpdateData.Tests
             Guid rowA = AppFolder.AddRow(folder, 1, "a.f750dat");
             Guid rowB = AppFolder.AddRow(folder, 2, Convert.ToBase64String(AppFolder.Bytes(b)));
             AppFolder.AddRow(folder, 3, null, "1.5,2.5");
+            // Stored spectra that don't parse leave the row out, its reference value too.
+            AppFolder.AddRow(folder, 4, null, "1.5,none");
 
             AppFolder.Run(folder);
             // A rebuild refreshes the spectra only: the tags are not appended twice.
@@ -81,10 +83,13 @@ namespace UpdateData.Tests
         public void UnreadableMeasurementLeavesTrainAndTestWithZeroSpectrum()
         {
             File.WriteAllBytes(Path.Combine(folder, "SourceData", "bad.f750dat"), AppFolder.Bytes(AppFolder.Measure(5)).Take(60).ToArray());
-            Guid id = AppFolder.AddRow(folder, 1, "bad.f750dat", null, true);
+            Guid id = AppFolder.AddRow(folder, 2, "bad.f750dat", null, true);
+            // A file that is gone (its name isn't Base64) is skipped, and the rows after it are still done.
+            Guid gone = AppFolder.AddRow(folder, 1, "gone.f750dat", null, true);
 
             AppFolder.Run(folder);
 
+            Assert.Equal(DBNull.Value, Row(gone)["Prediction"]);
             DataRow row = Row(id);
             Assert.Equal(new object[] { false, false, DBNull.Value }, new[] { row["Train"], row["Test"], row["Prediction"] });
             Assert.Equal(new float[83], Floats(row["Spectra"]));
