@@ -29,7 +29,7 @@ namespace CenterSpace.NMath.Visualizers
             windowService.ShowDialog(
               NMathStatsChart.ToChart(
               chart,
-              NMathStatsChart.DistributionFunction.Pdf,
+              NMathStatsChart.DistributionFunction.PDF,
               100)
               );
           }
