@@ -48,6 +48,14 @@ namespace DeviceApps.Tests
             Assert.Equal(m.PredictionValues, r.PredictionValues);
             Assert.Equal(m.UserDefinedValues, r.UserDefinedValues);
             Assert.Equal(new object[] { -37.5f, (byte)7 }, new object[] { r.Latitude, r.GPSSatellites });
+
+            // tags longer than their one-byte length can tell are cut at 255 bytes, between characters
+            m.Tags = new string('\u00e9', 200);
+            ms = new MemoryStream();
+            m.ToStream(ms);
+            r = new AppMeasurement();
+            r.FromBytes(ms.ToArray());
+            Assert.Equal(new object[] { new string('\u00e9', 127), m.Lot, -37.5f }, new object[] { r.Tags, r.Lot, r.Latitude });
         }
 
         [Fact]

@@ -86,6 +86,10 @@ namespace DeviceApps.Tests
                 Assert.EndsWith("M_001.f750dat", r.CurrentFile);
                 // the measurement is drawn black on white (an error would be a black message screen)
                 Assert.True(r.White > 0.8, "white share " + r.White);
+
+                // an empty lot shows no measurements, and Down there only beeps
+                Directory.CreateDirectory(Device.Data + "BIN002");
+                Assert.Equal("UI.Menus.Lots.Browse", d.Boot("Right", "Down", "Right", "Down", "Right", "Down").Menu);
             }
         }
 

@@ -33,6 +33,7 @@ namespace DeviceApps.Tests
                 string[] log = File.ReadAllLines(Device.SD + "/SynolinAppLog.txt");
                 Assert.Equal(5, log.Length);
                 Assert.StartsWith("\\Group001\\Sample002\t", log[4]);
+                Assert.Equal(log[0].Split('\t').Length, log[4].Split('\t').Length);
             }
         }
 
@@ -91,7 +92,26 @@ namespace DeviceApps.Tests
                 d.Boot(Keys(4 + 20, "Left", "Save"));
 
                 Assert.Single(Directory.GetFiles(Device.SD + "/Apps/ModelBuildingApp/Data/Group001/Sample001", "*.f750dat"));
-                Assert.Equal(2, File.ReadAllLines(Device.SD + "/ModelBuildingAppLog.txt").Length);
+                string[] log = File.ReadAllLines(Device.SD + "/ModelBuildingAppLog.txt");
+                Assert.Equal(2, log.Length);
+                Assert.Equal(log[0].Split('\t').Length, log[1].Split('\t').Length);
+            }
+        }
+
+        [Theory]
+        [InlineData("SynolinApp", 3)]
+        [InlineData("ModelBuildingApp", 4)]
+        public void ALotLevelWithoutDigitsStartsAtOne(string aApp, int aRightsToTheLot)
+        {
+            using (Device d = new Device(aApp))
+            {
+                Directory.CreateDirectory(Device.SD + "/Settings");
+                File.WriteAllText(Device.SD + "/Settings/DefaultLot.txt", "\\Group\\Sample");
+                // the lot prompt: \Group\Sample kept (13 characters and the blank), then a measurement
+                d.KeyDelayMs = 1200;
+                d.Boot(Keys(aRightsToTheLot + 14, "Left", "Save"));
+
+                Assert.Single(Directory.GetFiles(Device.SD + "/Apps/" + aApp + "/Data/Group001/Sample001", "*.f750dat"));
             }
         }
     }
