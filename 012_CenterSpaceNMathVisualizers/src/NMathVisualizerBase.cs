@@ -4,7 +4,7 @@ using CenterSpace.NMath.Visualizers.Forms;
 using CenterSpace.NMath.Visualizers.DataProviders;
 using CenterSpace.NMath.Core;
 
-namespace A
+namespace NMathVisualizers.Attributes
 {
     /// <summary>
     /// This is to fix the "Cannot find assembly.Info.cs" build error.
