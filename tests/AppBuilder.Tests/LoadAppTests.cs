@@ -9,7 +9,7 @@ using Xunit;
 public class LoadAppTests
 {
 	/// <summary>
-	/// The device app built from 006 (netstandard2.0), laid out as an app's Logic\bin\Release
+	/// The device app built from F75XDeviceApp (netstandard2.0), laid out as an app's Logic\bin\Release
 	/// folder; needs MONO_IOMAP=all for the backslashes in the path.
 	/// </summary>
 	[Fact]

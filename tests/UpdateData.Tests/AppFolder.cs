@@ -16,7 +16,7 @@ namespace UpdateData.Tests
     /// <summary>An app folder (Overview.xml, AppData.mdb from AppData.sql, SourceData\) for the device app's one model.</summary>
     static class AppFolder
     {
-        // The SDK app and its one model (006's generated code).
+        // The SDK app and its one model (F75XDeviceApp's generated code).
         public static readonly Guid AppID = Program.CurrentAppID = Guid.Parse("8c59f74a-ea3f-43b6-b45f-41dac079932d");
         public static readonly Guid ModelID = Guid.Parse("f0c1e4fa-a187-4ee6-8a6c-2d0de5102adf");
         public static readonly PLSModel Model = (PLSModel)F75XAppBuilder.GetModels()[0];

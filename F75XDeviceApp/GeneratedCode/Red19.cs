@@ -1,5 +1,5 @@
 // The generated code of the Kiwi app's Red19 variety: the app's identity, its SD folders and its
-// models, in the form 003 prints them (no stored coefficients: 1f a wavelength).
+// models, in the form BuildPLSModel prints them (no stored coefficients: 1f a wavelength).
 using System;
 using Core;
 using Common;
