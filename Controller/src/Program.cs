@@ -169,7 +169,7 @@ namespace Controller
 
         DrawingUtils.DrawRectangle(0, 195, 400, 50, true, PixelColor.Black);
         SmallFont.DrawString(ref global::Core.Hardware.Display.Buffer, Phrases.Common.INITIALIZING, 5, 205);
-        DrawingUtils.DrawRectangle(0, 140, (int)(progressIncrement * 1f), 54, true, PixelColor.Gray);
+        DrawingUtils.DrawRectangle(0, 140, (int)progressIncrement, 54, true, PixelColor.Gray);
 
         DrawingUtils.DrawBattery();
         Display.Update(Display.Buffer);
@@ -390,7 +390,7 @@ namespace Controller
 
                 currentTemp = Core.Hardware.Temperature.Read();
 
-                Core.Hardware.Temperature.CalibrationCoefficient = (float)((float)userTempInput / currentTemp);
+                Core.Hardware.Temperature.CalibrationCoefficient = (float)(userTempInput / currentTemp);
 
                 Core.Utils.Settings.Write("Device.TemperatureSensor0.Enabled", true);
                 Core.Utils.Settings.Write("Device.TemperatureSensor0.CalibrationCoefficient", Core.Hardware.Temperature.CalibrationCoefficient);

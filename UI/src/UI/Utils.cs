@@ -361,7 +361,7 @@ namespace UI
             {
                 for (int i = aDataFirstPixel; i < aDataLastPixel; i++)
                 {
-                    int xPos = (int)((i - aDataFirstPixel + aXOffset) * (float)aXScalar);
+                    int xPos = (int)((i - aDataFirstPixel + aXOffset) * aXScalar);
                     int yPos = (int)(aGraphY + (aGraphHeight - ((aData[i] - aDataMinValue) / spread) * aGraphHeight));
 
                     // Make sure we're not trying to draw off screen
@@ -449,10 +449,10 @@ namespace UI
                 Core.Environment.CurrentLot = "\\";
             }
 
-            Browse frm = new Browse();
-            MenuController.Setup(frm);
+            Browse browse = new Browse();
+            MenuController.Setup(browse);
             MenuController.Render = true;
-            frm.Draw();
+            browse.Draw();
         }
 
         public static void ShowMainMenu(int aDefaultMenuItem)
@@ -514,9 +514,9 @@ namespace UI
                 string path = "\\SD\\F75XSettings.txt";
 
                 fs = File.OpenRead(path);
-                StreamReader w = new StreamReader(fs);
+                StreamReader reader = new StreamReader(fs);
 
-                string line = w.ReadLine();
+                string line = reader.ReadLine();
                 string newKeys = "";
                 string newValues = "";
 
@@ -544,7 +544,7 @@ namespace UI
                             Core.Utils.Settings.Write(split[0], split[1]);
                         }
                     }
-                    line = w.ReadLine();
+                    line = reader.ReadLine();
                 }
 
                 string[] newK = new string[0];
@@ -636,8 +636,8 @@ namespace UI
             Core.Environment.KeyPad.IgnoreKeys = false;
             Core.Environment.KeyPad.ReEnableKeyInterrupt();
 
-            GenericMenu ldb = new GenericMenu(aMenuItems, aDefaultSelection);
-            MenuController.Setup(ldb);
+            GenericMenu menu = new GenericMenu(aMenuItems, aDefaultSelection);
+            MenuController.Setup(menu);
             MenuController.Render = true;
             MenuController.Draw();
 

@@ -126,14 +126,14 @@ namespace Core.Screens
             // 100 pixels wide is drawn starting at x 150.
             int centerX = 200;
 
-            int midX = centerX - width/2; 
+            int leftX = centerX - width/2; 
             
             // Height is taken from the first character, so an empty aText throws here.
             int height = SmallFont.MeasureChar(outString.ToCharArray()[0])[1];
             //Calculate Y coordinate
             int y = 240/2 - height/2;
     
-            SmallFont.DrawString(ref Hardware.Display.Buffer, outString, midX, y, false);
+            SmallFont.DrawString(ref Hardware.Display.Buffer, outString, leftX, y, false);
             
             if (aUpdateScreen) {
                 Hardware.Display.Update(Hardware.Display.Buffer);
@@ -179,13 +179,13 @@ namespace Core.Screens
 
             int centerX = 200;
 
-            int midX = centerX - width/2; 
+            int leftX = centerX - width/2; 
             
             int height = FontUtils.MeasureChar(FontUtils.FontSize.Tiny, aTextCaption.ToCharArray()[0])[1];
             
             int y = 28;
     		
-    		TinyFont.DrawString(ref Hardware.Display.Buffer, aTextCaption, midX, y, false);
+    		TinyFont.DrawString(ref Hardware.Display.Buffer, aTextCaption, leftX, y, false);
     		y += 5 + height;
     		
     		width = 0;
@@ -195,9 +195,9 @@ namespace Core.Screens
 
             centerX = 200;
 
-            midX = centerX - width/2; 
+            leftX = centerX - width/2; 
             height = FontUtils.MeasureChar(FontUtils.FontSize.Large, aText.ToCharArray()[0])[1];
-            LargeFont.DrawString(ref Hardware.Display.Buffer, aText, midX, y, false);
+            LargeFont.DrawString(ref Hardware.Display.Buffer, aText, leftX, y, false);
     		y += 5 + height;
     		
     		width = 0;
@@ -207,9 +207,9 @@ namespace Core.Screens
 
             centerX = 200;
 
-            midX = centerX - width/2; 
+            leftX = centerX - width/2; 
             height = FontUtils.MeasureChar(FontUtils.FontSize.Tiny, aText2Caption.ToCharArray()[0])[1];
-    		TinyFont.DrawString(ref Hardware.Display.Buffer, aText2Caption, midX, y, false);
+    		TinyFont.DrawString(ref Hardware.Display.Buffer, aText2Caption, leftX, y, false);
     		y += 5 + height;
     		
     		width = 0;
@@ -219,8 +219,8 @@ namespace Core.Screens
 
             centerX = 200;
 
-            midX = centerX - width/2; 
-    		LargeFont.DrawString(ref Hardware.Display.Buffer, aText2, midX, y, false);
+            leftX = centerX - width/2; 
+    		LargeFont.DrawString(ref Hardware.Display.Buffer, aText2, leftX, y, false);
     		
     		Hardware.Display.Update(Hardware.Display.Buffer);
         }

@@ -32,10 +32,10 @@ namespace UI.Menus
         {
             // Item texts come from this instance, and OnKeyDown dispatches by comparing against
             // the same strings.
-            if (Core.Utils.OldSettings.Language == Language.ENGLISH) this.language = (AbstractBaseClass)new English();
-            else if (Core.Utils.OldSettings.Language == Language.PORTUGUESE) this.language = (AbstractBaseClass)new Portuguese();
-            else if (Core.Utils.OldSettings.Language == Language.CHINESE) this.language = (AbstractBaseClass)new Chinese();
-            else if (Core.Utils.OldSettings.Language == Language.SPANISH) this.language = (AbstractBaseClass)new Spanish();
+            if (Core.Utils.OldSettings.Language == Language.ENGLISH) this.language = new English();
+            else if (Core.Utils.OldSettings.Language == Language.PORTUGUESE) this.language = new Portuguese();
+            else if (Core.Utils.OldSettings.Language == Language.CHINESE) this.language = new Chinese();
+            else if (Core.Utils.OldSettings.Language == Language.SPANISH) this.language = new Spanish();
 
             // With no app loaded, only Load app (if any apps exist) and Setup are offered.
             if (Core.Environment.CurrentApp == null)

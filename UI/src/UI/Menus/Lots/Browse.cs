@@ -70,7 +70,7 @@ namespace UI.Menus.Lots
 
             for (int i = 0; i < files.Length; i++)
             {
-                ushort smallest = 0;
+                ushort slot = 0;
                 ushort n = numericNames[i];
                 // The slot is the count of larger numbers, so files come out descending; for
                 // example, 3, 7 and 5 go to slots 2, 0 and 1.
@@ -85,14 +85,14 @@ namespace UI.Menus.Lots
                     {
                         if (n < numericNames[j])
                         {
-                            smallest++;
+                            slot++;
                         }
                     }
                 }
 
                 // Names are rebuilt from the number as M_ plus three zero-padded digits, so other
                 // prefixes or longer numbers are not kept.
-                files[smallest] = workingPath + "M_" + StringUtils.ZeroPadString(numericNames[i], 3) + ".f750dat";
+                files[slot] = workingPath + "M_" + StringUtils.ZeroPadString(numericNames[i], 3) + ".f750dat";
 
             }
 

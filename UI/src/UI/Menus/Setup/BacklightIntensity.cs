@@ -27,17 +27,17 @@ namespace UI.Menus.Setup
             this.oldIntensity = (byte)Settings.Read("Device.Backlight.Intensity", (float)Backlight.IntensityLevel.Off, (float)Backlight.IntensityLevel.Off, (float)Backlight.IntensityLevel.High);
             // Menu items are 1-based, level 0 is item 1: a stored level 2 highlights item 3.
             CurrentSelectedItem = this.oldIntensity + 1;
-            AbstractBaseClass oNI = null;
+            AbstractBaseClass language = null;
             if (OldSettings.Language == Phrases.Language.ENGLISH)
-                oNI = new Core.Text.Menus.Setup.BacklightIntensity.English();
+                language = new Core.Text.Menus.Setup.BacklightIntensity.English();
             else if (OldSettings.Language == Phrases.Language.PORTUGUESE)
-                oNI = new Core.Text.Menus.Setup.BacklightIntensity.Portuguese();
+                language = new Core.Text.Menus.Setup.BacklightIntensity.Portuguese();
             else if (OldSettings.Language == Phrases.Language.CHINESE)
-                oNI = new Core.Text.Menus.Setup.BacklightIntensity.Chinese();
+                language = new Core.Text.Menus.Setup.BacklightIntensity.Chinese();
             else if (OldSettings.Language == Phrases.Language.SPANISH)
-                oNI = new Core.Text.Menus.Setup.BacklightIntensity.Spanish();
-            this.mMenuItems = new string[] { oNI.DISABLED, oNI.LOW, oNI.MEDIUM, oNI.HIGH };
-            oNI = null;
+                language = new Core.Text.Menus.Setup.BacklightIntensity.Spanish();
+            this.mMenuItems = new string[] { language.DISABLED, language.LOW, language.MEDIUM, language.HIGH };
+            language = null;
         }
 
         public int DefaultItem()

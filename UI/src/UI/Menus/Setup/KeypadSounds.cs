@@ -20,19 +20,19 @@ namespace UI.Menus.Setup
         {
             // Level 0..3 maps to item 1..4, so level 2 highlights item 3.
             CurrentSelectedItem = (byte)Core.Environment.KeyPad.SoundVolumeLevel + 1;
-            AbstractBaseClass oNI = null;
-            // If the language matches none of the four branches, oNI stays null and building the
+            AbstractBaseClass language = null;
+            // If the language matches none of the four branches, language stays null and building the
             // item list fails.
             if (OldSettings.Language == Phrases.Language.ENGLISH)
-                oNI = new Core.Text.Menus.Setup.KeypadSounds.English();
+                language = new Core.Text.Menus.Setup.KeypadSounds.English();
             else if (OldSettings.Language == Phrases.Language.PORTUGUESE)
-                oNI = new Core.Text.Menus.Setup.KeypadSounds.Portuguese();
+                language = new Core.Text.Menus.Setup.KeypadSounds.Portuguese();
             else if (OldSettings.Language == Phrases.Language.CHINESE)
-                oNI = new Core.Text.Menus.Setup.KeypadSounds.Chinese();
+                language = new Core.Text.Menus.Setup.KeypadSounds.Chinese();
             else if (OldSettings.Language == Phrases.Language.SPANISH)
-                oNI = new Core.Text.Menus.Setup.KeypadSounds.Spanish();
-            this.mMenuItems = new string[] { oNI.DISABLED, oNI.QUIET, oNI.DEFAULT, oNI.LOUD };
-            oNI = null;
+                language = new Core.Text.Menus.Setup.KeypadSounds.Spanish();
+            this.mMenuItems = new string[] { language.DISABLED, language.QUIET, language.DEFAULT, language.LOUD };
+            language = null;
         }
 
         public int DefaultItem()

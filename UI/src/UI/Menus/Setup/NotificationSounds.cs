@@ -21,19 +21,19 @@ namespace UI.Menus.Setup
         {
             // Highlights item 2 when sounds are on and item 1 when off, to match the item order.
             CurrentSelectedItem = Device.NotificationSoundsEnabled ? 2 : 1;
-            AbstractBaseClass oNI = null;
-            // If the language matches none of the four branches, oNI stays null and building the
+            AbstractBaseClass language = null;
+            // If the language matches none of the four branches, language stays null and building the
             // item list fails.
             if (OldSettings.Language == Phrases.Language.ENGLISH)
-                oNI = new Core.Text.Menus.Setup.NotificationSounds.English();
+                language = new Core.Text.Menus.Setup.NotificationSounds.English();
             else if (OldSettings.Language == Phrases.Language.PORTUGUESE)
-                oNI = new Core.Text.Menus.Setup.NotificationSounds.Portuguese();
+                language = new Core.Text.Menus.Setup.NotificationSounds.Portuguese();
             else if (OldSettings.Language == Phrases.Language.CHINESE)
-                oNI = new Core.Text.Menus.Setup.NotificationSounds.Chinese();
+                language = new Core.Text.Menus.Setup.NotificationSounds.Chinese();
             else if (OldSettings.Language == Phrases.Language.SPANISH)
-                oNI = new Core.Text.Menus.Setup.NotificationSounds.Spanish();
-            this.mMenuItems = new string[] { oNI.DISABLED, oNI.ENABLED };
-            oNI = null;
+                language = new Core.Text.Menus.Setup.NotificationSounds.Spanish();
+            this.mMenuItems = new string[] { language.DISABLED, language.ENABLED };
+            language = null;
         }
 
         public int DefaultItem()

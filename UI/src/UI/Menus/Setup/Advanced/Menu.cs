@@ -49,23 +49,23 @@ namespace UI.Menus.Setup.Advanced
 
             // The load item is offered only when the settings file is already present. Any file
             // system exception, such as no card being mounted, counts as absent.
-            bool sdcardEnabled = false;
+            bool settingsFileOnCard = false;
             try
             {
                 string settingsFilePath = @"\SD\F75XSettings.txt";
 
                 if (File.Exists(settingsFilePath))
                 {
-                    sdcardEnabled = true;
+                    settingsFileOnCard = true;
                 }
 
             }
             catch
             {
-                sdcardEnabled = false;
+                settingsFileOnCard = false;
             }
             
-            if (sdcardEnabled)
+            if (settingsFileOnCard)
             {
                 allItems = new string[11];
             }
@@ -84,7 +84,7 @@ namespace UI.Menus.Setup.Advanced
             allItems[7] = language.SAVE_SETTINGS_TO_SD;
             // Every index after 7 depends on this branch. Items are dispatched by their text, not
             // their index, so OnRight does not change with the layout.
-            if (sdcardEnabled)
+            if (settingsFileOnCard)
             {
                 allItems[8] = language.LOAD_SETTINGS_FROM_SD;
                 allItems[9] = language.SET_FACTORY_DEFAULTS;
@@ -250,7 +250,7 @@ namespace UI.Menus.Setup.Advanced
                 UI.Input.TextPromptValue tpv = new UI.Input.TextPromptValue(delg);
                 tpv.Type = UI.Input.TextPromptValueType.Decimal_3;
 
-                UI.Input.GenericTextInput gti = new UI.Input.GenericTextInput("0123456789.".ToCharArray(), language.ENTER_REFERENCE_VOLTAGE, Core.Utils.StringUtils.Format(Core.Hardware.Device.ReferenceVoltage, 3).ToString().ToCharArray(), tpv, new Menu(), new Menu());
+                UI.Input.GenericTextInput gti = new UI.Input.GenericTextInput("0123456789.".ToCharArray(), language.ENTER_REFERENCE_VOLTAGE, Core.Utils.StringUtils.Format(Core.Hardware.Device.ReferenceVoltage, 3).ToCharArray(), tpv, new Menu(), new Menu());
                 MenuController.Setup(gti);
                 gti.Draw(UI.Input.GenericDataInput.TextPromptDataType.Numeric);
             }

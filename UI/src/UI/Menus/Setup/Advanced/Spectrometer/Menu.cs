@@ -36,10 +36,10 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
 
         }
         /// <summary>
-        /// Callback for the DAC offset prompt. Despite its name, the entered number is a target
+        /// Callback for the DAC offset prompt. The entered number is a target
         /// average count, not a DAC value. Only targets above 100 start a sweep.
         /// </summary>
-        public static bool UpdateSpectrometerGain(Object value)
+        public static bool CalibrateDACOffset(Object value)
         {
             bool valid = false;
            
@@ -56,7 +56,7 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
 
                 // The sweep starts at 0.001 with 0.01 steps. Once the average comes within 5000
                 // counts of the target, the step drops to 0.001 for fine search.
-                float offsetIterations = 0.01f;
+                float dacStep = 0.01f;
                 float dac = 0.001f;
                 while (dac < 1.0f)
                 {
@@ -77,7 +77,7 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
 
                     if ((sum > (calibrateCounts - 5000)) && (sum < (calibrateCounts + 5000)))
                     {
-                        offsetIterations = 0.001f;
+                        dacStep = 0.001f;
                     }
 
 
@@ -100,7 +100,7 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
                         
                         Core.Hardware.Display.Update();
 
-                        dac += offsetIterations;
+                        dac += dacStep;
                     }
                 }
 
@@ -118,7 +118,7 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
                             
                 Core.Utils.Settings.Write("Device.Spectrometer.DACOffset", Core.Utils.StringUtils.Format(spectDAC, 3));
                 Core.Hardware.Spectrometer.Read(1f, 10);
-                Core.Hardware.Spectrometer.SetDAC((float)spectDAC);
+                Core.Hardware.Spectrometer.SetDAC(spectDAC);
                 valid = true;
             }
 
@@ -139,7 +139,7 @@ namespace UI.Menus.Setup.Advanced.Spectrometer
             else if (mMenuItems[MenuController.CurrentMenuItem - 1].Equals(language.SPECTROMETER_DAC_OFFSET))
             {
                 UI.Input.TextPromptValue.ValueChanged delg = null;
-                delg = new UI.Input.TextPromptValue.ValueChanged(UpdateSpectrometerGain);
+                delg = new UI.Input.TextPromptValue.ValueChanged(CalibrateDACOffset);
 
                 UI.Input.TextPromptValue tpv = new UI.Input.TextPromptValue(delg);
                 tpv.Type = UI.Input.TextPromptValueType.Decimal_3;

@@ -35,10 +35,10 @@ namespace UI.Menus.Setup.Wifi.Networks
             CurrentPage = DefaultPage;
             CurrentSelectedItem = -1;
 
-            if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) this.language = (AbstractBaseClass)new English();
-            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) this.language = (AbstractBaseClass)new Portuguese();
-            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.CHINESE) this.language = (AbstractBaseClass)new Chinese();
-            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.SPANISH) this.language = (AbstractBaseClass)new Spanish();
+            if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) this.language = new English();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) this.language = new Portuguese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.CHINESE) this.language = new Chinese();
+            else if (Core.Utils.OldSettings.Language == Core.Text.Phrases.Language.SPANISH) this.language = new Spanish();
 
             
             allItems = Networks;
