@@ -21,7 +21,7 @@ namespace F75XDeviceApp
         public override void SetPrediction(global::Common.Measurement aMeasurement)
         {
             double prediction = 0;
-            float[] stage1FWSystemTotals = new float[NeuronCoefficients.Length];
+            float[] hiddenLayerSums = new float[NeuronCoefficients.Length];
 
             for (int i = 0; i < NeuronCoefficients.Length; i++)
             {
@@ -29,7 +29,7 @@ namespace F75XDeviceApp
                 float[] neuronSpectraWeights = (float[])WavelengthNeurons[i];
                 for (int j = 0; j < this.Spectra.Length; j++)
                 {
-                    stage1FWSystemTotals[i] += neuronSpectraWeights[j] * (float)this.Spectra[j];
+                    hiddenLayerSums[i] += neuronSpectraWeights[j] * (float)this.Spectra[j];
                 }
             }
           
@@ -40,7 +40,7 @@ namespace F75XDeviceApp
                     // Logistic activation 1/(1+e^-x). For x = 0 the neuron contributes 0.5 times
                     // its coefficient. A failing term is dropped silently, not counted as zero
                     // error.
-                    prediction += (1.0 / (1.0 + Math.Exp(-(NeuronBiases[i] + stage1FWSystemTotals[i])))) * NeuronCoefficients[i];
+                    prediction += (1.0 / (1.0 + Math.Exp(-(NeuronBiases[i] + hiddenLayerSums[i])))) * NeuronCoefficients[i];
                 }
                 catch
                 {

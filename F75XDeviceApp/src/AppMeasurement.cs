@@ -79,8 +79,7 @@ namespace F75XDeviceApp
 
 			foreach (float value in LightReferenceSpectra)
 			{
-				float f = value;
-				data = BitUtils.GetFloatBytes(f);
+				data = BitUtils.GetFloatBytes(value);
 				aStream.Write(data, 0, data.Length);
 			}
 
@@ -89,8 +88,7 @@ namespace F75XDeviceApp
 
 			foreach (float value in DarkReferenceSpectra)
 			{
-				float f = value;
-				data = BitUtils.GetFloatBytes(f);
+				data = BitUtils.GetFloatBytes(value);
 				aStream.Write(data, 0, data.Length);
 			}
 
@@ -99,8 +97,7 @@ namespace F75XDeviceApp
 
 			foreach (float value in LightSpecimenSpectra)
 			{
-				float f = value;
-				data = BitUtils.GetFloatBytes(f);
+				data = BitUtils.GetFloatBytes(value);
 				aStream.Write(data, 0, data.Length);
 			}
 
@@ -109,8 +106,7 @@ namespace F75XDeviceApp
 
 			foreach (float value in DarkSpecimenSpectra)
 			{
-				float f = value;
-				data = BitUtils.GetFloatBytes(f);
+				data = BitUtils.GetFloatBytes(value);
 				aStream.Write(data, 0, data.Length);
 			}
 

@@ -41,11 +41,11 @@ namespace F75XDeviceApp
             // starting at 1.
             LotUtils.LotStats ThisLotData = LotUtils.GetStats(aFullLotPath, 0, false);
 
-            bool isRed = false;
+            bool blackOnWhite = false;
 
-            // The screen is cleared to the opposite of the drawing color, so text drawn with isRed
+            // The screen is cleared to the opposite of the drawing color, so text drawn with blackOnWhite
             // stands out against it.
-            Core.Utils.DrawingUtils.ClearScreenBuffer(!isRed);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(!blackOnWhite);
 
             // The top row shows the parent lot, and the large title shows the lot's own folder
             // name. For the root lot, the parent is empty and is shown as "\".
@@ -55,11 +55,11 @@ namespace F75XDeviceApp
             string lotDescription = Path.GetFileName(aFullLotPath);
             string countString = ThisLotData.RecordCount.ToString();
 
-            LargeFont.DrawString(lotDescription, 5, 20, isRed);
+            LargeFont.DrawString(lotDescription, 5, 20, blackOnWhite);
 
-            SmallFont.DrawString(lotName, 7, 5, isRed); // lot row
+            SmallFont.DrawString(lotName, 7, 5, blackOnWhite); // lot row
 
-            TinyFont.DrawString(ThisLotData.RecordCount.ToString() + " Measurements in lot", 10, 85, isRed);
+            TinyFont.DrawString(ThisLotData.RecordCount.ToString() + " Measurements in lot", 10, 85, blackOnWhite);
 
 
             // These truncated strings are never drawn, because both were already drawn above at
@@ -86,17 +86,17 @@ namespace F75XDeviceApp
                     string ThisLotSD = StringUtils.Format(ModelStats.SD, 1);
                     string ThisLotPredType = Models[i].PredictionName;
 
-                    LargeFont.DrawString(ThisLotMeanText, meanLeft[i], 142, isRed);
+                    LargeFont.DrawString(ThisLotMeanText, meanLeft[i], 142, blackOnWhite);
 
-                    SmallFont.DrawString("SD: " + ThisLotSD, labelLeft[i], 205, isRed);
-                    SmallFont.DrawString("Avg " + ThisLotPredType, labelLeft[i], 124, isRed);
+                    SmallFont.DrawString("SD: " + ThisLotSD, labelLeft[i], 205, blackOnWhite);
+                    SmallFont.DrawString("Avg " + ThisLotPredType, labelLeft[i], 124, blackOnWhite);
                 }
 
             }
             else if (Models.Length <= 4)
             {
-                TinyFont.DrawString("Avg", 235, 112, isRed);
-                TinyFont.DrawString("SD", 315, 112, isRed);
+                TinyFont.DrawString("Avg", 235, 112, blackOnWhite);
+                TinyFont.DrawString("SD", 315, 112, blackOnWhite);
                 for (int i = 0; i < Models.Length; i++)
                 {
                     LotUtils.LotStats ModelStats = LotUtils.GetStats(aFullLotPath, i + 1, false);
@@ -105,15 +105,15 @@ namespace F75XDeviceApp
                     string ThisLotSD = StringUtils.Format(ModelStats.SD, 1);
                     string ThisLotPredType = Models[i].PredictionName;
 
-                    SmallFont.DrawString(ThisLotPredType, 12, 128 + 27 * i, isRed);
-                    SmallFont.DrawString(ThisLotMeanText, 235, 128 + 27 * i, isRed);
-                    SmallFont.DrawString(ThisLotSD, 315, 128 + 27 * i, isRed);
+                    SmallFont.DrawString(ThisLotPredType, 12, 128 + 27 * i, blackOnWhite);
+                    SmallFont.DrawString(ThisLotMeanText, 235, 128 + 27 * i, blackOnWhite);
+                    SmallFont.DrawString(ThisLotSD, 315, 128 + 27 * i, blackOnWhite);
                 }
             }
             else if (Models.Length > 4)
             {
-                TinyFont.DrawString("Avg", 104, 115, isRed);
-                TinyFont.DrawString("SD", 154, 115, isRed);
+                TinyFont.DrawString("Avg", 104, 115, blackOnWhite);
+                TinyFont.DrawString("SD", 154, 115, blackOnWhite);
                 // The left column holds at most six predictions; anything past index 5 goes to the
                 // right column below.
                 for (int i = 0; i < (Models.Length > 6 ? 6 : Models.Length); i++)
@@ -124,15 +124,15 @@ namespace F75XDeviceApp
                     string sdText = StringUtils.Format(ModelStats.SD, 1);
                     string predType = Models[i].PredictionName;
 
-                    TinyFont.DrawString(predType, 12, 132 + 18 * i, isRed);
-                    TinyFont.DrawString(meanText, 104, 132 + 18 * i, isRed);
-                    TinyFont.DrawString(sdText, 154, 132 + 18 * i, isRed);
+                    TinyFont.DrawString(predType, 12, 132 + 18 * i, blackOnWhite);
+                    TinyFont.DrawString(meanText, 104, 132 + 18 * i, blackOnWhite);
+                    TinyFont.DrawString(sdText, 154, 132 + 18 * i, blackOnWhite);
                 }
 
                 if (Models.Length > 6)
                 {
-                    TinyFont.DrawString("Avg", 297, 115, isRed);
-                    TinyFont.DrawString("SD", 347, 115, isRed);
+                    TinyFont.DrawString("Avg", 297, 115, blackOnWhite);
+                    TinyFont.DrawString("SD", 347, 115, blackOnWhite);
                 }
 
                 // The right column takes indices 6 to 12, so at most 13 predictions are shown and
@@ -146,9 +146,9 @@ namespace F75XDeviceApp
                     string sdText = StringUtils.Format(ModelStats.SD, 1);
                     string predType = FontUtils.AddEllipseToEndOfString(FontUtils.FontSize.Tiny, Models[i].PredictionName, 85);
 
-                    TinyFont.DrawString(predType, 205, 132 + 18 * (i - 6), isRed);
-                    TinyFont.DrawString(meanText, 297, 132 + 18 * (i - 6), isRed);
-                    TinyFont.DrawString(sdText, 347, 132 + 18 * (i - 6), isRed);
+                    TinyFont.DrawString(predType, 205, 132 + 18 * (i - 6), blackOnWhite);
+                    TinyFont.DrawString(meanText, 297, 132 + 18 * (i - 6), blackOnWhite);
+                    TinyFont.DrawString(sdText, 347, 132 + 18 * (i - 6), blackOnWhite);
                 }
             }
 
@@ -160,7 +160,7 @@ namespace F75XDeviceApp
                 // of 12" measures 40 px, it starts at x=346.
                 string TotalText = aCurrentLotNo + " of " + aTotalLotCount;
                 int chrWidth = FontUtils.MeasureString(FontUtils.FontSize.Tiny, TotalText);
-                TinyFont.DrawString(TotalText, (int)(width - (chrWidth + 5)), 5, isRed);
+                TinyFont.DrawString(TotalText, (int)(width - (chrWidth + 5)), 5, blackOnWhite);
             }
             DrawingUtils.DrawVerticalScrollbar(aTotalLotCount, aCurrentLotNo, false);
 
@@ -176,11 +176,11 @@ namespace F75XDeviceApp
 
         public void DisplayMeasurement(AppMeasurement measurement, string aRelativeLot, int aRecordNumber, int aRecordCount)
         {
-            bool isRed = true;
+            bool blackOnWhite = true;
 
-            Core.Utils.DrawingUtils.ClearScreenBuffer(!isRed);
+            Core.Utils.DrawingUtils.ClearScreenBuffer(!blackOnWhite);
 
-            // The lot row is drawn in the red color (true) regardless of isRed.
+            // The lot row is drawn black on white (true) regardless of blackOnWhite.
             SmallFont.DrawString(ref Core.Hardware.Display.Buffer, LotUtils.GetRelativeLotPath(aRelativeLot), 7, 5, true); // lot row
 
             float width = 391;
@@ -189,15 +189,15 @@ namespace F75XDeviceApp
             // so "Saving..." is shown in place of the position.
             if (aRecordNumber == 0 && aRecordCount == 0)
             {
-                TinyFont.DrawString("Saving...", (int)(width - 55), 5, isRed);
+                TinyFont.DrawString("Saving...", (int)(width - 55), 5, blackOnWhite);
             }
             else
             {
                 string wherestring = aRecordNumber + " of " + aRecordCount;
                 int chrWidth = FontUtils.MeasureString(FontUtils.FontSize.Tiny, wherestring);
-                TinyFont.DrawString(wherestring, (int)(width - (chrWidth + 5)), 5, isRed);
+                TinyFont.DrawString(wherestring, (int)(width - (chrWidth + 5)), 5, blackOnWhite);
             }
-            TinyFont.DrawString("Measured: " + (measurement.Timestamp.ToString("MM/dd/yyyy HH:mm:ss")), 7, 37, isRed);
+            TinyFont.DrawString("Measured: " + (measurement.Timestamp.ToString("MM/dd/yyyy HH:mm:ss")), 7, 37, blackOnWhite);
 
             string loc = "";
             // The coordinates 0,0 are treated as having no location at all, so a real fix at
@@ -205,8 +205,8 @@ namespace F75XDeviceApp
             if (measurement.Longitude != 0 || measurement.Latitude != 0)
                 loc = StringUtils.Format(measurement.Longitude, 5) + ", " + StringUtils.Format(measurement.Latitude, 5) + " " + ((measurement.GPSFixQuality > 0) ? "(GPS Fix)" : "(No GPS Fix)");
             else loc = "Unknown (No GPS Fix)";
-            TinyFont.DrawString("Location: " + loc, 7, 57, isRed);
-            TinyFont.DrawString("Tags: " + FontUtils.AddEllipseToEndOfString(FontUtils.FontSize.Tiny, measurement.Tags, 320), 7, 77, isRed);
+            TinyFont.DrawString("Location: " + loc, 7, 57, blackOnWhite);
+            TinyFont.DrawString("Tags: " + FontUtils.AddEllipseToEndOfString(FontUtils.FontSize.Tiny, measurement.Tags, 320), 7, 77, blackOnWhite);
 
             if (Models.Length <= 2)
             {
@@ -217,8 +217,8 @@ namespace F75XDeviceApp
                     // PredictionNames and PredictionValues are indexed by the current Models, and
                     // only the entries the measurement holds are drawn. Older files saved with
                     // fewer models show just their own predictions.
-                    SmallFont.DrawString(measurement.PredictionNames[i], labelLeft[i], 124, isRed);
-                    LargeFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), meanLeft[i], 142, isRed);
+                    SmallFont.DrawString(measurement.PredictionNames[i], labelLeft[i], 124, blackOnWhite);
+                    LargeFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), meanLeft[i], 142, blackOnWhite);
                 }
             }
             else if (Models.Length <= 4)
@@ -226,8 +226,8 @@ namespace F75XDeviceApp
                 for (int i = 0; i < Models.Length && i < measurement.PredictionValues.Length; i++)
                 {
                     string MeasPredType = measurement.PredictionNames[i];
-                    SmallFont.DrawString(MeasPredType, 12, 128 + 27 * i, isRed);
-                    SmallFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 235, 128 + 27 * i, isRed);
+                    SmallFont.DrawString(MeasPredType, 12, 128 + 27 * i, blackOnWhite);
+                    SmallFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 235, 128 + 27 * i, blackOnWhite);
                 }
             }
             else if (Models.Length > 4)
@@ -235,15 +235,15 @@ namespace F75XDeviceApp
                 for (int i = 0; i < (Models.Length > 6 ? 6 : Models.Length) && i < measurement.PredictionValues.Length; i++)
                 {
                     string MeasPredType = measurement.PredictionNames[i];
-                    TinyFont.DrawString(MeasPredType, 12, 132 + 18 * i, isRed);
-                    TinyFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 104, 132 + 18 * i, isRed);
+                    TinyFont.DrawString(MeasPredType, 12, 132 + 18 * i, blackOnWhite);
+                    TinyFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 104, 132 + 18 * i, blackOnWhite);
                 }
 
                 for (int i = 6; i < (Models.Length > 13 ? 13 : Models.Length) && i < measurement.PredictionValues.Length; i++)
                 {
                     string MeasPredType = measurement.PredictionNames[i];
-                    TinyFont.DrawString(MeasPredType, 205, 132 + 18 * (i - 6), isRed);
-                    TinyFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 297, 132 + 18 * (i - 6), isRed);
+                    TinyFont.DrawString(MeasPredType, 205, 132 + 18 * (i - 6), blackOnWhite);
+                    TinyFont.DrawString(StringUtils.Format(measurement.PredictionValues[i], Models[i].DisplayFormatDecimalPrecision), 297, 132 + 18 * (i - 6), blackOnWhite);
                 }
             }
 
@@ -258,8 +258,7 @@ namespace F75XDeviceApp
 
         public override bool CollectRawSpectra(Common.Measurement aMeasurement)
         {
-            bool retval = base.CollectRawSpectra(aMeasurement);
-            return retval;
+            return base.CollectRawSpectra(aMeasurement);
         }
 
         /// <summary>

@@ -555,7 +555,7 @@ namespace F75XDeviceApp
             Core.Environment.ArchiveFolder = @"\SD\Archive\";
 
 			string archiveTimestamp = DateTime.Now.ToString("yyyyMMddHHmm");
-			string archiveFilename = Core.Environment.ArchiveFolder + archiveTimestamp + @"\";
+			string archiveFolder = Core.Environment.ArchiveFolder + archiveTimestamp + @"\";
 
             // Wireless upload needs the module enabled, board version 5 or later, and an SSID that
             // is neither empty nor "NotSet".
@@ -673,7 +673,7 @@ namespace F75XDeviceApp
                         try
                         {
                             //-- move local measurements to the archive
-                            System.IO.Directory.Move(LotUtils.Root, archiveFilename);
+                            System.IO.Directory.Move(LotUtils.Root, archiveFolder);
                             SDCard.Flush();
                             
                             //-- move local text files to the archive
@@ -684,7 +684,7 @@ namespace F75XDeviceApp
                                 // including the per-variety output files.
                                 if (filenames[i].ToLower().IndexOf(".txt") > -1)
                                 {
-                                    System.IO.File.Move(filenames[i], System.IO.Path.Combine(archiveFilename, System.IO.Path.GetFileName(filenames[i])));
+                                    System.IO.File.Move(filenames[i], System.IO.Path.Combine(archiveFolder, System.IO.Path.GetFileName(filenames[i])));
                                 }
                             }
 

@@ -127,7 +127,7 @@ namespace F75XDeviceApp
         public bool DisplayMeasurementWhileCollecting = false;
         public bool DisplayMiniProgressBarWhileCollecting = false;
 
-        public Core.Utils.DrawingUtils.PixelColor pbColor = (Core.Utils.DrawingUtils.PixelColor)2;
+        public Core.Utils.DrawingUtils.PixelColor pbColor = Core.Utils.DrawingUtils.PixelColor.Gray;
         public void DrawProgressRect(int aX, int aY, int aWidth, int aHeight, float aProgress)
         {
             // The bar width is clamped to between 1 and aWidth. For example, 0.35 of 184 gives 64

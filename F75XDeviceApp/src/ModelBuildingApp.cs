@@ -687,13 +687,13 @@ namespace F75XDeviceApp
                 return false;
             }
             int ct = 0;
-            string n = Path.GetFileName(aTextFile);
+            string fileName = Path.GetFileName(aTextFile);
             UI.Utils.DrawProgressBar("Processing", "Uploading to Data Server", "Text measurement log file...", aPercProgress);
             FileStream fs = File.OpenRead(aTextFile);
             fs.Seek(0, SeekOrigin.Begin);
             // The log is keyed on the hex of its file name, so the server groups chunks under that
             // ID.
-            string measurementID = Core.Utils.StringUtils.ByteArrayToHexViaLookup(System.Text.Encoding.UTF8.GetBytes(n));
+            string hexFileName = Core.Utils.StringUtils.ByteArrayToHexViaLookup(System.Text.Encoding.UTF8.GetBytes(fileName));
             if (Options.DataServer != "")
             {
                 ct = 0;
@@ -715,7 +715,7 @@ namespace F75XDeviceApp
                     fs.Read(ba, 0, ba.Length);
                     hex = Core.Utils.StringUtils.ByteArrayToHexViaLookup(ba);
                     ct = 0;
-                    while (Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/?device=" + Core.Utils.StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") + "&log=" + measurementID + "&len=" + fs.Length + "&size=" + hex.Length + "&bin=" + hex + " HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
+                    while (Esp32.SendServerData(Options.DataServer, Options.DataServerPort, "GET /F75X/?device=" + Core.Utils.StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") + "&log=" + hexFileName + "&len=" + fs.Length + "&size=" + hex.Length + "&bin=" + hex + " HTTP/1.1\r\nAccept: */*\r\nHost: " + Options.DataServer + "\r\nUser-Agent: F75XConnection: keep-alive\r\n\r\n\n") == "" & ct < 3) { ct++; }
                     // A chunk failing three times stops the loop; ct stays at 3 so the method
                     // returns false.
                     if (ct >= 3) { break; }
@@ -1225,7 +1225,7 @@ namespace F75XDeviceApp
             int timeout = 50000; //in milliseconds
             // Full-scale counts used as the saturation ceiling for the target.
             float maxCounts = 262143;
-            float bootstrapIT = 50000f;
+            float bootstrapTargetCounts = 50000f;
             float[] integrationTimes = new float[aNumberOfSamples + 3];
             float[] peaks = new float[aNumberOfSamples + 3];
 
@@ -1240,7 +1240,7 @@ namespace F75XDeviceApp
             // -1 after the timeout.
             while (peaks[0] < 30000)
             {
-                integrationTimes[0] = bootstrapIT / (peaks[0] / integrationTimes[0]);
+                integrationTimes[0] = bootstrapTargetCounts / (peaks[0] / integrationTimes[0]);
                 Core.Hardware.Spectrometer.Read(integrationTimes[0], aScansToAvg);
                 peaks[0] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
                 // Ticks are 100 ns units, so dividing by 10000 gives milliseconds to compare with

@@ -715,11 +715,11 @@ namespace F75XDeviceApp
 		/// </summary>
 		public void ArchiveData()
 		{
-			int totalBins = 0;
-			// Despite its name, failedMove being true means archiving should continue. It is set
+			int totalMeasurements = 0;
+			// continueArchive being true means archiving should continue. It is set
 			// to false when there is nothing to archive, when the WiFi connection fails, or when
 			// an upload returns false.
-			bool failedMove = true;
+			bool continueArchive = true;
 
 			GenericMessage.DrawCentered(TextPhrases.PROCESSING);
 
@@ -744,17 +744,17 @@ namespace F75XDeviceApp
 
 			if (Directory.Exists(Core.Utils.LotUtils.Root))
 			{
-				totalBins = Core.Utils.LotUtils.GetTotalMeasurementCount(Core.Utils.LotUtils.Root);
+				totalMeasurements = Core.Utils.LotUtils.GetTotalMeasurementCount(Core.Utils.LotUtils.Root);
 			}
 
-			if (totalBins == 0)
+			if (totalMeasurements == 0)
 			{
 				GenericMessage.DrawCentered(TextPhrases.NO_MEASUREMENTS_TO_ARCHIVE, true);
-				failedMove = false;
+				continueArchive = false;
 			}
 
 			bool userConfirmed = false;
-			if (failedMove)
+			if (continueArchive)
 			{	// The prompt depends on whether data is also uploaded over WiFi
 				if (DataServerAction && FruitMapAction)
 				{
@@ -774,11 +774,11 @@ namespace F75XDeviceApp
 				}
 			}
 			
-			if (failedMove)
+			if (continueArchive)
 			{
 				if (userConfirmed)
 				{   // The user confirmed and there are measurement folders
-					if (failedMove)
+					if (continueArchive)
 					{
 						if (DataServerAction || FruitMapAction)
 						{	// Upload the data over WiFi before archiving
@@ -792,7 +792,7 @@ namespace F75XDeviceApp
 							{	// Could not connect to the configured network
 								GenericMessage.DrawMultiline(Core.Text.Phrases.Common.ERROR, TextPhrases.ERROR_CONNECTING_TO + Core.Hardware.Esp32.SSID,
 									new string[] { TextPhrases.WIFI_CONNECTION_FAILED_LINE_1, TextPhrases.WIFI_CONNECTION_FAILED_LINE_2, TextPhrases.WIFI_CONNECTION_FAILED_LINE_3 }, true);
-								failedMove = false;
+								continueArchive = false;
 							}
 							else
 							{
@@ -800,7 +800,7 @@ namespace F75XDeviceApp
 								{
 									UI.Utils.DrawProgressBar(TextPhrases.PROCESSING, TextPhrases.UPLOADING_TO_FRUITMAPS, TextPhrases.CONNECTING_TO_SERVER, 0.05f);
 									FruitMapUtils fruitMapUtils = new FruitMapUtils();
-									failedMove = fruitMapUtils.UploadData(this);
+									continueArchive = fruitMapUtils.UploadData(this);
 									fruitMapUtils = null;
 								}
 
@@ -810,25 +810,25 @@ namespace F75XDeviceApp
 									DataServerUtils dataServerUtils = new DataServerUtils();
 									// When both uploads are selected, a failure of either keeps
 									// the data.
-									failedMove &= dataServerUtils.UploadData(this, totalBins);
+									continueArchive &= dataServerUtils.UploadData(this, totalMeasurements);
 									dataServerUtils = null;
 								}
 							}
 						}
 
-						if (!failedMove)
+						if (!continueArchive)
 						{
 							GenericMessage.DrawMultiline(Core.Text.Phrases.Common.ERROR, 
 								TextPhrases.DATA_NOT_UPLOADED, new string[] { TextPhrases.WIFI_CONNECTION_FAILED_LINE_1, TextPhrases.WIFI_CONNECTION_FAILED_LINE_2, TextPhrases.WIFI_CONNECTION_FAILED_LINE_3 }, true);
 						}
 					}
 					
-					if (failedMove && !Directory.Exists(Core.Environment.ArchiveFolder))
+					if (continueArchive && !Directory.Exists(Core.Environment.ArchiveFolder))
 					{
 						Directory.CreateDirectory(Core.Environment.ArchiveFolder);
 					}
 
-					if (failedMove)
+					if (continueArchive)
 					{
 						UI.Utils.DrawProgressBar(TextPhrases.PROCESSING, TextPhrases.MOVING_MEASUREMENTS, "\\SD\\Archive\\" + folderName, 0.90f);
 						try
@@ -855,7 +855,7 @@ namespace F75XDeviceApp
 							Debug.Print(exception.ToString());
 						}
 
-						GenericMessage.DrawMultiline(TextPhrases.ARCHIVE_MEASUREMENTS, totalBins + TextPhrases.MEASUREMENTS_PROCESSED,
+						GenericMessage.DrawMultiline(TextPhrases.ARCHIVE_MEASUREMENTS, totalMeasurements + TextPhrases.MEASUREMENTS_PROCESSED,
 							new string[] { TextPhrases.MEASUREMENTS_AND_LOG_SAVED,
 							Core.Utils.StringUtils.Replace(Core.Utils.StringUtils.Replace(Core.Utils.LotUtils.Root,
 							"\\Data\\", "\\"), "\\SD\\", "") + "Archive\\" + folderName }, true);

@@ -289,7 +289,7 @@ namespace F75XDeviceApp
             m.LightReferenceSpectra = new float[256];            
             // The reference is read with the shutter still closed. The shutter opens only before
             // the specimen read.
-            Spectrometer.Read((float)m.ReferenceIntegrationTime, m.ReferenceScansToAverage);
+            Spectrometer.Read(m.ReferenceIntegrationTime, m.ReferenceScansToAverage);
             Array.Copy(Spectrometer.LastSpectra, m.LightReferenceSpectra, 256);
 
             UI.Utils.DrawProgressBar("Processing", "Recording reference spectra...", m.Lot.ToUpper(), 0.35f);
@@ -316,7 +316,7 @@ namespace F75XDeviceApp
             }
             
             m.LightSpecimenSpectra = new float[256];            
-            Spectrometer.Read((float)m.SampleIntegrationTime, m.SpecimenScansToAverage);
+            Spectrometer.Read(m.SampleIntegrationTime, m.SpecimenScansToAverage);
             Array.Copy(Spectrometer.LastSpectra, m.LightSpecimenSpectra, 256);
          
 
@@ -341,7 +341,7 @@ namespace F75XDeviceApp
             {
                 // Gives the lamp time to go dark before the specimen dark read.
                 Thread.Sleep(1000);
-                Spectrometer.Read((float)m.SampleIntegrationTime, m.SpecimenScansToAverage);
+                Spectrometer.Read(m.SampleIntegrationTime, m.SpecimenScansToAverage);
                 Array.Copy(Spectrometer.LastSpectra, m.DarkSpecimenSpectra, 256);
             }                      
 
@@ -361,7 +361,7 @@ namespace F75XDeviceApp
             }
             else
             {
-                Spectrometer.Read((float)m.ReferenceIntegrationTime, m.ReferenceScansToAverage);
+                Spectrometer.Read(m.ReferenceIntegrationTime, m.ReferenceScansToAverage);
                 Array.Copy(Spectrometer.LastSpectra, m.DarkReferenceSpectra, 256);
             }
 
@@ -871,7 +871,7 @@ namespace F75XDeviceApp
             }
 
             int tries = 0;
-            string msg = Path.GetFileName(aTextFile);
+            string fileName = Path.GetFileName(aTextFile);
             UI.Utils.DrawProgressBar("Processing", "Uploading to Data Server", "Text measurement log file...", aPercProgress);
 
             StringBuilder sb = new StringBuilder();
@@ -882,7 +882,7 @@ namespace F75XDeviceApp
             //Device ID
             //Length of whole file
             //Size of payload
-            string deviceID = StringUtils.ByteArrayToHexViaLookup(Encoding.UTF8.GetBytes(msg));
+            string hexFileName = StringUtils.ByteArrayToHexViaLookup(Encoding.UTF8.GetBytes(fileName));
 
             // If no server is set, nothing is sent and the method returns true.
             if (Options.DataServer != "")
@@ -924,7 +924,7 @@ namespace F75XDeviceApp
                     data = StringUtils.ByteArrayToHexViaLookup(buff);
 
                     string body = "GET /F75X/?device=" + StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") +
-                                  "&log=" + deviceID +
+                                  "&log=" + hexFileName +
                                   "&len=" + fs.Length.ToString() +
                                   "&size=" + data.Length.ToString() +
                                   "&bin=" + data + " HTTP/1.1\r\n" +
@@ -985,7 +985,7 @@ namespace F75XDeviceApp
             //Length of whole file
             //Index
             //Size of payload
-            string deviceID = StringUtils.ByteArrayToHexViaLookup(m.MeasurementID.ToByteArray());
+            string hexMeasurementID = StringUtils.ByteArrayToHexViaLookup(m.MeasurementID.ToByteArray());
             fs.Position = 0;
 
             // An empty request is sent first as a reachability probe. Only three attempts are made
@@ -1031,7 +1031,7 @@ namespace F75XDeviceApp
                 data = StringUtils.ByteArrayToHexViaLookup(buff);
 
                 string body = "GET /F75X/?device=" + StringUtils.Replace(Core.Hardware.Device.SerialNumber, " ", "") +
-                              "&dat=" + deviceID +
+                              "&dat=" + hexMeasurementID +
                               "&len=" + fs.Length.ToString() +
                               "&index=" + index.ToString() +
                               "&size=" + data.Length.ToString() +
@@ -1849,17 +1849,17 @@ namespace F75XDeviceApp
             // aNumberOfSamples ≤ 0.
             float curTime = 10;            
             // Example: with aZeroCounts 0 and target 0.8, targetCounts = 262143 * 0.8 ≈ 209714.
-            float targetCounts = ((float)maxCountsPossible - aZeroCounts) * aTargetSaturation;
+            float targetCounts = (maxCountsPossible - aZeroCounts) * aTargetSaturation;
             // Spreads the target counts over the sample slots. With aNumberOfSamples 10 there are
-            // 13 slots, so dTime ≈ 16132 counts per step. Despite its name, this value is in
-            // counts: it is fed into the counts-to-time fit.
-            float dTime = (float)(targetCounts / intTimes.Length);
+            // 13 slots, so countStep ≈ 16132 counts per step. This value is in counts: it is
+            // fed into the counts-to-time fit.
+            float countStep = targetCounts / intTimes.Length;
                         
             for (int i = 3; i < intTimes.Length; i++)
             {
                 // Steps the predicted time toward the target. Slot i asks the current fit for the
-                // time that should give dTime * i counts.
-                intTimes[i] = (float)(dTime * i * ls.Slope + ls.Intercept);
+                // time that should give countStep * i counts.
+                intTimes[i] = countStep * i * ls.Slope + ls.Intercept;
                 Core.Hardware.Spectrometer.Read(intTimes[i], aScansToAvg);
                 counts[i] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 

@@ -9,8 +9,8 @@ public class UserDefinedModel : F75XDeviceApp.AppBuilderModel
     {
         // The cast throws if the caller passes a plain Measurement rather than an AppMeasurement.
         AppMeasurement lMeasurement = (AppMeasurement)aMeasurement;
-        System.Random NUMBER = new System.Random();
+        System.Random random = new System.Random();
         // The prediction is a random value in [0, 1) with a fresh Random each call.
-        PredictionValue = (float) NUMBER.NextDouble();
+        PredictionValue = (float) random.NextDouble();
     }
 }

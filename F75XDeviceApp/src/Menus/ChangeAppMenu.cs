@@ -65,18 +65,18 @@ namespace F75XDeviceApp.Menus
 				else
 				{
 					GenericMessage.DrawCentered(SDKAppCode.TextPhrases.LOADING);
-					bool wrapInFruitMaps = true;
+					bool bootOnce = true;
 
 					// Apps in the group need the prefix and underscore added back to their
 					// filename; others load by their name.
 					if (System.Array.IndexOf(AppUtils.GroupsApps, aCurrentMenuItemText) != -1)
 					{
-						Core.Environment.LoadApp(AppUtils.AppGroupPrefix + "_" + aCurrentMenuItemText, wrapInFruitMaps);
+						Core.Environment.LoadApp(AppUtils.AppGroupPrefix + "_" + aCurrentMenuItemText, bootOnce);
 						return;
 					}
 					else
 					{
-						Core.Environment.LoadApp(aCurrentMenuItemText, wrapInFruitMaps);
+						Core.Environment.LoadApp(aCurrentMenuItemText, bootOnce);
 						return;
 					}
 				}
@@ -84,8 +84,8 @@ namespace F75XDeviceApp.Menus
 			else
 			{
 				GenericMessage.DrawCentered(SDKAppCode.TextPhrases.LOADING);
-				bool wrapInFruitMaps = true;
-				Core.Environment.LoadApp(aCurrentMenuItemText, wrapInFruitMaps);
+				bool bootOnce = true;
+				Core.Environment.LoadApp(aCurrentMenuItemText, bootOnce);
 				return;
 			}
 		}

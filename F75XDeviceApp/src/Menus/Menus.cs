@@ -129,7 +129,7 @@ namespace F75XDeviceApp.Menus {
 		/// fruitStats[k] belongs to Models[k - 1].
 		/// </summary>
 		private void DrawFruitPredictions() {
-			const int xOffset = 20;
+			const int labelYOffset = 20;
 			const int leftMargin = 310;
 			const int modelNameVerticalOffset = 7;
 			const int rowDistance = 65;
@@ -138,16 +138,16 @@ namespace F75XDeviceApp.Menus {
 			
 			// Each row moves down by rowDistance, giving value baselines at 35, 100 and 165.
 			LargeFont.DrawString(Core.Utils.StringUtils.Format(fruitStats[1].Avg, 1), leftMargin, baseRow - 20, false, true);
-			SmallFont.DrawString(Core.Environment.CurrentApp.Models[0].PredictionName, leftMargin+modelLabelOffset, baseRow + modelNameVerticalOffset - xOffset, false);
+			SmallFont.DrawString(Core.Environment.CurrentApp.Models[0].PredictionName, leftMargin+modelLabelOffset, baseRow + modelNameVerticalOffset - labelYOffset, false);
 			baseRow+= rowDistance;
 			if (Core.Environment.CurrentApp.Models.Length > 1) {
 			LargeFont.DrawString(Core.Utils.StringUtils.Format(fruitStats[2].Avg, 1), leftMargin, baseRow - 20, false, true);
-			SmallFont.DrawString(Core.Environment.CurrentApp.Models[1].PredictionName, leftMargin + modelLabelOffset, baseRow + modelNameVerticalOffset - xOffset, false);
+			SmallFont.DrawString(Core.Environment.CurrentApp.Models[1].PredictionName, leftMargin + modelLabelOffset, baseRow + modelNameVerticalOffset - labelYOffset, false);
 			}
 			baseRow+= rowDistance;
 			if (Core.Environment.CurrentApp.Models.Length > 2) {
 				LargeFont.DrawString(Core.Utils.StringUtils.Format(fruitStats[3].Avg, 1), leftMargin, baseRow - 20, false, true);
-				SmallFont.DrawString(Core.Environment.CurrentApp.Models[2].PredictionName, leftMargin + modelLabelOffset, baseRow + modelNameVerticalOffset - xOffset, false);
+				SmallFont.DrawString(Core.Environment.CurrentApp.Models[2].PredictionName, leftMargin + modelLabelOffset, baseRow + modelNameVerticalOffset - labelYOffset, false);
 			}
 		}		
 		
