@@ -87,16 +87,16 @@ namespace BuildPLSModel
         /// </summary>
         static void BuildModel(Guid aModelID)
         {
-            string skSQL = "SELECT PrincipalComponents from PLSModels Where " +
+            string pcsSql = "SELECT PrincipalComponents from PLSModels Where " +
                 " ModelID = " + Database.EscapeGuid(aModelID);
 
             // This gives 0 when PrincipalComponents is null or unreadable.
-            int pcs = Database.ExecuteSqlScalar(skSQL);
+            int pcs = Database.ExecuteSqlScalar(pcsSql);
 
-            string maskBands = "SELECT * from Models Where " +
+            string modelSql = "SELECT * from Models Where " +
                 " ID = " + Database.EscapeGuid(aModelID);
 
-            DataTable tbl = Database.ExecuteSelectSQL(maskBands);
+            DataTable tbl = Database.ExecuteSelectSQL(modelSql);
 
             float[] wavelengths = new float[0];
 
@@ -185,15 +185,15 @@ namespace BuildPLSModel
             DataTable models = Database.ExecuteSelectSQL(sql);
 
             sql = "SELECT * FROM PLSModels WHERE ModelID = " + Database.EscapeGuid(aModelID);
-            DataTable pMatrix = Database.ExecuteSelectSQL(sql);
+            DataTable plsModels = Database.ExecuteSelectSQL(sql);
 
-            DataRow row = (DataRow)models.Rows[0];
+            DataRow row = models.Rows[0];
 
             float[] wavelengths = new float[0];
 
             wavelengths = SpectraUtils.SplitWavelengths((string)row["Wavelengths"], (float)row["SpectraBinSizeNM"]);
 
-            DataRow row1 = (DataRow)pMatrix.Rows[0];
+            DataRow plsModelRow = plsModels.Rows[0];
 
             string[] wValues = new string[0];
 
@@ -201,7 +201,7 @@ namespace BuildPLSModel
 
             // With no stored coefficients, one 1f is emitted per wavelength. For example, three
             // wavelengths give "1f, 1f, 1f".
-            if (row1["RegressionCoefficients"] == DBNull.Value || (string)row1["RegressionCoefficients"] == string.Empty)
+            if (plsModelRow["RegressionCoefficients"] == DBNull.Value || (string)plsModelRow["RegressionCoefficients"] == string.Empty)
             {
                 wValues = new string[wavelengths.Count()];
                 for (int i = 0; i < wavelengths.Length; i++)
@@ -215,7 +215,7 @@ namespace BuildPLSModel
             }
             else
             {
-                regCoeffString = (string)row1["RegressionCoefficients"];
+                regCoeffString = (string)plsModelRow["RegressionCoefficients"];
                 
                 wValues = regCoeffString.Split(',');
                 
@@ -248,7 +248,7 @@ namespace BuildPLSModel
 
             sb.AppendLine("      " + modelName + ".Wavelengths = new float[] { " + string.Join(", ", wavelengths.ToArray().Select(b => b + "f")) + " };");
             sb.AppendLine("      " + modelName + ".RegressionCoefficients = new float[] { " + regCoeffString + " };");
-            sb.AppendLine("      " + modelName + ".Intercept = " + pMatrix.Rows[0]["Intercept"]+ "f;");
+            sb.AppendLine("      " + modelName + ".Intercept = " + plsModels.Rows[0]["Intercept"]+ "f;");
 
             sb.AppendLine("      " + modelName + ".TrainingDataStatsFile = Environment.SettingsFolder + \"" + (Guid)row["ID"] + ".TrainingSetStats.txt\";");
 
@@ -256,11 +256,11 @@ namespace BuildPLSModel
 
             // ZMUV takes precedence over MeanCentered. If both are null or false, neither line is
             // emitted.
-            if (row1["ZMUV"].GetType() != typeof(DBNull) && (bool)row1["ZMUV"])
+            if (plsModelRow["ZMUV"].GetType() != typeof(DBNull) && (bool)plsModelRow["ZMUV"])
             {
                 sb.AppendLine("      " + modelName + ".ZMUV = true;");
             }
-            else if (row1["MeanCentered"].GetType() != typeof(DBNull) && (bool)row1["MeanCentered"])
+            else if (plsModelRow["MeanCentered"].GetType() != typeof(DBNull) && (bool)plsModelRow["MeanCentered"])
             {
                 sb.AppendLine("      " + modelName + ".MeanCentering = true;");
             }
@@ -298,8 +298,7 @@ namespace BuildPLSModel
 
             foreach (var v in  model.HotellingsT2)
             {
-                double h = (double)v;
-                sw.Write((float)h);
+                sw.Write((float)v);
             }
 
             sw.Flush();
@@ -323,8 +322,7 @@ namespace BuildPLSModel
             // Loadings arrive flattened in wavelength-major order, as filled in PLSUtils.Build.
             foreach (var v in model.Loadings)
             {
-                double h = (double)v;
-                sw.Write((float)h);
+                sw.Write((float)v);
             }
 
             sw.Flush();
@@ -347,8 +345,7 @@ namespace BuildPLSModel
 
             foreach (var v in model.Scores)
             {
-                double h = (double)v;
-                sw.Write((float)h);
+                sw.Write((float)v);
             }
 
             sw.Flush();

@@ -60,8 +60,7 @@ namespace BuildPLSModel
             // A single NaN coefficient marks the whole build as failed.
             foreach (double v in plsAlg.RegressionVector)
             {
-                double d = (double)v;
-                if (double.IsNaN(d))
+                if (double.IsNaN(v))
                 {
                     model.Success = false;
                     break;
@@ -127,34 +126,34 @@ namespace BuildPLSModel
                 // Intercept is the mean of (prediction minus x·coefficients) over all samples. For
                 // example, predictions 5 and 7 with dot products 4 and 6 give (12-10)/2 = 1. A
                 // prediction that throws counts as 0.
-                double avgErrors = 0;
-                double tSum = 0;
+                double predictionSum = 0;
+                double dotProductSum = 0;
 
                 // This vector is reused for every row. Each element is overwritten before Predict
                 // is called.
-                DoubleVector predictMe = new DoubleVector(aSpectra[0].Length);
+                DoubleVector spectrumVector = new DoubleVector(aSpectra[0].Length);
 
                 for (int row = 0; row < aReferenceValues.Count; row++)
                 {
                     for (int wave = 0; wave < x.Cols; wave++)
                     {
-                        predictMe[wave] = aSpectra[row][wave];
+                        spectrumVector[wave] = aSpectra[row][wave];
 
-                        tSum += predictMe[wave] * finalRegressionCoefficients[wave];
+                        dotProductSum += spectrumVector[wave] * finalRegressionCoefficients[wave];
                     }
 
                     try
                     {
-                        avgErrors += pls1.Predict(predictMe);
+                        predictionSum += pls1.Predict(spectrumVector);
                     }
                     catch
                     {
-                        avgErrors += 0;
+                        predictionSum += 0;
                     }
                 }
 
                 model.RegressionCoefficients = finalRegressionCoefficients;
-                model.Intercept = (avgErrors - tSum) / aReferenceValues.Count;
+                model.Intercept = (predictionSum - dotProductSum) / aReferenceValues.Count;
             }
 
             return model;

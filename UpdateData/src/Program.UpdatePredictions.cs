@@ -16,7 +16,6 @@ namespace UpdateData
         /// </summary>
         public static void UpdatePredictions(string aPath, dynamic model, Guid aBuildID, Boolean aTestOnly)
         {
-            Guid tempModelPerformanceID = aBuildID;
             Guid modelPerformanceID = Guid.NewGuid();
 
             // Get ModelPerformance ID, or create a new one if needed
@@ -55,7 +54,7 @@ namespace UpdateData
                              " ) " +
                              "VALUES ( " +
                              " " + Database.EscapeGuid(modelPerformanceID) + ", " +
-                             " " + Database.EscapeGuid(tempModelPerformanceID) + ", " +
+                             " " + Database.EscapeGuid(aBuildID) + ", " +
                              " '" + Database.DateToString(DateTime.Now) + "', " +
                              " " + Database.EscapeGuid(model.ID) + " " +
                              ")";
@@ -143,18 +142,18 @@ namespace UpdateData
 
                     // This branch rebuilds the measurement from raw source data; rows without
                     // SourceData fall back to the stored spectra text.
-                    dynamic _F75XAppBuilder = F75XAppBuilder.BuildModelSpectra(sourceData, "");
+                    dynamic measurement = F75XAppBuilder.BuildModelSpectra(sourceData, "");
 
-                    F75XAppBuilder.SetModel(_F75XAppBuilder, model);
+                    F75XAppBuilder.SetModel(measurement, model);
                     // Models is refreshed after SetModel so IndexOf below can find the same model
                     // instance; if it is absent, modelIndex is -1 and the indexer fails.
-                    _F75XAppBuilder.Models = F75XAppBuilder.GetModelsDynamic();
+                    measurement.Models = F75XAppBuilder.GetModelsDynamic();
 
                     // Get model index
-                    int modelIndex = Array.IndexOf(_F75XAppBuilder.Models, model);
-                    dynamic predictionModel = _F75XAppBuilder.Models[modelIndex];
+                    int modelIndex = Array.IndexOf(measurement.Models, model);
+                    dynamic predictionModel = measurement.Models[modelIndex];
 
-                    predictionModel.BuildSpectra(_F75XAppBuilder);
+                    predictionModel.BuildSpectra(measurement);
 
                     // Force garbage collection
                     GC.Collect();
@@ -164,7 +163,7 @@ namespace UpdateData
                     {
                         // Models without SetPrediction throw here; the exception is swallowed and
                         // PredictionValue is read as set by BuildSpectra.
-                        predictionModel.SetPrediction(_F75XAppBuilder);
+                        predictionModel.SetPrediction(measurement);
                     }
                     catch (Exception)
                     {
@@ -184,20 +183,19 @@ namespace UpdateData
                 }
                 else
                 {
-                    dynamic F75XApp = F75XAppBuilder.CreateMeasurement();
+                    dynamic measurement = F75XAppBuilder.CreateMeasurement();
 
-                    F75XAppBuilder.SetModel(F75XApp, model);
-                    int modelIndex = Array.IndexOf(F75XApp.Models, model);
-                    dynamic _model = model;
+                    F75XAppBuilder.SetModel(measurement, model);
+                    int modelIndex = Array.IndexOf(measurement.Models, model);
 
                     // Get spectra for this test sample
                     string[] spectraList = ((string)row["Spectra"]).Split(',');
-                    _model.Spectra = new float[spectraList.Length];
+                    model.Spectra = new float[spectraList.Length];
                     try
                     {
                         for (int i = 0; i < spectraList.Length; i++)
                         {
-                            _model.Spectra[i] = float.Parse(spectraList[i], CultureInfo.InvariantCulture);
+                            model.Spectra[i] = float.Parse(spectraList[i], CultureInfo.InvariantCulture);
                         }
                     }
                     catch (FormatException err1)
@@ -213,13 +211,13 @@ namespace UpdateData
                     {
                         // Failure is swallowed as in the source-data branch, so PredictionValue
                         // may keep the previous row's value.
-                        _model.SetPrediction(F75XApp);
+                        model.SetPrediction(measurement);
                     }
                     catch (Exception)
                     {
                     }
 
-                    double predictionResult = _model.PredictionValue;
+                    double predictionResult = model.PredictionValue;
 
                     string prediction_sql = "UPDATE ModelData " +
                                             " SET " +

@@ -16,7 +16,7 @@ namespace UpdateData
         /// </summary>
         public static int BuildSpectra(string aPath, Guid aModelID, bool aUpdateStats)
         {
-			int sums = 0;
+			int recordCount = 0;
 			dynamic[] models =  F75XAppBuilder.GetModels();
             string statsFile = "";
 
@@ -33,12 +33,12 @@ namespace UpdateData
 					List<float> referenceValues = new List<float>();
 					List<float[]> spectraList = new List<float[]>();
 
-					string where = $"SELECT SpectraBuildTimestamp, SourceData, ID, ReferenceValue, Train from ModelData WHERE ModelID = {Database.EscapeGuid(model.ID)} AND SourceData IS NOT NULL Order By SpecimenID";
-					DataTable table = Database.ExecuteSelectSQL(where);
-					string logPath = Path.Combine(aPath, "SourceData");
-                    if (Directory.Exists(logPath) == false)
+					string sourceDataSql = $"SELECT SpectraBuildTimestamp, SourceData, ID, ReferenceValue, Train from ModelData WHERE ModelID = {Database.EscapeGuid(model.ID)} AND SourceData IS NOT NULL Order By SpecimenID";
+					DataTable table = Database.ExecuteSelectSQL(sourceDataSql);
+					string sourceDataPath = Path.Combine(aPath, "SourceData");
+                    if (Directory.Exists(sourceDataPath) == false)
 					{
-                        Directory.CreateDirectory(logPath);
+                        Directory.CreateDirectory(sourceDataPath);
 					}
 
 					foreach (DataRow row in table.Rows)
@@ -47,14 +47,14 @@ namespace UpdateData
 						Guid id = (Guid)row["ID"];
 
 						byte[] data = null;
-						string filename = Path.Combine(logPath, sourceData);
+						string filename = Path.Combine(sourceDataPath, sourceData);
 						// If SourceData does not name an existing file, it is taken as Base64
 						// content. The content is written to "<id>.f750dat" and the record is
 						// changed to hold that file name, so later runs read from the file.
 						if (File.Exists(filename) == false)
 						{
 							string newFilename = id.ToString() + ".f750dat";
-							filename = Path.Combine(logPath, newFilename);
+							filename = Path.Combine(sourceDataPath, newFilename);
 							try
 							{
 								data = Convert.FromBase64String(sourceData);
@@ -82,20 +82,20 @@ namespace UpdateData
 						string    executeSql = "";
 						try
 						{
-							dynamic spectrometer = F75XAppBuilder.BuildModelSpectra(data, "");
+							dynamic measurement = F75XAppBuilder.BuildModelSpectra(data, "");
 							// Only the entry equal to this model is rebuilt. If the measurement
 							// has no such model, the record is left alone and is not counted.
-							int index = Array.IndexOf(spectrometer.Models, model);
+							int index = Array.IndexOf(measurement.Models, model);
 							if (index != -1)
 							{
-								dynamic target = spectrometer.Models[index];
-								target.BuildSpectra(spectrometer);
+								dynamic target = measurement.Models[index];
+								target.BuildSpectra(measurement);
 
 								DateTime spectraTimestamp = new DateTime();
 								long targetTimestamp = 0;
 								try
 								{
-									targetTimestamp = spectrometer.Timestamp.Ticks;
+									targetTimestamp = measurement.Timestamp.Ticks;
 									if (targetTimestamp > new DateTime(2012, 1, 1).Ticks)
 									{
 										spectraTimestamp = new DateTime(targetTimestamp);
@@ -124,23 +124,23 @@ namespace UpdateData
 								{
                                     executeSql = $"UPDATE ModelData " +
                                                 $" SET" +
-                                                $"  SourceDataID = {Database.EscapeGuid(spectrometer.MeasurementID)}, " +
-                                                $" DeviceID = '{EscapeSqlText(spectrometer.DeviceID)}', " +
+                                                $"  SourceDataID = {Database.EscapeGuid(measurement.MeasurementID)}, " +
+                                                $" DeviceID = '{EscapeSqlText(measurement.DeviceID)}', " +
                                                 $" Created = '{Database.DateToString(spectraTimestamp)}', " +
-                                                $" Lots = '{EscapeSqlText(spectrometer.Lot)}', ";
+                                                $" Lots = '{EscapeSqlText(measurement.Lot)}', ";
 
 									// A coordinate pair summing to zero in absolute value is
 									// treated as having no location, so no latitude or longitude
 									// tags are written.
-									if (spectrometer.Longitude != null && spectrometer.Latitude != null && Math.Abs((float)spectrometer.Longitude) + Math.Abs((float)spectrometer.Latitude) > 0f)
+									if (measurement.Longitude != null && measurement.Latitude != null && Math.Abs((float)measurement.Longitude) + Math.Abs((float)measurement.Latitude) > 0f)
 									{
-										executeSql += $" Tags = Tags + ' {EscapeSqlText(spectrometer.Tags)}" +
-													$" #Latitude={((float)spectrometer.Latitude).ToString("###.#####")}" +
-													$" #Longitude={((float)spectrometer.Longitude).ToString("###.#####")}', ";
+										executeSql += $" Tags = Tags + ' {EscapeSqlText(measurement.Tags)}" +
+													$" #Latitude={((float)measurement.Latitude).ToString("###.#####")}" +
+													$" #Longitude={((float)measurement.Longitude).ToString("###.#####")}', ";
 									}
 									else
 									{
-										executeSql += $" Tags = Tags + ' {EscapeSqlText(spectrometer.Tags)}', ";
+										executeSql += $" Tags = Tags + ' {EscapeSqlText(measurement.Tags)}', ";
 									}
 
 									executeSql += $" Spectra = '{string.Join(",", target.Spectra)}', " +
@@ -181,7 +181,7 @@ namespace UpdateData
 									// one.
 									spectraList.Add((float[])target.Spectra.Clone());
 								}
-								sums += 1;
+								recordCount += 1;
 							}
 						}
 						catch (Exception)
@@ -208,11 +208,11 @@ namespace UpdateData
 					// Records without source data cannot be rebuilt. Their stored comma-separated
 					// spectra are reused for training, but only when a reference value exists. A
 					// record with no reference value is still counted.
-					string where2 = @"SELECT SpectraBuildTimestamp, Spectra, ID, ReferenceValue, Train from ModelData WHERE ModelID = " +
+					string storedSpectraSql = @"SELECT SpectraBuildTimestamp, Spectra, ID, ReferenceValue, Train from ModelData WHERE ModelID = " +
 									Database.EscapeGuid(model.ID) +
 									" AND SourceData IS NULL AND Train = " + Database.BooleanTrue;
-					DataTable table2 = Database.ExecuteSelectSQL(where2);
-					foreach (DataRow row in table2.Rows)
+					DataTable storedSpectraTable = Database.ExecuteSelectSQL(storedSpectraSql);
+					foreach (DataRow row in storedSpectraTable.Rows)
 					{
 						Guid id = (Guid)row["ID"];
 						try
@@ -229,7 +229,7 @@ namespace UpdateData
 								referenceValues.Add((float)(double)row["ReferenceValue"]);
 								spectraList.Add(floatSpectra);
 							}
-							sums += 1;
+							recordCount += 1;
 						}
 
 						catch (Exception err1)
@@ -249,16 +249,14 @@ namespace UpdateData
 						file.Write(referenceValues.Count);
 						foreach (float referenceValue in referenceValues)
 						{
-							float f = (float)referenceValue;
-							file.Write(f);
+							file.Write(referenceValue);
 						}
 
 						foreach (float[] spectra in spectraList)
 						{
 							foreach (float value in spectra)
 							{
-								float f = (float)value;
-								file.Write(f);
+								file.Write(value);
 							}
 						}
 
@@ -269,7 +267,7 @@ namespace UpdateData
 				}
             }
 
-            return sums;
+            return recordCount;
         }
 
         private static string EscapeSqlText(object aValue)
