@@ -33,7 +33,7 @@ namespace AppBuilder.Controls
 			// There is no new-row placeholder, so pasting past the last row cannot append rows.
 			AllowUserToAddRows = false;
 			this.KeyDown += new KeyEventHandler(OnKeyDown);
-			this.LostFocus += CustomDataGridViewV2_LostFocus;
+			this.LostFocus += CustomDataGridView_LostFocus;
 
 			CellContentClick += CustomDataGridView_CellContentClick;
 
@@ -43,7 +43,7 @@ namespace AppBuilder.Controls
 		/// <summary>
 		/// Leaving the grid drops any column-select mode set by a header click or a context menu.
 		/// </summary>
-		private void CustomDataGridViewV2_LostFocus(object sender, EventArgs e)
+		private void CustomDataGridView_LostFocus(object sender, EventArgs e)
 		{
 			SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 		}
@@ -490,22 +490,22 @@ namespace AppBuilder.Controls
 				return null;
 			}
 
-			int lMaxRow = Rows.Count - 1;
-			int lMaxColumn = this.Columns.Count - 1;
+			int lMinRow = Rows.Count - 1;
+			int lMinColumn = this.Columns.Count - 1;
 
 			foreach (DataGridViewCell cell in SelectedCells)
 			{
-				if (cell.RowIndex < lMaxRow)
+				if (cell.RowIndex < lMinRow)
 				{
-					lMaxRow = cell.RowIndex;
+					lMinRow = cell.RowIndex;
 				}
-				if (cell.ColumnIndex < lMaxColumn)
+				if (cell.ColumnIndex < lMinColumn)
 				{
-					lMaxColumn = cell.ColumnIndex;
+					lMinColumn = cell.ColumnIndex;
 				}
 			}
 
-			return dgView[lMaxColumn, lMaxRow];
+			return dgView[lMinColumn, lMinRow];
 		}
 
 		/// <summary>
@@ -587,8 +587,8 @@ namespace AppBuilder.Controls
 				{
 					return;
 				}
-				ToolStripMenuItem preButton;
-				ToolStripMenuItem copyButton;
+				ToolStripMenuItem duplicateRowsButton;
+				ToolStripMenuItem setGraphColorButton;
 				ToolStripMenuItem autoSizeColumnButton;
 				ToolStripMenuItem sortDescendingStripMenuItem;
 				ToolStripMenuItem sortAscendingStripMenuItem;
@@ -610,11 +610,11 @@ namespace AppBuilder.Controls
 				{
 					this.ContextMenuStrip = null;
 
-					preButton = new ToolStripMenuItem();
+					duplicateRowsButton = new ToolStripMenuItem();
 					// Clones each selected row that has a non-empty Guid key, then rebuilds the
 					// grid from the database. If nothing is selected, the clicked row is selected
 					// first.
-					MouseEventHandler myMouseEventHandler = (aObject, aEventArgs) =>
+					MouseEventHandler duplicateRowsHandler = (aObject, aEventArgs) =>
 						{
 							if (this.SelectedRows.Count == 0)
 							{
@@ -630,21 +630,21 @@ namespace AppBuilder.Controls
 							}
 							((Dialogs.MainForm)this.FindForm()).dataTabContents.BuildGrid();
 						};
-					preButton.Font = DefaultCellStyle.Font;
-					preButton.MouseDown += myMouseEventHandler;
-					preButton.Text = "Duplicate Selected Rows";
+					duplicateRowsButton.Font = DefaultCellStyle.Font;
+					duplicateRowsButton.MouseDown += duplicateRowsHandler;
+					duplicateRowsButton.Text = "Duplicate Selected Rows";
 
 					// Duplicating is offered only while whole rows are selected.
 					if (this.SelectionMode == DataGridViewSelectionMode.FullRowSelect)
 					{
-						Menu.Items.Add(preButton);
+						Menu.Items.Add(duplicateRowsButton);
 					}
 
 
 					this.ContextMenuStrip = null;
 
-					copyButton = new ToolStripMenuItem();
-					MouseEventHandler myCopyMouseEventHandler = (aObject, aEventArgs) =>
+					setGraphColorButton = new ToolStripMenuItem();
+					MouseEventHandler setGraphColorHandler = (aObject, aEventArgs) =>
 						{
 							Menu.Close();
 							Color originalColor = Color.Silver;
@@ -676,7 +676,7 @@ namespace AppBuilder.Controls
 								foreach (DataGridViewCell cell in SelectedCells)
 									RowList.Add(cell.RowIndex);
 
-								var empMode = this.EditMode;
+								var savedEditMode = this.EditMode;
 								this.EditMode = DataGridViewEditMode.EditProgrammatically;
 								for (int i = 0; i < RowList.Count; i++)
 								{
@@ -699,18 +699,18 @@ namespace AppBuilder.Controls
 									CommitEdit(DataGridViewDataErrorContexts.CurrentCellChange);
 									EndEdit();
 								}
-								EditMode = empMode;
+								EditMode = savedEditMode;
 								Program.mainForm.dataTabContents.RefreshGraphs();
 							}
 						};
-					copyButton.Font = DefaultCellStyle.Font;
-					copyButton.MouseDown += myCopyMouseEventHandler;
-					copyButton.Text = "Set Graph Color";
+					setGraphColorButton.Font = DefaultCellStyle.Font;
+					setGraphColorButton.MouseDown += setGraphColorHandler;
+					setGraphColorButton.Text = "Set Graph Color";
 					if (this.SelectedCells.Count > 0)
 					{
 						if (this.SelectedCells[0].OwningColumn.HeaderText.Contains("Graph Color"))
 						{
-							Menu.Items.Add(copyButton);
+							Menu.Items.Add(setGraphColorButton);
 						}
 					}
 

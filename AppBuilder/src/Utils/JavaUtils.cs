@@ -16,7 +16,7 @@ internal class JavaUtils
     /// </summary>
     public static bool IsInstalled()
     {
-        var x64 = false;
+        var is32Bit = false;
         Process process = new();
         try
         {
@@ -50,12 +50,12 @@ internal class JavaUtils
             // The parameterless WaitForExit also waits for the asynchronous readers to reach end
             // of stream, so the output list is complete before it is searched.
             process.WaitForExit();
-            x64 = output.Count(x => (x.Contains("sun.arch.data.model = 32"))) > 0;
+            is32Bit = output.Count(x => (x.Contains("sun.arch.data.model = 32"))) > 0;
         }
         catch
         {
         }
 
-        return x64;
+        return is32Bit;
     }
 }
