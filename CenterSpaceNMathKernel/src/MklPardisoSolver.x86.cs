@@ -36,14 +36,13 @@ namespace CenterSpace.NMath.Kernel
       m_mnum = 1;
       m_msgLevel = msgLevel;
       m_matrixType = matrixType;
-      // The native solver needs a 64-entry parameter array and a 64-entry handle array. The name
-      // of the constant does not describe what the value is used for here.
-      m_iparm = new int[kDefaultMaximumNumberOfProcessors];
+      // The native solver needs a 64-entry parameter array and a 64-entry handle array.
+      m_iparm = new int[kPardisoArrayLength];
       // m_pt is the native solver's internal handle. It must be all zero before the first call and
       // must not be modified between calls, because the native code stores its own addresses in
       // it. The default constructor leaves it null, and the destructor checks for that.
-      m_pt = new IntPtr[kDefaultMaximumNumberOfProcessors];
-      for (int i = 0; i < kDefaultMaximumNumberOfProcessors; i++)
+      m_pt = new IntPtr[kPardisoArrayLength];
+      for (int i = 0; i < kPardisoArrayLength; i++)
       {
         m_pt[i] = IntPtr.Zero;
         m_iparm[i] = 0;
@@ -728,7 +727,7 @@ namespace CenterSpace.NMath.Kernel
     }
 
     // FIELDS //
-    private const int kDefaultMaximumNumberOfProcessors = 64;
+    private const int kPardisoArrayLength = 64;
     private int[] m_iparm;
     private IntPtr[] m_pt;
     private int m_numEquations;
@@ -806,7 +805,7 @@ namespace CenterSpace.NMath.Kernel
     /// <param name="rhs">The right hand side vector.</param>
     /// <param name="soln">The solution vector.</param>
     /// <param name="error">Error code.</param>
-    [DllImport("nmath_native_x86.dll",
+    [DllImport(NMATH_LAPACK_DLL,
     EntryPoint = "pardiso_", CallingConvention = CallingConvention.Cdecl)]
     private static unsafe extern void pardiso(IntPtr* pt, int* maxfct, int* mnum,
       int* matrixType, int* phase, int* numEquations,

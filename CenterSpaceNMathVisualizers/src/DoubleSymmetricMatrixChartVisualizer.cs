@@ -23,11 +23,11 @@ namespace CenterSpace.NMath.Visualizers
       {
         try
         {
-          DoubleSymmetricMatrix chart = objectProvider.GetObject() as DoubleSymmetricMatrix;
-          if (chart != null)
+          DoubleSymmetricMatrix matrix = objectProvider.GetObject() as DoubleSymmetricMatrix;
+          if (matrix != null)
           {
-            DialogResult dialogResult = windowService.ShowDialog(
-              NMathChart.ToChart(chart));
+            windowService.ShowDialog(
+              NMathChart.ToChart(matrix));
           }
         }
         catch (Exception)

@@ -29,7 +29,7 @@ namespace CenterSpace.NMath.Visualizers
                {
                   // The chart goes straight to the debugger's dialog service rather than through
                   // ShowForm; any failure in building it is swallowed below.
-                  DialogResult result = windowService.ShowDialog(NMathStatsChart.ToChart(weibull, NMathStatsChart.DistributionFunction.PDF, 100));
+                  windowService.ShowDialog(NMathStatsChart.ToChart(weibull, NMathStatsChart.DistributionFunction.PDF, 100));
                }
             }
             // Swallow any exception

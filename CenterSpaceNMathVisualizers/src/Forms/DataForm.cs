@@ -111,17 +111,17 @@ namespace CenterSpace.NMath.Visualizers.Forms
             // The dialog runs on its own STA thread because SaveFileDialog needs a single-threaded
             // apartment; the click handler returns at once and the UI thread stays responsive
             // while the dialog is open.
-            System.Threading.Thread clipboard = new System.Threading.Thread(
-               new System.Threading.ThreadStart( fileLoop ) );
-            clipboard.SetApartmentState( System.Threading.ApartmentState.STA );
-            clipboard.Start(); 
+            System.Threading.Thread fileThread = new System.Threading.Thread(
+               new System.Threading.ThreadStart( saveCsvToFile ) );
+            fileThread.SetApartmentState( System.Threading.ApartmentState.STA );
+            fileThread.Start(); 
         }
 
         /// <summary>
         /// Runs on the STA thread started by buttonFile_Click. Nothing is written unless the user
         /// confirms with OK.
         /// </summary>
-        private void fileLoop()
+        private void saveCsvToFile()
         {
             
             using ( SaveFileDialog dialog = new SaveFileDialog() )
@@ -156,13 +156,13 @@ namespace CenterSpace.NMath.Visualizers.Forms
         {
             // Clipboard calls need an STA thread, so the copy runs on a new one rather than the
             // handler's thread.
-            System.Threading.Thread clipboard = new System.Threading.Thread(
-                new System.Threading.ThreadStart( clipboardLoop ) );
-            clipboard.SetApartmentState( System.Threading.ApartmentState.STA );
-            clipboard.Start(); 
+            System.Threading.Thread clipboardThread = new System.Threading.Thread(
+                new System.Threading.ThreadStart( copyCsvToClipboard ) );
+            clipboardThread.SetApartmentState( System.Threading.ApartmentState.STA );
+            clipboardThread.Start(); 
         }
 
-        private void clipboardLoop()
+        private void copyCsvToClipboard()
         {
             try
             {
@@ -467,7 +467,7 @@ namespace CenterSpace.NMath.Visualizers.Forms
                 // when each cell is painted.
                 if ( data_.NumberRows > 0 )
                 {
-                    int rowIndex = dataGrid.Rows.Add(); // Add a row 
+                    dataGrid.Rows.Add(); // Add a row 
                     if ( data_.NumberRows > 1 )
                     {
                         dataGrid.Rows.AddCopies( 0, (int)data_.NumberRows - 1 );
@@ -499,17 +499,17 @@ namespace CenterSpace.NMath.Visualizers.Forms
                 else
                 {
                     // Add numeric format options
-                    int ndx1 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "F2" ) );
-                    int ndx2 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "F0" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "F2" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "F0" ) );
                     comboBoxNumericFormat.Items.Add( new FormattedNumeric( "F4" ) );
                     comboBoxNumericFormat.Items.Add( new FormattedNumeric( "F8" ) );
                     comboBoxNumericFormat.Items.Add( new FormattedNumeric( "C" ) );
-                    int ndx5 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "E2" ) );
-                    int ndx6 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "E6" ) );
-                    int ndx7 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "E10" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "E2" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "E6" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "E10" ) );
                     comboBoxNumericFormat.Items.Add( new FormattedNumeric( "G" ) );
-                    int ndx9 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "N" ) );
-                    int ndx10 = comboBoxNumericFormat.Items.Add( new FormattedNumeric( "P" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "N" ) );
+                    comboBoxNumericFormat.Items.Add( new FormattedNumeric( "P" ) );
                     // Selecting index 0 fires the change handler, which sets the provider's
                     // initial numeric format to "F2".
                     comboBoxNumericFormat.SelectedIndex = 0;
@@ -522,12 +522,12 @@ namespace CenterSpace.NMath.Visualizers.Forms
                 }
                 else
                 {
-                    int ndx11 = comboBoxIntegerFormat.Items.Add( new FormattedInteger( "G" ) );
-                    int ndx12 = comboBoxIntegerFormat.Items.Add( new FormattedInteger( "C" ) );
+                    comboBoxIntegerFormat.Items.Add( new FormattedInteger( "G" ) );
+                    comboBoxIntegerFormat.Items.Add( new FormattedInteger( "C" ) );
                     comboBoxIntegerFormat.Items.Add( new FormattedInteger( "E" ) );
-                    int ndx14 = comboBoxIntegerFormat.Items.Add( new FormattedInteger( "D" ) );
-                    int ndx15 = comboBoxIntegerFormat.Items.Add( new FormattedInteger( "N" ) );
-                    int ndx16 = comboBoxIntegerFormat.Items.Add( new FormattedInteger( "P" ) );
+                    comboBoxIntegerFormat.Items.Add( new FormattedInteger( "D" ) );
+                    comboBoxIntegerFormat.Items.Add( new FormattedInteger( "N" ) );
+                    comboBoxIntegerFormat.Items.Add( new FormattedInteger( "P" ) );
                     // Fires the handler, giving the provider "G" as the initial integer format.
                     comboBoxIntegerFormat.SelectedIndex = 0;
                 }
@@ -539,14 +539,14 @@ namespace CenterSpace.NMath.Visualizers.Forms
                 }
                 else
                 {
-                    int ndx17 = comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "d" ) );
-                    int ndx18 = comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "D" ) );
+                    comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "d" ) );
+                    comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "D" ) );
                     comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "g" ) );
-                    int ndx20 = comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "G" ) );
-                    int ndx21 = comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "U" ) );
+                    comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "G" ) );
+                    comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "U" ) );
                     comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "Y" ) );
-                    int ndx23 = comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "t" ) );
-                    int ndx24 = comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "T" ) );
+                    comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "t" ) );
+                    comboBoxDateTimeFormat.Items.Add( new FormattedDateTime( "T" ) );
                     // Fires the handler, giving the provider "d" as the initial date format.
                     comboBoxDateTimeFormat.SelectedIndex = 0;
                 }

@@ -55,7 +55,7 @@ namespace CenterSpace.NMath.Visualizers.Forms
                 }
                 System.Drawing.Brush brush = System.Drawing.SystemBrushes.ControlText;
                 _e.Graphics.DrawString( rowIndex, Font, brush,
-                    (float)( _e.RowBounds.Location.X + 15 ),
+                    _e.RowBounds.Location.X + 15,
                     _e.RowBounds.Location.Y + ( _e.RowBounds.Height - rowSize.Height ) / 2 );
                 base.OnRowPostPaint( _e );
             }
