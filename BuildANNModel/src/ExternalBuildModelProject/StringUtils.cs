@@ -136,16 +136,16 @@ namespace ExternalBuildModelProject
             int pos = -1;
             // Replace loops only when the replacement does not contain the search text; otherwise
             // it stops after one replacement, since looping would never end.
-            bool oneRound = with.IndexOf(what) == -1;
+            bool canRepeat = with.IndexOf(what) == -1;
             // Ordinal-free IndexOf uses the current culture; an empty "what" would loop forever
-            // when oneRound is true.
+            // when canRepeat is true.
             while ((pos = str.IndexOf(what)) != -1)
             {
                 if (pos > -1)
                 {
                     str = str.Substring(0, pos) + with + str.Substring(pos + what.Length);
                 }
-                if (!oneRound) break;
+                if (!canRepeat) break;
             }
             return str;
         }
