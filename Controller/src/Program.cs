@@ -540,10 +540,8 @@ namespace Controller
 
                     global::Core.Hardware.Watchdog.Reset();
 
-                    int x = 0;
                     while (KeyPad.HandlingKeypress)
                     {
-                      x++;
                       Thread.Sleep(50);
                     }
 
@@ -678,14 +676,11 @@ namespace Controller
 
     private static void LowBatteryCheck()
     {
-      float batteryAvg = 0;
-
       for (int i = 0; i < 3; i++)
       {
-        batteryAvg += (float)Core.Hardware.Battery.Update();
+        Core.Hardware.Battery.Update();
         global::System.Threading.Thread.Sleep(100);
       }
-      batteryAvg = batteryAvg / 3f;
 
       // battery is low, shutdown the device
       if (Core.Hardware.Battery.Update() < 5)

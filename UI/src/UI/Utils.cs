@@ -387,24 +387,24 @@ namespace UI
         {
             DrawingUtils.ClearScreenBuffer(true);
             string status = aStatus;
-            int minStatusWidth = 0;
+            int trimCount = 0;
 
             // Trims one character at a time and adds "..." until the text fits 380 pixels.
             while (FontUtils.MeasureString(FontUtils.FontSize.Small, status) > 380)
             {
-                status = aStatus.Substring(0, aStatus.Length - minStatusWidth) + "...";
-                minStatusWidth++;
+                status = aStatus.Substring(0, aStatus.Length - trimCount) + "...";
+                trimCount++;
             }
 
             LargeFont.DrawString(ref Display.Buffer, aTitle, 5, 8);
             SmallFont.DrawString(ref Display.Buffer, status, 5, 190);
 
             status = aTinyStatus;
-            minStatusWidth = 0;
+            trimCount = 0;
             while (FontUtils.MeasureString(FontUtils.FontSize.Tiny, status) > 380)
             {
-                status = aTinyStatus.Substring(0, aTinyStatus.Length - minStatusWidth) + "...";
-                minStatusWidth++;
+                status = aTinyStatus.Substring(0, aTinyStatus.Length - trimCount) + "...";
+                trimCount++;
             }
 
             TinyFont.DrawString(ref Display.Buffer, status, 5, 222);

@@ -63,33 +63,33 @@ namespace Core.Screens
         /// </summary>
         public void Draw(int aCursorX)
         {
-            int offset = SmallFont.MeasureChar(':')[0];
-            int offset2 = SmallFont.MeasureChar(' ')[0];
+            int colonWidth = SmallFont.MeasureChar(':')[0];
+            int spaceWidth = SmallFont.MeasureChar(' ')[0];
             int xLocation = 0;
-            int delta = SmallFont.MeasureChar('/')[0];
-            int space = SmallFont.MeasureChar('0')[0];
+            int slashWidth = SmallFont.MeasureChar('/')[0];
+            int digitWidth = SmallFont.MeasureChar('0')[0];
 
             // Adds gaps for the separators, each as wide as the small font draws it: "/" after the
             // month and day, " " after the year and ":" after the hour.
             if (aCursorX > 9)
             {
-                xLocation = (space * aCursorX) + (delta * 2) + offset2 + offset;
+                xLocation = (digitWidth * aCursorX) + (slashWidth * 2) + spaceWidth + colonWidth;
             }
             else if (aCursorX > 7)
             {
-                xLocation = (space * aCursorX) + (delta * 2) + offset2;
+                xLocation = (digitWidth * aCursorX) + (slashWidth * 2) + spaceWidth;
             }
             else if (aCursorX > 3)
             {
-                xLocation = (space * aCursorX) + (delta * 2);
+                xLocation = (digitWidth * aCursorX) + (slashWidth * 2);
             }
             else if (aCursorX > 1)
             {
-                xLocation = (space * aCursorX) + delta;
+                xLocation = (digitWidth * aCursorX) + slashWidth;
             }
             else
             {
-                xLocation = (space * aCursorX);
+                xLocation = (digitWidth * aCursorX);
             }
 
             // A position other than the cursor is drawn plain, which erases the previous
@@ -99,7 +99,7 @@ namespace Core.Screens
                 string val = new string(SetDate.Value[aCursorX], 1);
 
                 Core.Utils.DrawingUtils.DrawRectangle(
-                    10 + xLocation, 83, space + 1, 29, true, DrawingUtils.PixelColor.White);
+                    10 + xLocation, 83, digitWidth + 1, 29, true, DrawingUtils.PixelColor.White);
 
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
                     val, 10 + xLocation + 1, 85, true);
@@ -113,7 +113,7 @@ namespace Core.Screens
 
                 //Draw Cursor
                 Core.Utils.DrawingUtils.DrawRectangle(
-                    10 + xLocation, 83, space + 1, 29, true, DrawingUtils.PixelColor.Blue);
+                    10 + xLocation, 83, digitWidth + 1, 29, true, DrawingUtils.PixelColor.Blue);
 
                 Core.Utils.SmallFont.DrawString(ref Core.Hardware.Display.Buffer,
                     val, 10 + xLocation + 1, 85, false);

@@ -122,16 +122,16 @@ namespace Core.Screens
                 width += SmallFont.MeasureChar(c)[0];
             }
 
-            // The 200 and 240/2 values centre the text on a 400 by 240 screen. For example, text
-            // 100 pixels wide is drawn starting at x 150.
-            int centerX = 200;
+            // Half the display's width and height centre the text on the 400 by 240 screen. For
+            // example, text 100 pixels wide is drawn starting at x 150.
+            int centerX = Hardware.Display.Width / 2;
 
             int leftX = centerX - width/2; 
             
             // Height is taken from the first character, so an empty aText throws here.
             int height = SmallFont.MeasureChar(outString.ToCharArray()[0])[1];
             //Calculate Y coordinate
-            int y = 240/2 - height/2;
+            int y = Hardware.Display.Height / 2 - height/2;
     
             SmallFont.DrawString(ref Hardware.Display.Buffer, outString, leftX, y, false);
             

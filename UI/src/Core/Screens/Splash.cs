@@ -23,8 +23,6 @@ namespace Core.Screens {
             DrawingUtils.DrawRectangle(25,100, 45,75, true, DrawingUtils.PixelColor.Black);
             DrawingUtils.DrawRectangle(105,100, 210,75, true, DrawingUtils.PixelColor.Black);
 
-            FontUtils.MeasureString(FontUtils.FontSize.Tiny, Core.Text.Phrases.Common.SPLASH_BUTTON_1_PREFIX);
-
             SmallFont.DrawString(ref Hardware.Display.Buffer, Core.Text.Phrases.Common.SPLASH_BUTTON_1_PREFIX, 10,  108, false);
             SmallFont.DrawString(ref Hardware.Display.Buffer, Core.Text.Phrases.Common.SPLASH_BUTTON_1_SUFFIX, 108, 108, false);
 

@@ -34,7 +34,7 @@ namespace UI.Menus
         public static void Setup(IMenu aMenu, bool aShowProcessing)
         {
             CurrentMenu = aMenu;
-            string[] menuItems = aMenu.MenuItems();
+            aMenu.MenuItems();
         }
 
         public static void Draw()

@@ -16,7 +16,6 @@ namespace UI.Menus.Setup
     public class SetDate : IMenu
     {
         private Core.Text.Menus.Setup.SetDateTime.AbstractBaseClass language = null;
-        private Core.Text.Menus.Setup.Advanced.Watchdog.AbstractBaseClass language2 = null;
         /// <summary>
         /// Editor state is static so the opening menu can seed it before constructing this screen
         /// and DatePrompt can draw from it.
@@ -46,11 +45,6 @@ namespace UI.Menus.Setup
             else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language = new Core.Text.Menus.Setup.SetDateTime.Portuguese();
             else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language = new Core.Text.Menus.Setup.SetDateTime.Chinese();
             else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language = new Core.Text.Menus.Setup.SetDateTime.Spanish();
-
-            if (OldSettings.Language == Core.Text.Phrases.Language.ENGLISH) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.English();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.PORTUGUESE) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Portuguese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.CHINESE) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Chinese();
-            else if (OldSettings.Language == Core.Text.Phrases.Language.SPANISH) language2 = new Core.Text.Menus.Setup.Advanced.Watchdog.Spanish();
         }
 
         private string[] mMenuItems = new string[] { " " };
@@ -150,7 +144,7 @@ namespace UI.Menus.Setup
                         //The user must have pressed the right button to exit after entering a date
                         GenericMessage.DrawCentered("Processing...");
 
-                        DateTime dtNow = DateTime.Now;
+                        DateTime newDate = DateTime.Now;
                         bool errorShown = false;
 
                         try
@@ -176,14 +170,14 @@ namespace UI.Menus.Setup
                             int year = int.Parse(new string(Value, 4, 4));
                             if (year > 2300 || year < 1800) throw new Exception();
 
-                            dtNow = new DateTime(year, month, day, hour,
+                            newDate = new DateTime(year, month, day, hour,
                                 minute, 0);
 
                             // The hardware clock is set before system time, so a failure here
                             // still leaves system time unchanged.
-                            Core.Hardware.RTC.SetTime(dtNow);
+                            Core.Hardware.RTC.SetTime(newDate);
 
-                            Microsoft.SPOT.Hardware.Utility.SetLocalTime(dtNow);
+                            Microsoft.SPOT.Hardware.Utility.SetLocalTime(newDate);
                             // Updates the last-keypress timestamp using the newly set clock.
                             Core.Environment.lastKeypress = DateTime.Now.Ticks;
                         }

@@ -115,7 +115,6 @@ namespace UI.Menus.Setup.UpdateTimeFromGPS.Enabled
                 if (aKeyCode == KeyPad.KeyCode.Right)
                 {
                     Beeper.On(50);
-                    bool currentValue = GPS.SyncSystemClock;
                     // Update value based on this menu item
                     GPS.SyncSystemClock = (MenuController.CurrentMenuItem == 1);
                     Settings.Write("Device.GPS.SyncSystemClock", GPS.SyncSystemClock);

@@ -66,7 +66,6 @@ namespace UI.Menus.Setup.Wifi.Enabled
                 {
                     Beeper.On(50);
                     GenericMessage.DrawCentered(Core.Text.Phrases.Common.SAVING);
-                    bool currentValue = Esp32.Enabled;
 
                     // Set new value based on menu item
                     bool newValue = (MenuController.CurrentMenuItem == 1);

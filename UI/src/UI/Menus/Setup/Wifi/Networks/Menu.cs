@@ -54,7 +54,7 @@ namespace UI.Menus.Setup.Wifi.Networks
 
             // The entered passphrase is trimmed, so leading and trailing spaces are dropped and a
             // single-space prefill becomes empty.
-            string network = ((string)value).Trim();
+            string networkKey = ((string)value).Trim();
 
             // Any exception ends with false and no message.
             try
@@ -73,14 +73,14 @@ namespace UI.Menus.Setup.Wifi.Networks
                 tmpEsp32.Init();
 
                 GenericMessage.DrawCentered(language.CONNECTING_TO + " " + NetworkToUse + "...");
-                returnCode = tmpEsp32.Connect(NetworkToUse, network);
+                returnCode = tmpEsp32.Connect(NetworkToUse, networkKey);
                 tmpEsp32.Deinit();
 
                 // The SSID and key are stored only after a successful connection.
                 if (returnCode)
                 {
                     Esp32.SSID = NetworkToUse;
-                    Esp32.NetworkKey = network;
+                    Esp32.NetworkKey = networkKey;
                     Settings.Write("Device.Wifi.SSID", Esp32.SSID);
                     Settings.Write("Device.Wifi.NetworkKey", Esp32.NetworkKey);
                     Settings.Save();
@@ -119,8 +119,8 @@ namespace UI.Menus.Setup.Wifi.Networks
 
             // Item text is "SSID (…)", and the SSID is everything before the last " (". Text
             // without " (" makes Substring throw.
-            int firstSpace = aCurrentMenuItemText.LastIndexOf(" (");
-            NetworkToUse = aCurrentMenuItemText.Substring(0, firstSpace);
+            int ssidEnd = aCurrentMenuItemText.LastIndexOf(" (");
+            NetworkToUse = aCurrentMenuItemText.Substring(0, ssidEnd);
 
             TextPromptValue.ValueChanged updatePassword = new TextPromptValue.ValueChanged(UpdatePassword);
             TextPromptValue iValue = new TextPromptValue(updatePassword);
