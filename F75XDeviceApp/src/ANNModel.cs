@@ -29,7 +29,7 @@ namespace F75XDeviceApp
                 float[] neuronSpectraWeights = (float[])WavelengthNeurons[i];
                 for (int j = 0; j < this.Spectra.Length; j++)
                 {
-                    hiddenLayerSums[i] += neuronSpectraWeights[j] * (float)this.Spectra[j];
+                    hiddenLayerSums[i] += neuronSpectraWeights[j] * this.Spectra[j];
                 }
             }
           

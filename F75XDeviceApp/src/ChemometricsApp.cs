@@ -53,7 +53,6 @@ namespace F75XDeviceApp
             if (lotName == "")
                 lotName = "\\";
             string lotDescription = Path.GetFileName(aFullLotPath);
-            string countString = ThisLotData.RecordCount.ToString();
 
             LargeFont.DrawString(lotDescription, 5, 20, blackOnWhite);
 
@@ -283,20 +282,18 @@ namespace F75XDeviceApp
         /// </summary>
         public override void SetPredictions(AppMeasurement aMeasurement)
         {
-            AppMeasurement Meas = aMeasurement;
-
-            Meas.PredictionNames = new string[Models.Length];
-            Meas.PredictionValues = new float[Models.Length];
+            aMeasurement.PredictionNames = new string[Models.Length];
+            aMeasurement.PredictionValues = new float[Models.Length];
 
             for (int i = 0; i < Models.Length; ++i)
             {
                 Common.Model Model = Models[i];
                 // SetPrediction must run before PredictionName and PredictionValue are read, since
                 // those two are read back from the model.
-                Model.SetPrediction(Meas);
+                Model.SetPrediction(aMeasurement);
 
-                Meas.PredictionNames[i] = Model.PredictionName;
-                Meas.PredictionValues[i] = Model.PredictionValue;
+                aMeasurement.PredictionNames[i] = Model.PredictionName;
+                aMeasurement.PredictionValues[i] = Model.PredictionValue;
             }
         }
 

@@ -121,7 +121,6 @@ namespace F75XDeviceApp
             int retry = 0;
             string fileName = Path.GetFileName(aTextFile);
             UI.Utils.DrawProgressBar("Processing", "Uploading to Data Server", "Text measurement log file...", aPercProgress);
-            StringBuilder lResults = new StringBuilder();
             FileStream lStream = File.OpenRead(aTextFile); // Gets a Stream 
             lStream.Seek(0, SeekOrigin.Begin);
             // The file name goes out hex-encoded so it can be placed in the query string without
@@ -184,7 +183,6 @@ namespace F75XDeviceApp
             // 0.60 * 0.5 = 0.50.
             float lPercProgress = 0.20f + 0.60f * ((1 + (float)MeasurementsUploaded) / (float)MeasurementsToUpload);
             UI.Utils.DrawProgressBar("Processing", "Uploading to Data Server", "Measurement " + (1 + MeasurementsUploaded) + " of " + MeasurementsToUpload + "...", lPercProgress);
-            StringBuilder lResults = new StringBuilder();
             FileStream lStream = File.OpenRead(aMeasurementFile); // Gets a Stream 
             global::Common.Measurement lMeasurement = new global::Common.Measurement();
             lMeasurement.FromStream(lStream);

@@ -185,7 +185,7 @@ namespace F75XDeviceApp
             meas.ReferenceIntegrationTime = Options.ReferenceIntegrationTime;
 
             // Wait for the remainder of lamp-on time (min 500ms)
-            int SpareTime = 500 - (int)((DateTime.Now.Ticks - Core.Hardware.Lamp.LampOnTime) / 10000);
+            int SpareTime = 500 - (int)((DateTime.Now.Ticks - Core.Hardware.Lamp.LampOnTime) / TimeSpan.TicksPerMillisecond);
             if (SpareTime > 0) Thread.Sleep(SpareTime);
 
             // -1 means detect automatically. Any other value is used as the integration time
@@ -641,8 +641,7 @@ namespace F75XDeviceApp
             float aMaxCounts = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
             // How long we monitoring?
-            var mStart = System.DateTime.Now;
-            long mStartTicks = mStart.Ticks;
+            long mStartTicks = System.DateTime.Now.Ticks;
             while (true)
             {
                 // The accepted band is saturationTarget times (target ± 0.20). With a target of
@@ -670,7 +669,7 @@ namespace F75XDeviceApp
                     float gi = aCurrentIntegrationTime;
 
                     // The elapsed time is printed in milliseconds (ticks / 10000).
-                    Microsoft.SPOT.Debug.Print("T:" + ((System.DateTime.Now.Ticks - mStartTicks) / 10000) + " G: " + gi + "S: "  + aShutter);
+                    Microsoft.SPOT.Debug.Print("T:" + ((System.DateTime.Now.Ticks - mStartTicks) / TimeSpan.TicksPerMillisecond) + " G: " + gi + "S: "  + aShutter);
                     return gi;
                 }
 
@@ -679,11 +678,10 @@ namespace F75XDeviceApp
                 aMaxCounts = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
 
                 // Check for a time out
-                var newStart = System.DateTime.Now;
                 // Converging must take no longer than maxMSForInt (5000 ms) in total. On timeout
                 // both cached times are cleared so the next call starts from the default guess,
                 // and -1 is returned. Callers treat any value <= 0 as failure.
-                if ((newStart.Ticks - mStartTicks) / 10000 > maxMSForInt)
+                if ((System.DateTime.Now.Ticks - mStartTicks) / TimeSpan.TicksPerMillisecond > maxMSForInt)
                 {
                     lastShutterInt = 0;
                     lastSpecimenInt = 0;

@@ -44,7 +44,7 @@ namespace F75XDeviceApp
             lMeasurement.FromBytes(File.ReadAllBytes(aFile));
             // Only the in-memory copy is renamed; the file on disk is unchanged.
             lMeasurement.PredictionNames[0] = "Dry Matter";  // Temporarily overwrite the prediction name to uploaded to Fruit Maps only
-            uint parameters_processed = 0;
+            uint attempts = 0;
             DateTime lDate = lMeasurement.Timestamp;
             // Date format is M/D/YYYY H:M:S with no zero padding, e.g. 3/7/2024 9:5:0.
             String lDateString = lDate.Month.ToString() + "/" + lDate.Day + "/" + lDate.Year + " " + lDate.Hour + ":" + lDate.Minute + ":" + lDate.Second;
@@ -78,9 +78,9 @@ namespace F75XDeviceApp
             bool success = false;
 
             // Retries while the reply is empty, up to five attempts.
-            for (parameters_processed = 0; WifiUtils.ESP32.SendServerData("fruitmaps.com", "443", "GET " + lMeasure + " HTTP/1.1\r\nAccept: */*\r\nHost: fruitmaps.com\r\nUser-Agent: ESP8266\r\nConnection: keep-alive\r\n\r\n\n").Length == 0 && parameters_processed <= 3; parameters_processed++) { }
+            for (attempts = 0; WifiUtils.ESP32.SendServerData("fruitmaps.com", "443", "GET " + lMeasure + " HTTP/1.1\r\nAccept: */*\r\nHost: fruitmaps.com\r\nUser-Agent: ESP8266\r\nConnection: keep-alive\r\n\r\n\n").Length == 0 && attempts <= 3; attempts++) { }
             // Counts as success only if a reply arrived within the first three attempts.
-            if (parameters_processed < 3) { success = true; }
+            if (attempts < 3) { success = true; }
             if (success)
             {
                 Uploading = false;

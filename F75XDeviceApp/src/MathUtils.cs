@@ -21,15 +21,15 @@ namespace F75XDeviceApp
 
             // Calculate the linear regression here
 
-            float lAverageX = 0;
-            float lAverageY = 0;
+            float lSumX = 0;
+            float lSumY = 0;
             for (int ii = 0; ii < x.Length; ii++)
             {
-                lAverageX += x[ii];
-                lAverageY += y[ii];
+                lSumX += x[ii];
+                lSumY += y[ii];
             }
-            float lXBar = lAverageX / x.Length;
-            float lYBar = lAverageY / x.Length;
+            float lXBar = lSumX / x.Length;
+            float lYBar = lSumY / x.Length;
             float lSSQxx = 0;
             float lSSQxy = 0;
             for (int ii = 0; ii < x.Length; ii++)

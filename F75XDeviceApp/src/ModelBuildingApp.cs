@@ -109,13 +109,13 @@ namespace F75XDeviceApp
             Options.EstimateSpecimenDarkSpectra = Core.Utils.Settings.Read(Name + ".Options.EstimateSpecimenDarkSpectra", Options.EstimateSpecimenDarkSpectra);
             Options.EstimateReferenceDarkSpectra = Core.Utils.Settings.Read(Name + ".Options.EstimateReferenceDarkSpectra", Options.EstimateReferenceDarkSpectra);
             // Stored as float and clamped; -1 stays valid and means auto-detect integration time.
-            Options.ReferenceIntegrationTime = (int)Core.Utils.Settings.Read(Name + ".Options.ReferenceIntegrationTime", Options.ReferenceIntegrationTime, -1, 99999);
+            Options.ReferenceIntegrationTime = Core.Utils.Settings.Read(Name + ".Options.ReferenceIntegrationTime", Options.ReferenceIntegrationTime, -1, 99999);
             // Key is SpecimenIntegrationTime while the option is SampleIntegrationTime; it must
             // match the key in SaveOptions.
-            Options.SampleIntegrationTime = (int)Core.Utils.Settings.Read(Name + ".Options.SpecimenIntegrationTime", Options.SampleIntegrationTime, -1, 99999);
+            Options.SampleIntegrationTime = Core.Utils.Settings.Read(Name + ".Options.SpecimenIntegrationTime", Options.SampleIntegrationTime, -1, 99999);
             // Loading clamps to 1–255, while the menu below only allows 1–128.
-            Options.ReferenceScansToAverage = (int)Core.Utils.Settings.Read(Name + ".Options.ReferenceScansToAverage", Options.ReferenceScansToAverage, 1, 255);
-            Options.SampleScansToAverage = (int)Core.Utils.Settings.Read(Name + ".Options.SampleScansToAverage", Options.SampleScansToAverage, 1, 255);
+            Options.ReferenceScansToAverage = Core.Utils.Settings.Read(Name + ".Options.ReferenceScansToAverage", Options.ReferenceScansToAverage, 1, 255);
+            Options.SampleScansToAverage = Core.Utils.Settings.Read(Name + ".Options.SampleScansToAverage", Options.SampleScansToAverage, 1, 255);
             // Lot, tags, incrementation logic and bias values are stored on the SD card, so they
             // follow the card rather than the device settings.
             Options.DefaultLot = Core.Utils.Settings.ReadFromSDCard("DefaultLot", Options.DefaultLot);
@@ -222,8 +222,8 @@ namespace F75XDeviceApp
             measurement.ReferenceIntegrationTime = Options.ReferenceIntegrationTime;
 
             //make sure the lamp is warmed up
-            int d = (500 - (int)((DateTime.Now.Ticks - Core.Hardware.Lamp.LampOnTime) / 10000));
-            if (d > 0) { Thread.Sleep(d); }
+            int warmupRequired = (500 - (int)((DateTime.Now.Ticks - Core.Hardware.Lamp.LampOnTime) / TimeSpan.TicksPerMillisecond));
+            if (warmupRequired > 0) { Thread.Sleep(warmupRequired); }
             UI.Utils.DrawProgressBar("Processing", "Setting integration time...", measurement.Lot.ToUpper(), 0.15f);
             //see if integration time needs to be detected
             if (measurement.ReferenceIntegrationTime == -1)
@@ -924,16 +924,16 @@ namespace F75XDeviceApp
                 }
                 else if (lastSelectedItem.Equals("Lot Incrementation Logic"))
                 {
-                    string a = Options.IncrementationLogic.Lots[0];
-                    while (a != "<-")
+                    string selection = Options.IncrementationLogic.Lots[0];
+                    while (selection != "<-")
                     {
-                        a = UI.Utils.ShowMenu(Options.IncrementationLogic.Lots, a);
-                        int i = Array.IndexOf(Options.IncrementationLogic.Lots, a);
+                        selection = UI.Utils.ShowMenu(Options.IncrementationLogic.Lots, selection);
+                        int i = Array.IndexOf(Options.IncrementationLogic.Lots, selection);
                         if (i != -1) { 
-                            int g = UI.Utils.IntegerInput("Enter the count that triggers" + "\n" + "incrementing this lot.", Options.IncrementationLogic.Maximums[i], 1, 999);
-                            if (g != int.MinValue)
+                            int max = UI.Utils.IntegerInput("Enter the count that triggers" + "\n" + "incrementing this lot.", Options.IncrementationLogic.Maximums[i], 1, 999);
+                            if (max != int.MinValue)
                             {
-                                Options.IncrementationLogic.Maximums[i] = g;
+                                Options.IncrementationLogic.Maximums[i] = max;
                                 SaveOptions();
                             }
                         }
@@ -1012,47 +1012,47 @@ namespace F75XDeviceApp
                     {
                         advMenu = new string[] { "Scans to Average", "Log File", "Data Server" };
                     }
-                    string d = "Scans to Average";
-                    while (d != "<-")
+                    string selection = "Scans to Average";
+                    while (selection != "<-")
                     {
-                        d = UI.Utils.ShowMenu(advMenu, d);
-                        if (d.Equals("Bias Adjustments"))
+                        selection = UI.Utils.ShowMenu(advMenu, selection);
+                        if (selection.Equals("Bias Adjustments"))
                         {
-                            string bm = "";
+                            string modelNames = "";
                             for (int i = 0; i < Models.Length; i++)
                             {
-                                bm += Models[i].Name;
-                                if (i < Models.Length - 1) { bm += ","; }
+                                modelNames += Models[i].Name;
+                                if (i < Models.Length - 1) { modelNames += ","; }
                             }
                             // Bias menu is built from model names joined with commas, so a name
                             // containing a comma would break the index lookup.
-                            string a = Models[0].Name;
-                            while (a != "<-")
+                            string modelName = Models[0].Name;
+                            while (modelName != "<-")
                             {
-                                a = UI.Utils.ShowMenu(bm.Split(','), a);
-                                if (a != "<-")
+                                modelName = UI.Utils.ShowMenu(modelNames.Split(','), modelName);
+                                if (modelName != "<-")
                                 {
-                                    int predictionIndex = Array.IndexOf(bm.Split(','), a);
-                                    string k = "Intercept";
-                                    while (k != "<-")
+                                    int predictionIndex = Array.IndexOf(modelNames.Split(','), modelName);
+                                    string parameter = "Intercept";
+                                    while (parameter != "<-")
                                     {
-                                        k = UI.Utils.ShowMenu(new string[] { "Intercept", "Slope" }, k);
-                                        if (k == "Intercept")
+                                        parameter = UI.Utils.ShowMenu(new string[] { "Intercept", "Slope" }, parameter);
+                                        if (parameter == "Intercept")
                                         {
-                                            float g = UI.Utils.DecimalInput("Enter the bias correction intercept for" + "\n" + Models[predictionIndex].Name, Models[predictionIndex].BiasCorrectionIntercept, -9999, 9999, 4);
-                                            if (g != float.MinValue)
+                                            float biasvalue = UI.Utils.DecimalInput("Enter the bias correction intercept for" + "\n" + Models[predictionIndex].Name, Models[predictionIndex].BiasCorrectionIntercept, -9999, 9999, 4);
+                                            if (biasvalue != float.MinValue)
                                             {
-                                                Models[predictionIndex].BiasCorrectionIntercept = g;
+                                                Models[predictionIndex].BiasCorrectionIntercept = biasvalue;
                                                 SaveOptions();
                                             }
                                         }
-                                        else if (k == "Slope")
+                                        else if (parameter == "Slope")
                                         {
 
-                                            float g = UI.Utils.DecimalInput("Enter the bias correction slope for" + "\n" + Models[predictionIndex].Name, Models[predictionIndex].BiasCorrectionSlope, -9999, 9999, 4);
-                                            if (g != float.MinValue)
+                                            float biasvalue = UI.Utils.DecimalInput("Enter the bias correction slope for" + "\n" + Models[predictionIndex].Name, Models[predictionIndex].BiasCorrectionSlope, -9999, 9999, 4);
+                                            if (biasvalue != float.MinValue)
                                             {
-                                                Models[predictionIndex].BiasCorrectionSlope = g;
+                                                Models[predictionIndex].BiasCorrectionSlope = biasvalue;
                                                 SaveOptions();
                                             }
                                         }
@@ -1060,44 +1060,44 @@ namespace F75XDeviceApp
                                 }
                             }
                         }
-                        else if (d.Equals("Scans to Average"))
+                        else if (selection.Equals("Scans to Average"))
                         {
-                            int g = UI.Utils.IntegerInput("Enter the number of scans to average to use for" + "\n" + "measurements.", Options.SampleScansToAverage, 1, 128);
-                            if (g != int.MinValue)
+                            int scans = UI.Utils.IntegerInput("Enter the number of scans to average to use for" + "\n" + "measurements.", Options.SampleScansToAverage, 1, 128);
+                            if (scans != int.MinValue)
                             {
-                                Options.SampleScansToAverage = g;
+                                Options.SampleScansToAverage = scans;
                                 // One menu entry sets both scan counts to the same value.
                                 Options.ReferenceScansToAverage = Options.SampleScansToAverage;
                                 SaveOptions();
                             }
                         }
-                        else if (d.Equals("Log File"))
+                        else if (selection.Equals("Log File"))
                         {
                             TextOutputFile = UI.Utils.TextInput("Enter the file to log measurements to" + "\n" + "or leave this blank disable logging.", TextOutputFile).Trim();
                             SaveOptions();
                         }
-                        else if (d.Equals("Data Server"))
+                        else if (selection.Equals("Data Server"))
                         {
-                            string f = "";
+                            string defaultVal = "";
                             if (Options.DataServer.Trim().Length > 0)
                             {
                                 // Port 80 is shown as the bare address; other ports as
                                 // address:port.
                                 if (Options.DataServerPort.Equals("80"))
                                 {
-                                    f = Options.DataServer;
+                                    defaultVal = Options.DataServer;
                                 }
                                 else
                                 {
-                                    f = Options.DataServer + ":" + Options.DataServerPort;
+                                    defaultVal = Options.DataServer + ":" + Options.DataServerPort;
                                 }
                             }
                             else
                             {
-                                f = " ";
+                                defaultVal = " ";
                             }
-                            string h = UI.Utils.TextInput("ABCDEFGHIJKLMNOPQRSTUVWXYZ.:0123456789 ", "Enter the address of the data server" + "\n" + "used to archive measurements.", f);
-                            if (h.Trim().Length == 0)
+                            string server = UI.Utils.TextInput("ABCDEFGHIJKLMNOPQRSTUVWXYZ.:0123456789 ", "Enter the address of the data server" + "\n" + "used to archive measurements.", defaultVal);
+                            if (server.Trim().Length == 0)
                             {
                                 Options.DataServer = "";
                                 Options.DataServerPort = "";
@@ -1107,13 +1107,13 @@ namespace F75XDeviceApp
                                 // Input with a colon is split into address and port; without one
                                 // the port defaults to 80. An empty entry clears both but is not
                                 // saved.
-                                if (h.IndexOf(":") > -1)
+                                if (server.IndexOf(":") > -1)
                                 {
-                                    Options.DataServer = h.Split(':')[0]; Options.DataServerPort = h.Split(':')[1];
+                                    Options.DataServer = server.Split(':')[0]; Options.DataServerPort = server.Split(':')[1];
                                 }
                                 else
                                 {
-                                    Options.DataServer = h; Options.DataServerPort = "80";
+                                    Options.DataServer = server; Options.DataServerPort = "80";
                                 }
                                 SaveOptions();
                             }
@@ -1245,7 +1245,7 @@ namespace F75XDeviceApp
                 peaks[0] = Core.Utils.MathUtils.Max(Core.Hardware.Spectrometer.LastSpectra) - aZeroCounts;
                 // Ticks are 100 ns units, so dividing by 10000 gives milliseconds to compare with
                 // timeout.
-                if ((DateTime.Now.Ticks - startTime) / 10000 > timeout)
+                if ((DateTime.Now.Ticks - startTime) / TimeSpan.TicksPerMillisecond > timeout)
                 {
                     return -1;
                 }

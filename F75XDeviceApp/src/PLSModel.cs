@@ -35,8 +35,6 @@ namespace F75XDeviceApp
                 }
             }
 
-            int tempInt = 0;
-            tempInt = Common.Runtime.IsNETMF ? tempInt : 0;
             // The 1.25 scale applies only when the flag is on and WavelengthInterpolationC5 is
             // non-zero.
             if (ApplyLegacy751Fix && ((AppMeasurement)aMeasurement).WavelengthInterpolationC5 != 0)

@@ -69,7 +69,7 @@ namespace F75XDeviceApp {
             float modelWavelength = 0f;
 
             for (int modelPixel = 0; modelPixel < aModel.Wavelengths.Length; modelPixel++) {
-                modelWavelength = (float) aModel.Wavelengths[modelPixel];
+                modelWavelength = aModel.Wavelengths[modelPixel];
 
                 waveStart = modelWavelength - modelSmallestPixelHalf;
                 waveEnd = modelWavelength + modelSmallestPixelHalf;

@@ -592,11 +592,11 @@ namespace F75XDeviceApp
                             }
                             else
                             {
-                                string[] loads = FileUtils.ReadAllLines(LotUtils.Root + "LotsList.txt");
+                                string[] lots = FileUtils.ReadAllLines(LotUtils.Root + "LotsList.txt");
 
-                                if (loads.Length > 0)
+                                if (lots.Length > 0)
                                 {
-                                    selection = UI.Utils.ShowMenu(loads, loads[0]);
+                                    selection = UI.Utils.ShowMenu(lots, lots[0]);
                                     if (UI.Utils.ExitMenu == true)
                                     {
                                         ExitAppMenu = true;
@@ -874,8 +874,6 @@ namespace F75XDeviceApp
             string fileName = Path.GetFileName(aTextFile);
             UI.Utils.DrawProgressBar("Processing", "Uploading to Data Server", "Text measurement log file...", aPercProgress);
 
-            StringBuilder sb = new StringBuilder();
-
             FileStream fs = File.OpenRead(aTextFile);
             fs.Seek(0, SeekOrigin.Begin);
             //Metadata:
@@ -973,8 +971,6 @@ namespace F75XDeviceApp
             float perc = 0.2f + 0.6f * ((float)(MeasurementsUploaded + 1) / (float)MeasurementsToUpload);            
             UI.Utils.DrawProgressBar("Processing", "Uploading to Data Server", "Measurement " + (MeasurementsUploaded + 1).ToString() + " of " + MeasurementsToUpload.ToString() + "...", perc);
             
-            StringBuilder sb = new StringBuilder();
-
             // The file is parsed only to read MeasurementID. The position is then reset to 0 so
             // the raw bytes are sent from the start.
             FileStream fs = File.OpenRead(aMeasurementFile);
@@ -1125,13 +1121,13 @@ namespace F75XDeviceApp
                     }
                     else
                     {
-                        string[] loads = Core.Utils.FileUtils.ReadAllLines(Core.Utils.LotUtils.Root + "LotsList.txt");
-                        if (loads.Length > 0)
+                        string[] lots = Core.Utils.FileUtils.ReadAllLines(Core.Utils.LotUtils.Root + "LotsList.txt");
+                        if (lots.Length > 0)
                         {
                             string ret = "";
                             while (Core.Environment.ShutingDown == false && ExitAppMenu == false)
                             {
-                                ret = UI.Utils.ShowMenu(loads, loads[0]);
+                                ret = UI.Utils.ShowMenu(lots, lots[0]);
 
                                 if (UI.Utils.ExitMenu == true)
                                 {
@@ -1189,7 +1185,7 @@ namespace F75XDeviceApp
             return Options.DefaultLot;
         }
 
-        private void SetDefaultLot(string currentLotsNoSlashes)
+        private void SetDefaultLot(string lotPath)
         {
             // Snapshots the old level names and maximums so levels whose names are kept can keep
             // their saved maximums.
@@ -1198,7 +1194,7 @@ namespace F75XDeviceApp
 
             // The lot path is split into levels. Example: "\\Plant001\\Fruit012" gives
             // ["Plant001", "Fruit012"].
-            Options.IncrementationLogic.Lots = currentLotsNoSlashes.TrimEnd('\\').TrimStart('\\').Split('\\');
+            Options.IncrementationLogic.Lots = lotPath.TrimEnd('\\').TrimStart('\\').Split('\\');
             Options.IncrementationLogic.Maximums = new int[Options.IncrementationLogic.Lots.Length];
 
             string newLot = "";

@@ -26,7 +26,7 @@ namespace F75XDeviceApp.Menus
 			
 			// Wifi only counts when the module is enabled, the board version is 5 or later, and an
 			// SSID is set that is neither "NotSet" nor empty.
-			bool hasWifi = Core.Hardware.Esp32.Enabled && Core.Environment.BoardVersion >= 5 && !((string)Core.Hardware.Esp32.SSID).Equals("NotSet") && !((string)Core.Hardware.Esp32.SSID).Equals("");
+			bool hasWifi = Core.Hardware.Esp32.Enabled && Core.Environment.BoardVersion >= 5 && !Core.Hardware.Esp32.SSID.Equals("NotSet") && !Core.Hardware.Esp32.SSID.Equals("");
 			
 			// FruitMaps upload replaces the archive item only when wifi is usable and the archive
 			// action names FruitMaps.

@@ -70,16 +70,16 @@ namespace F75XDeviceApp.Menus
 
 		public void Show()
 		{
-			TextPromptValue.ValueChanged f = new TextPromptValue.ValueChanged(this.InputDialogValueChanged);
-			TextPromptValue fruitBin = new TextPromptValue(f);
-			fruitBin.Type = TextPromptValueType.Integer;
+			TextPromptValue.ValueChanged valueChanged = new TextPromptValue.ValueChanged(this.InputDialogValueChanged);
+			TextPromptValue scanCountValue = new TextPromptValue(valueChanged);
+			scanCountValue.Type = TextPromptValueType.Integer;
 
 			int SCANS_MAX = 5;
 			int SCANS_MIN = 1;
 			// Read is bounded to the same 1 to 5 range as the check above, so the prefilled value
 			// is always valid.
 			int ScansPerSide = Core.Utils.Settings.Read(Core.Environment.CurrentApp.Name + ".ScansPerSide", SDKAppCode.ScansPerSide, SCANS_MIN, SCANS_MAX);
-			GenericTextInput scanCountInput = new GenericTextInput("0123456789".ToCharArray(), SDKAppCode.TextPhrases.ENTER_NUMBER_OF_SCANS_PER_SIDE, StringUtils.Format((double)ScansPerSide, 0).ToString().ToCharArray(), fruitBin, null, null, true);
+			GenericTextInput scanCountInput = new GenericTextInput("0123456789".ToCharArray(), SDKAppCode.TextPhrases.ENTER_NUMBER_OF_SCANS_PER_SIDE, StringUtils.Format((double)ScansPerSide, 0).ToString().ToCharArray(), scanCountValue, null, null, true);
 			scanCountInput.InputFontSize = FontUtils.FontSize.Normal;
 
 			MenuController.Setup(scanCountInput);

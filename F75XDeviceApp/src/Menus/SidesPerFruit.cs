@@ -55,16 +55,16 @@ namespace F75XDeviceApp.Menus
 
 		public void Show()
 		{
-			TextPromptValue.ValueChanged f = new TextPromptValue.ValueChanged(this.InputDialogValueChanged);
-			TextPromptValue fruitBin = new TextPromptValue(f);
-			fruitBin.Type = TextPromptValueType.Integer;
+			TextPromptValue.ValueChanged valueChanged = new TextPromptValue.ValueChanged(this.InputDialogValueChanged);
+			TextPromptValue sideCountValue = new TextPromptValue(valueChanged);
+			sideCountValue.Type = TextPromptValueType.Integer;
 
 			// These bounds only limit the prefilled value; an entered 5 is still rejected by the 1
 			// to 4 check.
 			int SIDES_MAX = 5;
 			int SIDES_MIN = 1;
 			int SidesPerFruit = Core.Utils.Settings.Read(Core.Environment.CurrentApp.Name + ".SidesPerFruit", SDKAppCode.SidesPerFruit, SIDES_MIN, SIDES_MAX);
-			GenericTextInput sideCountInput = new GenericTextInput("0123456789".ToCharArray(), SDKAppCode.TextPhrases.ENTER_NUMBER_OF_SIDES_PER_FRUIT, StringUtils.Format((double)SidesPerFruit, 0).ToString().ToCharArray(), fruitBin, null, null, true);
+			GenericTextInput sideCountInput = new GenericTextInput("0123456789".ToCharArray(), SDKAppCode.TextPhrases.ENTER_NUMBER_OF_SIDES_PER_FRUIT, StringUtils.Format((double)SidesPerFruit, 0).ToString().ToCharArray(), sideCountValue, null, null, true);
 			sideCountInput.InputFontSize = FontUtils.FontSize.Normal;
 
 			MenuController.Setup(sideCountInput);

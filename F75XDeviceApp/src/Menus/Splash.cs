@@ -41,7 +41,6 @@ namespace F75XDeviceApp.Menus
             // White boxes clear the areas behind the key hint labels.
             Core.Utils.DrawingUtils.DrawRectangle(25, 100, 45, 75, true, Core.Utils.DrawingUtils.PixelColor.White);
             Core.Utils.DrawingUtils.DrawRectangle(105, 100, 210, 75, true, Core.Utils.DrawingUtils.PixelColor.White); 
-            FontUtils.MeasureString(FontUtils.FontSize.Tiny, Phrases.Common.SPLASH_BUTTON_1_PREFIX);
 
             // Labels
             SmallFont.DrawString(ref Display.Buffer, "Press", 10, 108);

@@ -49,7 +49,7 @@ namespace F75XDeviceApp.Utils
                         {
                             // Only the part after "PREFIX_" is stored, e.g. "abc_x.app" with
                             // prefix "abc" gives "x".
-                            string eapName = Path.GetFileNameWithoutExtension(app).Substring((AppGroupPrefix + "_").Length);
+                            string eapName = appName.Substring((AppGroupPrefix + "_").Length);
                             list.Add(eapName);
                         }
                     }
