@@ -94,8 +94,7 @@ namespace AppBuilder.Controls
 					{
 						foreach (DataGridViewRow row in SelectedRows)
 						{
-							string tagValue = "DELETE";
-							row.Tag = tagValue;
+							row.Tag = "DELETE";
 						}
 
 						// The count is taken before any removal because SelectedRows shrinks as
@@ -148,7 +147,6 @@ namespace AppBuilder.Controls
 					// Update writes the pending deletes and nulls. Fill then reloads the table
 					// from the database.
 					da.Update(dt);
-					((DataTable)((DataGridView)sender).DataSource).GetChanges();
 					da.Fill(dt);
 					EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
 					Program.mainForm.dataTabContents.RefreshGraphs();
@@ -272,9 +270,7 @@ namespace AppBuilder.Controls
 					}
 				}
 			}
-			string lStr = lclipboardString.ToString();
-
-			System.Windows.Forms.Clipboard.SetText(lStr, TextDataFormat.UnicodeText);
+			System.Windows.Forms.Clipboard.SetText(lclipboardString.ToString(), TextDataFormat.UnicodeText);
 		}
 
 		/// <summary>
@@ -289,7 +285,7 @@ namespace AppBuilder.Controls
 				return;
 			}
 			// Index of the last fully visible row, used later to scroll the pasted area into view.
-			int aOriginalLastVisibleRowY = FirstDisplayedScrollingRowIndex + DisplayedRowCount(false) - 1;
+			int originalLastVisibleRow = FirstDisplayedScrollingRowIndex + DisplayedRowCount(false) - 1;
 			
 			DbDataAdapter da = (DbDataAdapter)Tag;
 
@@ -466,9 +462,9 @@ namespace AppBuilder.Controls
 			// Scrolls down by the number of pasted rows below the view. Example: the first
 			// displayed row is 10 and 20 rows are shown, so the last visible row is 29. If the
 			// last pasted row is 33, the grid scrolls to start at 14.
-			if (lLastUsedRow > aOriginalLastVisibleRowY)
+			if (lLastUsedRow > originalLastVisibleRow)
 			{
-				FirstDisplayedScrollingRowIndex = FirstDisplayedScrollingRowIndex + (lLastUsedRow - aOriginalLastVisibleRowY);
+				FirstDisplayedScrollingRowIndex = FirstDisplayedScrollingRowIndex + (lLastUsedRow - originalLastVisibleRow);
 			}
 			Focus();
 			if(startCell != null)
@@ -518,18 +514,7 @@ namespace AppBuilder.Controls
 			var copyValues = new Dictionary<Int32, Dictionary<Int32, string>>();
 
 			GC.Collect();
-			int lineCount = 0;
-			for (int i = 0; i < clipboardValue.Length; i++)
-			{
-				i = clipboardValue.IndexOf('\r', i);
-				lineCount++;
-				if (i == -1)
-				{
-					break;
-				}
-			}
-			String[] lArrValue = new String[lineCount];
-			lArrValue = clipboardValue.Split(new char[] { '\r' }, StringSplitOptions.RemoveEmptyEntries);
+			String[] lArrValue = clipboardValue.Split(new char[] { '\r' }, StringSplitOptions.RemoveEmptyEntries);
 			GC.Collect();
 			for (int i = 0; i <= lArrValue.Length - 1; i++)
 			{
@@ -597,7 +582,7 @@ namespace AppBuilder.Controls
 				ContextMenuStrip Menu = new ContextMenuStrip();
 				Menu.Closing += Menu_Closing;
 
-				DataGridViewColumn[] cols = new DataGridViewColumn[] { };
+				DataGridViewColumn[] cols;
 				if (hitTest.ColumnIndex == -1)
 				{
 					cols = Columns.Cast<DataGridViewColumn>().ToArray();
@@ -724,8 +709,8 @@ namespace AppBuilder.Controls
 							this.SelectedCells[0].OwningColumn.HeaderText.Contains("Reference Value") ||
 							this.SelectedCells[0].OwningColumn.HeaderText.Contains("Predicted Value"))
 						{
-							autoSizeColumnButton = new ToolStripMenuItem();
-							MouseEventHandler myAutoSizeMouseEventHandler = (aObject, aEventArgs) =>
+							ToolStripMenuItem setCellsTextButton = new ToolStripMenuItem();
+							MouseEventHandler setCellsTextHandler = (aObject, aEventArgs) =>
 							{
 								var enterStringDialog = new Dialogs.EnterTextForAllRows();
 								enterStringDialog.StartPosition = FormStartPosition.CenterParent;
@@ -754,10 +739,10 @@ namespace AppBuilder.Controls
 									}
 								}
 							};
-							autoSizeColumnButton.Font = DefaultCellStyle.Font;
-							autoSizeColumnButton.MouseDown += myAutoSizeMouseEventHandler;
-							autoSizeColumnButton.Text = "Set Selected Cells Text...";
-							Menu.Items.Add(autoSizeColumnButton);
+							setCellsTextButton.Font = DefaultCellStyle.Font;
+							setCellsTextButton.MouseDown += setCellsTextHandler;
+							setCellsTextButton.Text = "Set Selected Cells Text...";
+							Menu.Items.Add(setCellsTextButton);
 						}
 					}
 					this.ContextMenuStrip = Menu;
@@ -768,7 +753,7 @@ namespace AppBuilder.Controls
 				autoSizeColumnButton = new ToolStripMenuItem();
 				// Widens columns, never narrows them, to the measured text plus 5 pixels. Example:
 				// text measuring 87.3 becomes a width of 92.
-				MouseEventHandler myAutoSizeMouseEventHandler2 = (aObject, aEventArgs) =>
+				MouseEventHandler autoSizeColumnsHandler = (aObject, aEventArgs) =>
 					{
 						Graphics graphWindow = this.CreateGraphics();
 						foreach (DataGridViewRow row in Rows)
@@ -800,7 +785,7 @@ namespace AppBuilder.Controls
 						}
 					};
 				autoSizeColumnButton.Font = DefaultCellStyle.Font;
-				autoSizeColumnButton.MouseDown += myAutoSizeMouseEventHandler2;
+				autoSizeColumnButton.MouseDown += autoSizeColumnsHandler;
 				if (hitTest.ColumnIndex == -1)
 				{
 					autoSizeColumnButton.Text = "Autosize Columns";

@@ -11,7 +11,7 @@ public class FastSort
 
 
     /// <summary>
-    /// Despite the name, this runs insertion sort over the whole array. Reverse order negates each
+    /// Runs insertion sort over the whole array. Reverse order negates each
     /// comparison, and equal strings keep their order. An empty array gives hi0 = -1, so nothing
     /// happens.
     /// </summary>

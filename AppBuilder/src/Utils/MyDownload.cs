@@ -25,7 +25,6 @@ public class MyDownload
 
         download.Download();
         download.Dispose();
-        download = null;
     }
 
 

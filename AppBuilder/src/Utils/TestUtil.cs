@@ -21,10 +21,9 @@ namespace AppBuilder.Utils
 			dllsFromOtherFolders.Add(Path.Combine(systemPath, "CoreText.dll"));
 			dllsFromOtherFolders.Add(Path.Combine(systemPath, "UI.dll"));
 
-			string[] dllsToLoad = dllsFromOtherFolders.ToArray();
 			// Supporting libraries are loaded first so the app assembly can resolve its references
 			// from the already loaded set rather than by probing.
-			foreach (string dllToLoad in dllsToLoad)
+			foreach (string dllToLoad in dllsFromOtherFolders)
 				Assembly.UnsafeLoadFrom(dllToLoad);
 
 			Assembly dll;
@@ -49,7 +48,7 @@ namespace AppBuilder.Utils
 				Console.WriteLine(ex.Message);
 			}
 
-			dynamic svc = customApp.CreateMeasurement();
+			dynamic measurement = customApp.CreateMeasurement();
 			//set spectra
 			var Spectra = new float[] {   -0.002904842f, -0.00418666f, -0.005151456f,
 			-0.005572872f , -0.005254031f , -0.00445271f , -0.003101894f , -0.001570195f ,
@@ -83,7 +82,7 @@ namespace AppBuilder.Utils
 				customApp.Models[i].Spectra = (float[])Spectra.Clone();
 			}
 			// Predictions run only after every model has a spectrum assigned.
-			customApp.SetPredictions(svc);
+			customApp.SetPredictions(measurement);
 			System.Windows.Forms.MessageBox.Show("BootText: " + customApp.BootText + "\nDefaultTags: " + customApp.Options.DefaultTags);
 		}
 	}
