@@ -19,7 +19,7 @@ namespace BuildPLSModel
     {
         public static Guid CurrentAppID = Guid.Empty;
 
-        public static string TempFolder = "";
+        public static string AppFolder = "";
         public static string CurrentFolder = "";
 
         static void Main(string[] args)
@@ -34,7 +34,7 @@ namespace BuildPLSModel
             Program.CurrentAppID = Guid.Parse(XmlUtil.ReadValue(overview, prefix, suffix, Guid.Empty.ToString()));
 
             CurrentFolder = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            TempFolder = args[0];
+            AppFolder = args[0];
 
             var connString = XmlUtil.ReadValue(overview, "<AppBuilderDatabase>", "</AppBuilderDatabase>", Path.Combine(args[0], "AppData.mdb"));
 
@@ -52,8 +52,7 @@ namespace BuildPLSModel
             NMathConfiguration.LicenseKey = Properties.Settings.Default.Key;
             System.Environment.SetEnvironmentVariable("NMATH_LICENSE_KEY", NMathConfiguration.LicenseKey);
 
-            var shimFolderName = Path.GetFullPath(Path.Combine(new string[]{ Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) }));
-            NMathConfiguration.NativeLocation = shimFolderName;
+            NMathConfiguration.NativeLocation = Path.GetFullPath(Path.Combine(new string[]{ Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) }));
             System.Environment.SetEnvironmentVariable("NMATH_NATIVE_LOCATION", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
 
             // args[1] must be a valid GUID, or Guid.Parse throws before any work is done.
@@ -116,8 +115,6 @@ namespace BuildPLSModel
 
             DataTable tdata = Database.ExecuteSelectSQL(tdataSQL);
 
-            StringBuilder problemTs = new StringBuilder();
-            
             // A spectrum of the wrong length is replaced by this all-zero row, which keeps the
             // matrix rectangular. Its reference value is still kept, so t and x stay the same
             // length.
@@ -170,7 +167,7 @@ namespace BuildPLSModel
 
             Database.ExecuteSql(updatemodel);
 
-            SaveStatistics(model, TempFolder);
+            SaveStatistics(model, AppFolder);
         }
 
         /// <summary>

@@ -152,8 +152,7 @@ namespace BuildPLSModel
                     cmd.CommandType = CommandType.Text;
                     try
                     {
-                        int count = Convert.ToInt32(cmd.ExecuteScalar());
-                        return count;
+                        return Convert.ToInt32(cmd.ExecuteScalar());
                     }
                     catch (Exception)
                     {

@@ -57,13 +57,11 @@ namespace BuildPLSModel
         /// </summary>
         public static string[] SplitWavelengthsToString(string aInput, float binSize)
         {
-            string inputString = aInput;
-
             string fullString = "";
 
             try
             {
-                foreach (string s in inputString.Split(','))
+                foreach (string s in aInput.Split(','))
                 {
                     string[] vals = s.Split('-');
 
@@ -92,8 +90,7 @@ namespace BuildPLSModel
                     }
                 }
 
-                string s1 = fullString.TrimEnd(',');
-                return s1.Split(',');
+                return fullString.TrimEnd(',').Split(',');
             }
             catch (Exception)
             {

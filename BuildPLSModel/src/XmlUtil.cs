@@ -13,9 +13,7 @@ namespace BuildPLSModel
         /// </summary>
         public static string ReadValue(string aFile, string aPrefix, string aSuffix, string aDefaultValue)
         {
-            string file = aFile;
-
-            var content = File.ReadAllText(file);
+            var content = File.ReadAllText(aFile);
 
             if (content.Contains(aPrefix) && content.Contains(aSuffix))
             {

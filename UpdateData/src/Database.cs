@@ -103,8 +103,7 @@ namespace UpdateData
                     sql, Connection))
                 {
                     cmd.CommandType = CommandType.Text;
-                    int RecordsAffected = cmd.ExecuteNonQuery();
-                    return RecordsAffected;
+                    return cmd.ExecuteNonQuery();
                 }
             }
         }

@@ -186,7 +186,6 @@ namespace UpdateData
                     dynamic measurement = F75XAppBuilder.CreateMeasurement();
 
                     F75XAppBuilder.SetModel(measurement, model);
-                    int modelIndex = Array.IndexOf(measurement.Models, model);
 
                     // Get spectra for this test sample
                     string[] spectraList = ((string)row["Spectra"]).Split(',');

@@ -168,7 +168,6 @@ namespace BuildANNModel
 
                 build.Close();
                 build.Dispose();
-                build = null;
             }
             catch (Exception exp)
             {
@@ -180,8 +179,7 @@ namespace BuildANNModel
 
         static void build_DataReceived(object sender, DataReceivedEventArgs e)
         {
-            string output = e.Data;
-            Console.Write(output);
+            Console.Write(e.Data);
         }
     }
 }

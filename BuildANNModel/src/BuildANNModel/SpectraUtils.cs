@@ -60,12 +60,11 @@ namespace BuildANNModel
         /// </summary>
         public static string[] SplitWavelengthsToString(string aInput, float binSize)
         {
-            string input = aInput;
             string output = "";
 
             try
             {
-	            foreach (string token in input.Split(',')) 
+	            foreach (string token in aInput.Split(',')) 
                  {
                 	string[] values = token.Split('-');
 	            	
