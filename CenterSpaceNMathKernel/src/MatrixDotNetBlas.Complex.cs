@@ -8,7 +8,7 @@ namespace CenterSpace.NMath.Kernel
         /// <summary>
         /// Double-precision back-transform of eigenvectors after balancing. The arguments are
         /// forwarded unchanged, and results come back through v and info. The native return value
-        /// is stored but never examined, so the caller must check info.
+        /// is not examined, so the caller must check info.
         /// </summary>
         private static unsafe void NativeGebak(
             char *job, 
@@ -28,7 +28,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: dgebak");
             }              
-            int status = Interop.NativeMethods.dgebak(
+            Interop.NativeMethods.dgebak(
               job, 
               side, 
               n, 
@@ -68,7 +68,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: dspevx");
             }              
-            int status = Interop.NativeMethods.dspevx(
+            Interop.NativeMethods.dspevx(
               jobz, 
               range, 
               uplo, 
@@ -130,7 +130,7 @@ namespace CenterSpace.NMath.Kernel
                 {
                     NMathConfiguration.Log("Native call: cgeevx");
                 }              
-                int status = Interop.NativeMethods.cgeevx(
+                Interop.NativeMethods.cgeevx(
                   balanc, 
                   jobvl, 
                   jobvr, 
@@ -175,7 +175,7 @@ namespace CenterSpace.NMath.Kernel
             // NativeMethods directly. For that reason it writes no verbose log line, unlike its
             // neighbours. The caller supplies work and lwork, so sizing the workspace is the
             // caller's responsibility here.
-            int result = ((Interop.IBridgeMatrixKernel)BridgeManager.Instance.CurrentBridgeKernel).Cgeev(
+            ((Interop.IBridgeMatrixKernel)BridgeManager.Instance.CurrentBridgeKernel).Cgeev(
               jobvl, 
               jobvr, 
               n, 
@@ -296,7 +296,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: ctpmv");
             }              
-            int status = Interop.NativeMethods.ctpmv(
+            Interop.NativeMethods.ctpmv(
               uplo, 
               trans, 
               diag, 
@@ -320,7 +320,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: caxpy");
             }              
-            int status = Interop.NativeMethods.caxpy(
+            Interop.NativeMethods.caxpy(
               n, 
               alpha, 
               x, 
@@ -422,7 +422,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: cgbmv");
             }              
-            int status = Interop.NativeMethods.cgbmv(
+            Interop.NativeMethods.cgbmv(
               trans, 
               m, 
               n, 
@@ -478,7 +478,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: cgttrf");
             }              
-            int status = Interop.NativeMethods.cgttrf(
+            Interop.NativeMethods.cgttrf(
               n, 
               dl, 
               d, 
@@ -547,7 +547,7 @@ namespace CenterSpace.NMath.Kernel
                 {
                     NMathConfiguration.Log("Native call: cgtcon");
                 }              
-                int status = Interop.NativeMethods.cgtcon(
+                Interop.NativeMethods.cgtcon(
                   norm, 
                   n, 
                   dl, 
@@ -575,7 +575,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: cpttrf");
             }              
-            int status = Interop.NativeMethods.cpttrf(
+            Interop.NativeMethods.cpttrf(
               n, 
               d, 
               e, 
@@ -599,7 +599,7 @@ namespace CenterSpace.NMath.Kernel
             {
                 NMathConfiguration.Log("Native call: cpttrs");
             }              
-            int status = Interop.NativeMethods.cpttrs(
+            Interop.NativeMethods.cpttrs(
               uplo, 
               n, 
               nrhs, 

@@ -146,8 +146,8 @@ namespace CenterSpace.NMath.Kernel
       // its defaults. Every entry not set here stays 0.
       m_iparm[0] = 1;    /* No solver default */
       // In MKL's zero-based iparm layout, index 27 selects single precision. This matches the
-      // float buffers passed on this path. The inline note describes a different purpose.
-      m_iparm[27] = 1;   /* Check matrix structure */
+      // float buffers passed on this path.
+      m_iparm[27] = 1;   /* Single precision */
 
       fixed (IntPtr* pt_local = &m_pt[0])
       {
@@ -187,7 +187,7 @@ namespace CenterSpace.NMath.Kernel
           phase = 22;          /* only factorization */
           // The native call can write to iparm, so this entry is set again before the second
           // phase.
-          iparm_local[27] = 1; /* Check matrix structure */
+          iparm_local[27] = 1; /* Single precision */
           if (NMathConfiguration.LogVerbose)
           {
             NMathConfiguration.Log("Native call: pardiso_");
@@ -493,7 +493,7 @@ namespace CenterSpace.NMath.Kernel
         m_iparm[j] = 0;
       }
       m_iparm[0] = 1;    /* No solver default */
-      m_iparm[27] = 1;   /* Check matrix structure */
+      m_iparm[27] = 1;   /* Single precision */
 
       fixed (IntPtr* pt_local = &m_pt[0])
       {

@@ -36,7 +36,7 @@ namespace CenterSpace.NMath.Visualizers.DataProviders
       {
         if (data_ != null)
           return data_.Cols;
-        // -1 when there is no matrix, so the base Columns getter yields one blank column.
+        // -1 when there is no matrix, so the base Columns getter returns null.
         return -1;
       }
     }
