@@ -162,6 +162,13 @@ public class GridTests : IDisposable
 		grid.CurrentCell = grid[8, 3];
 		Assert.Equal(3, grid.CurrentCell.RowIndex);
 
+		// The key column in the selection is kept; the other cells are cleared.
+		grid.CurrentCell = grid[6, 3];
+		Select(0, 3, 6, 3);
+		Key(Keys.Delete);
+		Assert.Equal(DBNull.Value, Cell(4, "Lots"));
+		Assert.True(grid.Enabled);
+
 		grid.ClearSelection();
 		grid.Rows[4].Selected = true;
 		Key(Keys.Delete);

@@ -110,11 +110,16 @@ namespace AppBuilder.Controls
 					{
 
 						// The two lists stay parallel: rows[x] is the key of the row that owns the
-						// cell in columns[x]. Cells are found again by key rather than by index.
+						// cell in columns[x]. Cells are found again by key rather than by index, so
+						// the key column itself is never cleared.
 						List<int> columns = new List<int>();
 						List<Guid> rows = new List<Guid>();
 						foreach (DataGridViewCell cell in SelectedCells)
 						{
+							if (cell.ColumnIndex == 0)
+							{
+								continue;
+							}
 							rows.Add((Guid)cell.OwningRow.Cells[0].Value);
 							columns.Add(cell.ColumnIndex);
 						}
@@ -210,6 +215,9 @@ namespace AppBuilder.Controls
 			catch (Exception ex)
 			{
 				Console.WriteLine(ex.ToString());
+				Enabled = true;
+				EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
+				MessageBox.Show("Error deleting values");
 			}
 		}
 
