@@ -115,23 +115,17 @@ namespace BuildPLSModel
 
             DataTable tdata = Database.ExecuteSelectSQL(tdataSQL);
 
-            // A spectrum of the wrong length is replaced by this all-zero row, which keeps the
-            // matrix rectangular. Its reference value is still kept, so t and x stay the same
-            // length.
+            // A row whose spectrum has the wrong length is left out, with its reference value, so
+            // the matrix stays rectangular and t and x stay the same length.
             double[] zeroSpectrum = new double[wavelengths.Length];
 
             foreach (DataRow row in tdata.Rows)
             {
-                t.Add((double)row["ReferenceValue"]);
-
                 double[] spectrum = StringUtils.ToDoubles(((string)row["Spectra"]).Split(','));
 
-                if (spectrum.Length != zeroSpectrum.Length)
+                if (spectrum.Length == zeroSpectrum.Length)
                 {
-                    x.Add(zeroSpectrum);
-                }
-                else
-                {
+                    t.Add((double)row["ReferenceValue"]);
                     x.Add(spectrum); 
                 }
             }
@@ -245,7 +239,8 @@ namespace BuildPLSModel
 
             sb.AppendLine("      " + modelName + ".Wavelengths = new float[] { " + string.Join(", ", wavelengths.ToArray().Select(b => b + "f")) + " };");
             sb.AppendLine("      " + modelName + ".RegressionCoefficients = new float[] { " + regCoeffString + " };");
-            sb.AppendLine("      " + modelName + ".Intercept = " + plsModels.Rows[0]["Intercept"]+ "f;");
+            // A model never built has no intercept yet, and 0 is emitted for it.
+            sb.AppendLine("      " + modelName + ".Intercept = " + (plsModelRow["Intercept"] == DBNull.Value ? 0 : plsModelRow["Intercept"]) + "f;");
 
             sb.AppendLine("      " + modelName + ".TrainingDataStatsFile = Environment.SettingsFolder + \"" + (Guid)row["ID"] + ".TrainingSetStats.txt\";");
 

@@ -34,11 +34,13 @@ namespace BuildPLSModel.Tests
             {
                 new SqliteCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "AppData.sql")), c).ExecuteNonQuery();
                 var m = new SqliteCommand("INSERT INTO Models (ID, Name, Wavelengths, SpectraBinSizeNM) VALUES ($id, 'Brix', $w, 2);" +
-                    "INSERT INTO PLSModels (ModelID, PrincipalComponents, RegressionCoefficients, Intercept, ZMUV, MeanCentered) VALUES ($id, $pcs, $rc, 0.25, 0, 1)", c);
+                    "INSERT INTO PLSModels (ModelID, PrincipalComponents, RegressionCoefficients, Intercept, ZMUV, MeanCentered) VALUES ($id, $pcs, $rc, $ic, 0, 1)", c);
                 m.Parameters.AddWithValue("$id", Model);
                 m.Parameters.AddWithValue("$w", wavelengths);
                 m.Parameters.AddWithValue("$pcs", pcs);
                 m.Parameters.AddWithValue("$rc", (object)coefficients ?? DBNull.Value);
+                // A model never built has neither coefficients nor intercept.
+                m.Parameters.AddWithValue("$ic", coefficients == null ? (object)DBNull.Value : 0.25);
                 m.ExecuteNonQuery();
                 // Spectra spanned by three shapes over 11 wavelengths; reference = 5 + sum 0.02 (j - 5) x_j.
                 for (int i = 0; i < rows; i++)
@@ -73,12 +75,14 @@ namespace BuildPLSModel.Tests
         public void BuildStoresAModelThatReproducesTheReferenceValues()
         {
             MakeApp("900-920", 3, null, 12);
+            // A training row whose spectrum doesn't span the wavelengths is left out.
+            Scalar("INSERT INTO ModelData (ID, ModelID, ReferenceValue, Train, Spectra) VALUES ('" + Guid.NewGuid() + "', '" + Model + "', 500, 1, '1000,1000')");
             string code = Run(folder, Model, "/Build");
 
             double[] b = ((string)Scalar("SELECT RegressionCoefficients FROM PLSModels")).Split(',').Select(double.Parse).ToArray();
             double intercept = (double)Scalar("SELECT Intercept FROM PLSModels");
             using (var c = Db())
-            using (var r = new SqliteCommand("SELECT ReferenceValue, Spectra FROM ModelData", c).ExecuteReader())
+            using (var r = new SqliteCommand("SELECT ReferenceValue, Spectra FROM ModelData WHERE ReferenceValue < 500", c).ExecuteReader())
                 while (r.Read())
                     Assert.Equal(r.GetDouble(0), intercept + r.GetString(1).Split(',').Select(double.Parse).Zip(b, (x, w) => x * w).Sum(), 6);
             Assert.Equal(3, StatisticsFiles().Length);
@@ -104,16 +108,16 @@ namespace BuildPLSModel.Tests
         }
 
         [Theory]
-        [InlineData("1.5,2.5,-1", "{ 1.5f, 2.5f, -1f }")]
-        [InlineData(null, "{ 1f, 1f, 1f }")]
-        public void CodeOnlyPrintsTheStoredModel(string stored, string printed)
+        [InlineData("1.5,2.5,-1", "{ 1.5f, 2.5f, -1f }", "0.25f")]
+        [InlineData(null, "{ 1f, 1f, 1f }", "0f")]
+        public void CodeOnlyPrintsTheStoredModel(string stored, string printed, string intercept)
         {
             MakeApp("900-904", 2, stored, 3);
             string code = Run(folder, Model, "/Code");
 
             Assert.Contains(".Wavelengths = new float[] { 900f, 902f, 904f };", code);
             Assert.Contains(".RegressionCoefficients = new float[] " + printed + ";", code);
-            Assert.Contains(".Intercept = 0.25f;", code);
+            Assert.Contains(".Intercept = " + intercept + ";", code);
             Assert.Contains(".MeanCentering = true;", code);
             Assert.Equal(DBNull.Value, Scalar("SELECT ModelBuildID FROM PLSModels"));
         }
