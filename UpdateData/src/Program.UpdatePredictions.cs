@@ -208,12 +208,14 @@ namespace UpdateData
 
                     try
                     {
-                        // Failure is swallowed as in the source-data branch, so PredictionValue
-                        // may keep the previous row's value.
+                        // The model is shared by every row, so a row it can't predict is
+                        // skipped rather than given the previous row's PredictionValue.
                         model.SetPrediction(measurement);
                     }
-                    catch (Exception)
+                    catch (Exception err2)
                     {
+                        Console.WriteLine("Err: Skipping Specimen ID " + id.ToString() + " - " + err2.ToString());
+                        continue;
                     }
 
                     double predictionResult = model.PredictionValue;
